@@ -1,0 +1,7 @@
+/// <summary>
+/// Kind of announcement: championship or quest.
+/// </summary>
+public enum AnnounceType {
+	Championship,
+	Quest
+}

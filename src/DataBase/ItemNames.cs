@@ -1,0 +1,19 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace DataBase
+{
+	public class ItemNames : TextDataManagerBase<ItemNames>
+	{
+		public ItemNames() : base("item_names", 1)
+		{
+		}
+		
+		protected override void MakeData(string[,] csv, int line, IDictionary columnDic, out string idnt, out TextData data)
+		{
+			// Names are keyed by the "item_id" column.
+			TextData.MakeData("item_id", csv, line, columnDic, out idnt, out data);
+		}
+	}
+}

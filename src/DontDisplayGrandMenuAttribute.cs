@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker attribute with no members.
+/// </summary>
+public class DontDisplayGrandMenuAttribute : System.Attribute { }

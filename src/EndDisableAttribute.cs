@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Marks the end of a block opened by BeginDisableAttribute.
+/// </summary>
+public class EndDisableAttribute : PropertyAttribute{
+
+	public EndDisableAttribute() {
+	
+	}
+}

@@ -1,0 +1,14 @@
+namespace GameDecisions.StateTypes
+{
+	/// <summary>
+	/// 行動の種別。
+	/// </summary>
+	public enum ActionType
+	{
+		/// <summary>
+		/// Offense or defense.
+		/// </summary>
+		Offense, //!< オフェンス。
+		Defense //!< ディフェンス。
+	}
+}

@@ -1,0 +1,33 @@
+using UnityEngine;
+using JsonFx;
+using JsonFx.Json;
+
+/// <summary>
+/// Json util.
+/// </summary>
+public class JsonUtil
+{
+	/// <summary>
+	/// Gets the serialize.
+	/// </summary>
+	/// <returns>The serialize.</returns>
+	/// <param name="objectValue">Object value.</param>
+	/// <typeparam name="T">The 1st type parameter.</typeparam>
+	public static string GetSerialize<T>(T objectValue)
+	{
+		string JsonString = JsonWriter.Serialize(objectValue);
+		return JsonString;
+	}
+
+	/// <summary>
+	/// Gets the deserialize.
+	/// </summary>
+	/// <returns>The deserialize.</returns>
+	/// <param name="jsonString">Json string.</param>
+	/// <typeparam name="T">The 1st type parameter.</typeparam>
+	public static T GetDeserialize<T>(string jsonString)
+	{
+		T json = JsonReader.Deserialize<T>(jsonString);
+		return json;
+	}
+}

@@ -1,0 +1,17 @@
+using JsonFx.Json;
+
+namespace Network
+{
+	[JsonSerializable]
+	public class QuestUserData
+	{
+		public int	quest_group_id;
+		public int	quest_id;
+		public int	complete_flg;
+
+		public override string ToString()
+		{
+			return Utility.ToDefaultString(this);
+		}
+	}
+}

@@ -1,0 +1,16 @@
+using System;
+
+namespace RENLEZA.GrandMenu
+{
+	/// <summary>
+	/// Marker for enum members that appear as shortcut menu entries; subclasses add the target
+	/// screen.
+	/// </summary>
+	[AttributeUsage( AttributeTargets.Enum, AllowMultiple = true)]
+	internal class ShortcutMenuAttribute : Attribute
+	{
+		public ShortcutMenuAttribute() : base()
+		{
+		}
+	}
+}

@@ -1,0 +1,8 @@
+public enum eNumType
+{
+	/// <summary>
+	/// Whether a number is shown as a score or as a time.
+	/// </summary>
+	SCORE,
+	TIME
+}
