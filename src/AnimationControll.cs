@@ -32,6 +32,12 @@ public class AnimationControll
 		{	7,	"shoot"	},
 	};
 
+	// ゴールのアニメーション番号 (ChangeStadiumGoalAnimation の playNum)
+	public static class Goal
+	{
+		public const int GOAL = 1;
+	}
+
 	/// <summary>
 	/// アニメーションのコントローラーをセットする
 	/// </summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 
-using DataController;
 using DataBase;
 
 //シーズン毎リーグ、大会告知UI

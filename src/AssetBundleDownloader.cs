@@ -1,5 +1,5 @@
 using DataBase;
-using Ionic.Zlib;
+using Zip = Ionic.Zip;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
@@ -230,7 +230,7 @@ public sealed class AssetBundleDownloader : MonoBehaviour
         // while the request was pending.
         while (this.www == null)
         {
-            var url = Network.AssetBundle.Url;
+            var url = Network.NetworkDefine.UrlAssetBundleServer;
             this.www = new WWW(url + hash);
             yield return this.www;
         }

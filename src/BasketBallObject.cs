@@ -63,7 +63,7 @@ public class BasketBallObject : MonoBehaviour
 	/// </summary>
 	/// <param name="goalAnimator">ゴールの Imanator</param>
 	/// <param name="callbackGoalSuccess">ゴール成功時に呼び出される Callback </param>
-	 public void Initial(Animator goalAnimator, System.Action callbackGoalSuccess)
+	 public void Initial(Animator goalAnimator, System.Action callbackGoalSuccess = null)
 	 {
 		mCallbackGoalSuccess = callbackGoalSuccess;
 		// Caches the transform once, because Initial can run again for each cut scene.

@@ -17,6 +17,51 @@ public class BasketPlayerObject : MonoBehaviour
 	private const int STATE_MOTION_CHECK_PATTERN_DATA	= 3;
 	private const int STATE_MOTION_FINISH				= 4;
 
+	/// <summary>
+	/// Motion categories, the MotionCategoryId of the sequence data; the values are those of
+	/// CutSceneDefine.PLAYER_MOTION_CATEGORY_* (MOVE is the walk category), CONTROLL_BALL follows
+	/// STEAL.
+	/// </summary>
+	public enum eMotionCategory
+	{
+		NONE			= CutSceneDefine.PLAYER_MOTION_CATEGORY_NONE,
+		IDLE			= CutSceneDefine.PLAYER_MOTION_CATEGORY_IDLE,
+		MOVE			= CutSceneDefine.PLAYER_MOTION_CATEGORY_WALK,
+		RUN				= CutSceneDefine.PLAYER_MOTION_CATEGORY_RUN,
+		PASS			= CutSceneDefine.PLAYER_MOTION_CATEGORY_PASS,
+		RECEIVE			= CutSceneDefine.PLAYER_MOTION_CATEGORY_RECEIVE,
+		DRIBBLE			= CutSceneDefine.PLAYER_MOTION_CATEGORY_DRIBBLE,
+		SHOOT			= CutSceneDefine.PLAYER_MOTION_CATEGORY_SHOOT,
+		DEFENCE			= CutSceneDefine.PLAYER_MOTION_CATEGORY_DEFENCE,
+		POSE			= CutSceneDefine.PLAYER_MOTION_CATEGORY_POSE,
+		REBOUND			= CutSceneDefine.PLAYER_MOTION_CATEGORY_REBOUND,
+		BLOCK			= CutSceneDefine.PLAYER_MOTION_CATEGORY_BLOCK,
+		STEAL			= CutSceneDefine.PLAYER_MOTION_CATEGORY_STEAL,
+		CONTROLL_BALL,
+	}
+
+	/// <summary>
+	/// 持ち手 (MotionHandTypeId)
+	/// </summary>
+	public enum eHandType
+	{
+		RIGHT	= CutSceneDefine.PLAYER_HAND_TYPE_RIGHT_HAND,
+		LEFT	= CutSceneDefine.PLAYER_HAND_TYPE_LEFT_HAND,
+	}
+
+	// カテゴリー毎のモーションタイプ (MotionTypeId)、1から
+	public enum eMotionIdleType		{ TYPE1 = 1, TYPE2, }
+	public enum eMotionRunType		{ TYPE1 = 1, TYPE2, TYPE3, }
+	public enum eMotionPassType		{ TYPE1 = 1, TYPE2, TYPE3, }
+	public enum eMotionReceiveType	{ TYPE1 = 1, TYPE2, }
+	public enum eMotionDribbleType	{ TYPE1 = 1, TYPE2, TYPE3, }
+	public enum eMotionShootType	{ TYPE1 = 1, TYPE2, TYPE3, TYPE4, TYPE5, TYPE6, TYPE7, TYPE8, TYPE9, TYPE10, TYPE11, }
+	public enum eMotionDefenceType	{ SHIFT = 1, CRUNCH, KICK, }
+	public enum eMotionPoseType		{ SUCCESS = 1, FAIL, CLAP, POSE, }
+	public enum eMotionReboundType	{ TYPE1 = 1, TYPE2, TYPE3, TYPE4, }
+	public enum eMotionBlockType	{ TYPE1 = 1, TYPE2, TYPE3, TYPE4, TYPE5, TYPE6, }
+	public enum eMotionStealType	{ TYPE1 = 1, TYPE2, TYPE3, TYPE4, TYPE5, TYPE6, }
+
 	private Transform mThisTransform = null;					// 自身のトランスフォーム
 	private int mCurrentState = -1;								// ステート
 	private float mGestureRatio = 0;							// ジェスチャの割合

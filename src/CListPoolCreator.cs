@@ -693,7 +693,7 @@ public class CListPoolCreator : MonoBehaviour {
     /// <param name="in_dataList"></param>
     /// <param name="in_sectionIndices"></param>
     /// <param name="in_startIndex"></param>
-    public void initTableView ( ArrayList in_dataList, List<int> in_sectionIndices, int in_startIndex  )
+    public void initTableView ( ArrayList in_dataList, List<int> in_sectionIndices = null, int in_startIndex = 0 )
     {
         initTableViewImp( in_dataList, in_sectionIndices, in_startIndex );
     }

@@ -108,7 +108,7 @@ public class CTWebView : MonoBehaviour
 
 						string label = list[i].GetLabel();
 						if (label == recv) {
-							Singleton<GameStateManager>.Instance.GotoScene(list[i], isForce : true);
+							Singleton<GameStateManager>.Instance.GotoScene(list[i], force : true);
 							StartCoroutine(CloseFixedUpdate());
 							break;
 						}

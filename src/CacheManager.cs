@@ -13,4 +13,10 @@ public class CacheManager : Singleton<CacheManager>
 	}
 
 	public TeamLogoCache TeamLogo { get { return m_teamLogoCache; } }
+
+	// ロゴ画像のサイズ (TeamLogoCache.LoadLogo の logoSize、logo_{size}.png)
+	public static class LogoSize
+	{
+		public const int eMedium = 128;
+	}
 }

@@ -4,8 +4,6 @@ using UnityEngine;
 using Network;
 using DataBase;
 
-using AssetBundles;
-using AssetBundleManager = AssetBundles.CT.AssetBundleManager;
 /// <summary>
 /// チャンピオンシップ褒章画面
 /// </summary>

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using DataBase;
 using GameDecisions;
-using P31;
 
 /// <summary>
 /// Authoring helper that builds pattern data from the scene's own objects: players are found by

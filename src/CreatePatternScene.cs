@@ -192,7 +192,7 @@ public partial class CreatePatternScene : MonoBehaviour
 		{
 			// Waits until pattern data exists. On the first pass no button has been chosen, so the
 			// scene goes to selection. After a choice it comes back here and goes to play instead.
-			CutSceneControllPatternData controllpaturnData = mCutScene.GetPatternData();
+			CutScenePatternData controllpaturnData = mCutScene.GetPatternData();
 
 			if (controllpaturnData != null)
 			{

@@ -1,4 +1,5 @@
 using UnityEngine;
+using DataBase;
 
 public class Dialog : MonoBehaviour
 {

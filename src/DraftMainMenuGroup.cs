@@ -240,10 +240,10 @@ public class DraftMainMenuGroup : MonoBehaviour
     /// </summary>
     public void StepChange( DraftScene.eDraftState  in_eDraftState, List<Network.DraftData> in_draftDataList )
 	{
-		// The menu is visible only in the Step_声なし state and hidden in every other state.
+		// The menu is visible only in the DRAFT_MainMenu state and hidden in every other state.
 		switch (  in_eDraftState )
 		{
-			case DraftScene.eDraftState.Step_声なし:
+			case DraftScene.eDraftState.DRAFT_MainMenu:
 				gameObject.SetActive( true );
 				break;
 

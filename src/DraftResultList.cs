@@ -427,8 +427,8 @@ public class DraftResultList : MonoBehaviour
                         m_callback.Invoke(m_selectIndex);
                     }
 
-                    Singleton<FadeManager>.Instance.FadeIn(0.3f, null , false , ILLcheck: true);
-                }, isSkipDown: false, ILLcheck: true);
+                    Singleton<FadeManager>.Instance.FadeIn(0.3f, null , false , loadMargin: true);
+                }, keepRaito: false, loadMargin: true);
     }
 
 	private Network.UserPlayerData CopyUserPlayerData( DataBase.PlayerData in_playerData, int playerLevel )

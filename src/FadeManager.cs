@@ -76,9 +76,9 @@ public class FadeManager : Singleton<FadeManager>
 		mFadeSprite.alpha = Lerp.Linear(mRatio, 0.0f, 1.0f);
 	}
 	
-	public void FadeIn( float duration, System.Action endCallback = null , bool keepRaito = false , bool isEnableCover = true )
+	public void FadeIn( float duration = 0.5f, System.Action endCallback = null , bool keepRaito = false , bool loadMargin = true )
 	{
-		mScreenCoverObj.SetActive(isEnableCover);
+		mScreenCoverObj.SetActive(loadMargin);
 		mEndCallback = endCallback;
 		
 		mCurrentType = TYPE_FADE_IN;
@@ -99,9 +99,9 @@ public class FadeManager : Singleton<FadeManager>
 		}
 	}
 	
-	public void FadeOut( float duration, System.Action endCallback = null, bool keepRaito = false , bool isEnableCover = true )
+	public void FadeOut( float duration, System.Action endCallback = null, bool keepRaito = false , bool loadMargin = true )
 	{
-		mScreenCoverObj.SetActive(isEnableCover);
+		mScreenCoverObj.SetActive(loadMargin);
 		mEndCallback = endCallback;
 		
 		mCurrentType = TYPE_FADE_OUT;

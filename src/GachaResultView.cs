@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections;
 using Network;
 using System.Linq;
-using Util = Symbiosis.Util;
 using DataBase;
 
 /// <summary>

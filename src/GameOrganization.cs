@@ -7,8 +7,6 @@ using Network;
 using DataBase;
 using GameDecisions;
 using GameDecisions.StateTypes;
-using GameDecisions.Utils;
-using BattleDecisions;
 
 
 public class GameOrganization : TeamOrganizationBase
@@ -71,8 +69,8 @@ public class GameOrganization : TeamOrganizationBase
 		int[] teamMemberArray = TeamUtility.GetTeamMemberArray(in_teamData, UserTeamCategory.All);
 		UserPlayerData[] userPlayerArray = null;
 		if (in_isUser)
-		{userPlayerArray = UserPlayers.ToArray();}
-		else{userPlayerArray = OpponentPlayers.ToArray();}
+		{userPlayerArray = Singleton<GameStateManager>.Instance.UserPlayers.Value.ToArray();}
+		else{userPlayerArray = Singleton<GameStateManager>.Instance.OpponentPlayers.ToArray();}
 
 		PlayerDrawData tmpPlayerDrawData = null;
 		GameObject tmpGameObject = null;
@@ -111,20 +109,20 @@ public class GameOrganization : TeamOrganizationBase
 					{
 						// そうでなかったら
 						// 描画セット（全員表示時用(空箱描画)）
-						tmpPlayerDrawData.SetupData(isNone: true, in_isAllay: m_isUser);
+						tmpPlayerDrawData.SetupData(in_isNull: true, in_isUser: m_isUser);
 					}
 				}
 			}
 
 			// Looks up the placeholder created for empty slot i with the same i * -10 key used
 			// when it was built.
-			tmpGameObject = m_teamPlayerSetting.GetDataObj(isPowerPlant : true, nUid : (i * -10));
+			tmpGameObject = m_teamPlayerSetting.GetDataObj(in_isPlayer : true, in_index : (i * -10));
 			if (tmpGameObject != null) 
 			{
 				tmpPlayerDrawData = tmpGameObject.GetComponent<PlayerDrawData>();
 				if (tmpPlayerDrawData != null) 
 				{
-					tmpPlayerDrawData.SetupData(isNone: true, in_isAllay: in_isUser);
+					tmpPlayerDrawData.SetupData(in_isNull: true, in_isUser: in_isUser);
 				}
 			}
 		}
@@ -192,27 +190,27 @@ public class GameOrganization : TeamOrganizationBase
 				{
 					case PositionId.PointGuard:
 					m_teamPlayerSetting.UserPlayerColliderEnableOnec(true, TeamUtility._UserTeamData.user_player_id1);
-						m_TeamScene.TutorialUserPlayerId = TeamUtility._UserTeamData.user_player_id1;
+						m_tutorialUserPlayerId = TeamUtility._UserTeamData.user_player_id1;
 						break;
 
 					case PositionId.ShootingGuard:
 					m_teamPlayerSetting.UserPlayerColliderEnableOnec(true, TeamUtility._UserTeamData.user_player_id2);
-						m_TeamScene.TutorialUserPlayerId = TeamUtility._UserTeamData.user_player_id2;
+						m_tutorialUserPlayerId = TeamUtility._UserTeamData.user_player_id2;
 						break;
 
 					case PositionId.SmallForward:
 					m_teamPlayerSetting.UserPlayerColliderEnableOnec(true, TeamUtility._UserTeamData.user_player_id3);
-						m_TeamScene.TutorialUserPlayerId = TeamUtility._UserTeamData.user_player_id3;
+						m_tutorialUserPlayerId = TeamUtility._UserTeamData.user_player_id3;
 						break;
 						
 					case PositionId.PowerForward:
 					m_teamPlayerSetting.UserPlayerColliderEnableOnec(true, TeamUtility._UserTeamData.user_player_id4);
-						m_TeamScene.TutorialUserPlayerId = TeamUtility._UserTeamData.user_player_id4;
+						m_tutorialUserPlayerId = TeamUtility._UserTeamData.user_player_id4;
 						break;
 
 					case PositionId.Center:
 						m_teamPlayerSetting.UserPlayerColliderEnableOnec(true, TeamUtility._UserTeamData.user_player_id5);
-						m_TeamScene.TutorialUserPlayerId = TeamUtility._UserTeamData.user_player_id5;
+						m_tutorialUserPlayerId = TeamUtility._UserTeamData.user_player_id5;
 						break;
 				}
 
@@ -281,9 +279,9 @@ public class GameOrganization : TeamOrganizationBase
 		TeamButtonAccess.TeamChangeButtonActive = true;
 
 		// チェンジボタンのラベル表示
-		TeamButtonAccess.ChangeButtonLabel(starting: m_isUser);
+		TeamButtonAccess.ChangeButtonLabel(in_isDrawUserTeam: m_isUser);
 		
-		TeamNameAndScoreAccess.Init(isOpponent: false);
+		TeamNameAndScoreAccess.Init(in_isPlayerOnly: false);
 
 		// The bench remove button is shown only in quarter 0, after the tutorial, on the user's
 		// own team; ChangeUserOrOpponent repeats this rule.
@@ -387,7 +385,7 @@ public class GameOrganization : TeamOrganizationBase
 				
 
 		//ラベル再描画
-		TeamButtonAccess.ChangeButtonLabel(starting: m_isUser);
+		TeamButtonAccess.ChangeButtonLabel(in_isDrawUserTeam: m_isUser);
 		TeamButtonAccess.SetTacticsId(m_isUser, m_isUser ? TeamUtility._UserTeamData.tactics_id: 0);
 		TeamButtonAccess.SetTotalData(m_isUser, false);
 		// The header is redrawn only on a raid match entered from the special match scene.
@@ -477,10 +475,10 @@ public class GameOrganization : TeamOrganizationBase
 				in_jerseyNumber,
 				in_isUser ? Singleton<GameStateManager>.Instance.User.Value.original_team_id : Singleton<GameStateManager>.Instance.OpponentUser.original_team_id,
 				in_pos,
-				rotation: in_isUser ? new Vector3(0.0f, -140f, 0.0f) : new Vector3(0.0f, 140f, 0.0f),
-				localScale: new Vector3(70, 70, 70),
-				environmentAdaptabilityRarity: in_isUser ? 0 : 1,
-				onLoadComplete: null));
+				in_rot: in_isUser ? new Vector3(0.0f, -140f, 0.0f) : new Vector3(0.0f, 140f, 0.0f),
+				in_scale: new Vector3(70, 70, 70),
+				in_playerMember: in_isUser ? 0 : 1,
+				in_callBack: null));
 		}
 	}
 
@@ -514,7 +512,7 @@ public class GameOrganization : TeamOrganizationBase
 	{
 		Singleton<GameStateManager>.Instance.IsStartUpdateOrganization = true;
 
-		LoadingManager.Instance.ShortLoadingDraw();
+		LoadingManager.Instance.ShortLoadingDraw(true);
 			
 		Int32[] idArray = SearchPlayerId(in_teamData, in_isUser);
 		var uniformArray = GetUniformNumberArray(in_isUser);
@@ -544,10 +542,10 @@ public class GameOrganization : TeamOrganizationBase
 					uniformArray[i],
 					originalTeamId,
 					in_isUser ? m_modelLocalPositionArray[i] : m_modelPartnerLocalPositionArray[i],
-					rotation: in_isUser ? m_teamPlayerSetting.UserPlayerRotation[i] : m_teamPlayerSetting.OpponentPlayerRotation[i],
-					localScale: new Vector3(70, 70, 70),
-					environmentAdaptabilityRarity: in_isUser ? 0 : 1,
-					onLoadComplete: null));
+					in_rot: in_isUser ? m_teamPlayerSetting.UserPlayerRotation[i] : m_teamPlayerSetting.OpponentPlayerRotation[i],
+					in_scale: new Vector3(70, 70, 70),
+					in_playerMember: in_isUser ? 0 : 1,
+					in_callBack: null));
 				
 				if (in_isUser)
 				{

@@ -1,11 +1,10 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Zip;
+using Ionic.Zip;
 using System.IO;
 using System.Text;
 using System;
-using Mi;
 using DataBase;
 using System.Runtime.CompilerServices;
 using RENLEZA.Championship.Competitions;
@@ -261,9 +260,9 @@ public partial class GameStateManager : Singleton<GameStateManager> {
 										}
 								     );
 									return true;
-							   })
+							   }))
 				{ AccessToken = access_token, IdToken = id_token, Nonce = nonce }
-		).Send();
+		.Send();
 	}
 
 	public void OnLaunchURL( string scheme ) {
@@ -334,13 +333,13 @@ public partial class GameStateManager : Singleton<GameStateManager> {
 									     );
 									}
 									return true;
-							   })
+							   }))
 						{ 
 							AccessToken = access_token, 
 							IdToken = id_token, 
 							Nonce = Network.MISP.Nonce 
 						}
-					).Send();
+					.Send();
 				}
 				else if(state == Network.MISP.StateSave)
 				{
@@ -377,13 +376,13 @@ public partial class GameStateManager : Singleton<GameStateManager> {
 									     );
 									}
 									return true;
-							   })
+							   }))
 						{ 
 							AccessToken = access_token, 
 							IdToken = id_token, 
 							Nonce = Network.MISP.Nonce 
 						}
-					).Send();
+					.Send();
 				}
 				else if(state == Network.MISP.StateLoad)
 				{
@@ -419,13 +418,13 @@ public partial class GameStateManager : Singleton<GameStateManager> {
 									     );
 									}
 									return true;
-							   })
+							   }))
 						{ 
 							AccessToken = access_token, 
 							IdToken = id_token, 
 							Nonce = Network.MISP.Nonce 
 						}
-					).Send();
+					.Send();
 				}
 			}
 		}
@@ -489,7 +488,8 @@ public partial class GameStateManager : Singleton<GameStateManager> {
 	public enum HK_BackKeyStatus {
 		None,
 		Be,
-		Done
+		Done,
+		YearMenu_Char	// 番号引き継ぎに戻る時
 	}
 
 	public HK_BackKeyStatus isHK_BackKeyStatus { get; set; }
@@ -569,6 +569,29 @@ public partial class GameStateManager : Singleton<GameStateManager> {
 		Network.UserData userData = this.User.Value;
 		this.CalcPoint(this.recoveryTimeTraiingPoint, userData.training_point_recovers_at, userData.max_training_point, ref userData.training_point, ref this.remainingTimeTrainingPoint);
 		this.CalcPoint(this.recoveryTimeMatchPoint, userData.match_point_recovers_at, userData.max_match_point, ref userData.match_point, ref this.remainingTimeMatchPoint);
+	}
+
+	/// <summary>
+	/// Works out a recovering point once a second (while secUpdateFlag is set): recoversAt is the
+	/// unix time at which the point is full again and each point takes recoveryTime seconds, so the
+	/// point held is the maximum less the points still recovering, and remaining is the time left
+	/// until full (zero once full).
+	/// </summary>
+	private void CalcPoint(int recoveryTime, int recoversAt, int maxPoint, ref int point, ref TimeSpan remaining) {
+		if (!secUpdateFlag) {
+			return;
+		}
+		// The device clock is corrected by the gap measured against the server time.
+		DateTime now = DateTime.UtcNow - NetworkManager.Instance.GetServerTimeGap;
+		TimeSpan left = Utility.ToUtcDateTime(recoversAt) - now;
+		if (left <= TimeSpan.Zero || recoveryTime <= 0) {
+			point = maxPoint;
+			remaining = new TimeSpan(0);
+			return;
+		}
+		int recovering = (int)Math.Ceiling(left.TotalSeconds / recoveryTime);
+		point = Math.Max(0, maxPoint - recovering);
+		remaining = new TimeSpan(0, 0, (int)Math.Ceiling(left.TotalSeconds));
 	}
 
 	/// <summary>
@@ -1073,7 +1096,7 @@ public partial class GameStateManager : Singleton<GameStateManager> {
 		}
 		LoadingManager.mIgnoreDestroy = false;
 		LoadingManager.Instance.DestroyObj();
-		 Mi.CT_ModelManager.GetInstance();
+		 CT_ModelManager.GetInstance();
 		execute = true;
 		IsStartGaming = false;
 		if(!IsFinishTutorial) {

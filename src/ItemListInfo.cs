@@ -1,6 +1,7 @@
 using DataBase;
 using UnityEngine;
 using Network;
+using ItemData = Network.ItemData;
 using System;
 
 /// <summary>

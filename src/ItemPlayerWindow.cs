@@ -1,5 +1,6 @@
 using DataBase;
 using Network;
+using ItemData = Network.ItemData;
 using Popups;
 using UnityEngine;
 using System;

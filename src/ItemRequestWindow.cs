@@ -1,6 +1,7 @@
 using UnityEngine;
 using Network;
 using DataBase;
+using ItemData = Network.ItemData;
 
 /// <summary>
 /// アイテム使用確認

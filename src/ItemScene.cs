@@ -1,3 +1,5 @@
+using UnityEngine;
+
 public partial class ItemScene : MonoBehaviour
 {
 	/// <summary>

@@ -230,8 +230,8 @@ public static class ItemUtility
 		// 技巧 or 汎用経験値の場合は、A固定になっていたので、value に応じて、ABCDに設定する。
 		switch (itemData.effect_id)
 		{
-		case (int)ItemEffectId.Experience:
-		case (int)ItemEffectId.Compose:
+		case (int)ItemEffectId.PlayerExpUp:
+		case (int)ItemEffectId.PlayerLevelUp:
 			if (isUseEffectValue)
 			{
 				// item_effect_id から スプライト名が取得できるテーブルにしていないから、対応している。

@@ -2,7 +2,6 @@ using Network;
 using UnityEngine;
 using System.Collections;
 
-using AquaEvent;
 using DataBase;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using CodeStage.AntiCheat.ObscuredTypes;
 using JsonFx.Json;
 #if UNITY_EDITOR
 using UnityEditor;

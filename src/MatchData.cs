@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using DataBase;
 using GameDecisions;
+using StateTypes = GameDecisions.StateTypes;
 
 /// <summary>
 /// One decided play of a quarter, with its result, score before and after, timing and the data its

@@ -5,6 +5,7 @@ using Network;
 using DataBase;
 using Popups;
 using GameDecisions;
+using StateTypes = GameDecisions.StateTypes;
 using System;
 
 /// <summary>

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using Network;
 
 /// <summary>
 /// List screen that reuses one MatchGroup row per visible group and hides the rows left over.

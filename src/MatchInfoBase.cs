@@ -1,5 +1,4 @@
 using UnityEngine;
-using LobbyAPI;
 using Network;
 using DataBase;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using UI.MatchScene;
 
 /// <summary>
 /// Drives the match through a state machine stepped in FixedUpdate. Each state works through mStep

@@ -159,8 +159,8 @@ public partial class CAttackTimeAccess : MonoBehaviour
 	/// </summary>
 	public void  reset()
 	{
-		this.changeScoreTime(CAttackTimeAccess.ESCORETIME_TYPE.AGROUP, 0f);
-		this.changeScoreTime(CAttackTimeAccess.ESCORETIME_TYPE.BGROUP, 0f);
+		this.changeScoreTime(ESCORETIME_TYPE.AGROUP, 0f);
+		this.changeScoreTime(ESCORETIME_TYPE.BGROUP, 0f);
 	}
 
 	/// <summary>
@@ -179,12 +179,12 @@ public partial class CAttackTimeAccess : MonoBehaviour
 			if (m_teamAShotClock > 0f)
 			{
 				m_teamAShotClock -= UnityEngine.Time.deltaTime;
-				this.changeScoreTime(CAttackTimeAccess.ESCORETIME_TYPE.AGROUP, this.m_teamAShotClock);
+				this.changeScoreTime(ESCORETIME_TYPE.AGROUP, this.m_teamAShotClock);
 			}
 			if (m_teamBShotClock > 0f)
 			{
 				m_teamBShotClock -= UnityEngine.Time.deltaTime;
-				this.changeScoreTime(CAttackTimeAccess.ESCORETIME_TYPE.BGROUP, this.m_teamBShotClock);
+				this.changeScoreTime(ESCORETIME_TYPE.BGROUP, this.m_teamBShotClock);
 			}
 		}
 	}
@@ -197,7 +197,7 @@ public partial class CAttackTimeAccess : MonoBehaviour
 	/// </summary>
 	/// <param name="in_eStType">In e st type.</param>
 	/// <param name="in_number">In number.</param>
-	public void  changeScoreTime(CAttackTimeAccess.ESCORETIME_TYPE in_eStType, float in_number)
+	public void  changeScoreTime(ESCORETIME_TYPE in_eStType, float in_number)
 	{
 		bool basisClockFlg = false;
 		int l_changeNumber = 0;
@@ -216,7 +216,7 @@ public partial class CAttackTimeAccess : MonoBehaviour
 
 		switch (in_eStType)
 		{
-			case CAttackTimeAccess.ESCORETIME_TYPE.AGROUP:
+			case ESCORETIME_TYPE.AGROUP:
 				if (basisClockFlg)
 				{
 					for (int ii = 0; ii < this.Access_Agroup_10.Length; ii++)
@@ -250,7 +250,7 @@ public partial class CAttackTimeAccess : MonoBehaviour
 					}
 				}
 				break;
-			case CAttackTimeAccess.ESCORETIME_TYPE.BGROUP:
+			case ESCORETIME_TYPE.BGROUP:
 				if (basisClockFlg)
 				{
 					for (int ii = 0; ii < this.Access_Bgroup_10.Length; ii++)

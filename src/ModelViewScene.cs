@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using RENLEZA;
 using UnityEngine;
-using Debug = UnityEngine.Debug;
 
 public class ModelViewScene : MonoBehaviour
 {

@@ -244,7 +244,7 @@ public sealed class ParameterIntLabel
     /// <param name="newValue"></param>
     /// <param name="duration"></param>
     /// <param name="onChange"></param>
-    public void SetValueToCountup( int newValue, float duration, ParameterCountup.ChangeCurrentValueHandler onChange )
+    public void SetValueToCountup( int newValue, float duration, ParameterCountup.ChangeCurrentValueHandler onChange = null )
     {
         // パラメータ
         if ( !IsCountupEnabled )

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Network;
 using GameDecisions;
+using StateTypes = GameDecisions.StateTypes;
 using DataBase;
 using PlayByPlay;
 

@@ -2,7 +2,6 @@ using UnityEngine ;
 using System;
 using DataBase ;
 using Network ;
-using SoccerMatch.Umpire ;
 
 public class PlayOffMatchInfo : MatchInfoBase 
 {

@@ -1,5 +1,6 @@
 using DataBase;
 using GameDecisions;
+using StateTypes = GameDecisions.StateTypes;
 using Popups;
 using System;
 using System.Collections;

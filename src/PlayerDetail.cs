@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using DataBase;
-using GameDataInterface;
 
 /// <summary>
 /// Player detail card: copies the player data, fills the name, status, team-skill and

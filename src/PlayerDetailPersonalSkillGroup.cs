@@ -1,5 +1,4 @@
 using DataBase;
-using GameDataInterface;
 using Network;
 using UnityEngine;
 

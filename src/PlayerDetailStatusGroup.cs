@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using GameDataInterface;
 using DataBase;
 using Network;
 using GameDecisions.StateTypes;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using CommonLogic;
 using DataBase;
 using Network;
 using UnityEngine;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using DataBase;
-using CourtData = GameResult.StoryModelResult.CourtData;
 
 public abstract class ProductionBaseLayer : MonoBehaviour
 {

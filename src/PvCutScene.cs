@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using DataBase;
-using P31;
 
 /// <summary>
 /// Cut scene used by the preview tool: loads a pattern, spawns both teams from PvScene settings,

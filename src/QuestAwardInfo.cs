@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using DataBase;
 using GameDecisions;
-using Player.Decks;
 using System.IO;
 using System;
 using Network;

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using GameDecisions;
+using StateTypes = GameDecisions.StateTypes;
 using Popups.SelectItemToUse;
 using DataBase;
 

@@ -1135,7 +1135,7 @@ public class QuestScene : MonoBehaviour
         List<SpecialQuestUserData> questUser = m_QuestData.UserSpecialQuests;
         m_SpecialQuestListData.Clear();
 
-        List<SpecialQuestsData> quests = SpecialQuests.GetQuestsData(_groupData.id);
+        List<DataBase.SpecialQuestsData> quests = SpecialQuests.GetQuestsData(_groupData.id);
         foreach (var quest in quests)
         {
             // A quest with a nonzero unlock_id is hidden until the quest it names is complete. A

@@ -1,6 +1,7 @@
 using UnityEngine;
 using DataBase;
 using Network;
+using ItemData = DataBase.ItemData;
 
 /// <summary>
 /// ランキング報酬の追加行（プレイヤー／アイテム）

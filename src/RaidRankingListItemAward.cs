@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using DataBase;
 using Network;
+using ItemData = DataBase.ItemData;
 
 // ドラッグ処理検知のために存在しているレコードが反応しなくなってしまうので、断じて消さずに残しておくこと。
 [RequireComponent(typeof(BoxCollider), typeof(UIDragScrollView))]

@@ -4,6 +4,7 @@ using UnityEngine;
 
 using DataBase;
 using Network;
+using ItemData = Network.ItemData;
 
 /// <summary>
 /// おおまかな選手ステータスを表示するための処理をまとめたもの
@@ -206,7 +207,7 @@ public class SimpleStatusGroup : MonoBehaviour {
 		// indexing throws.
 		for(int i = 0; i < this.SubPositionSprites.Length; i++)
 		{
-			if(subPositionIds[i] != PositionId.NONE)
+			if(subPositionIds[i] != PositionId.None)
 			{
 				l++;
 

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using GameDecisions;
+using StateTypes = GameDecisions.StateTypes;
 using Network;
 
 public class SpecialMatchScene : MonoBehaviour

@@ -1,5 +1,4 @@
 using UnityEngine;
-using FoundationBase;
 
 /// <summary>
 /// Match arena view. Initial must run before anything else, since the loaders and team ids it sets

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UI.MatchScene;
 
 public class StatGraph : MonoBehaviour {
 

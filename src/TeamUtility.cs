@@ -355,7 +355,7 @@ public static class TeamUtility
 	//チーム制限チーム制限チーム制限チーム制限チーム制限
 	public static bool CheckRarity()
 	{
-		Network.User user = GameStateManager.Instance.User.Value;
+		Network.UserData user = GameStateManager.Instance.User.Value;
 		var level = DataBase.TeamLevels.Get(user.level);
 		int maxRarityCount = level.max_rarity_cnt;
 
@@ -494,7 +494,7 @@ public static class TeamUtility
 			srcUserPlayerData.CopyFrom(_UserPlayerData);
 		}
 
-		int playerStamina = DataBase.PlayerDataUtility.GetOneParam( srcUserPlayerData , DataBase.ParamType.Stamina ,false );
+		int playerStamina = PlayerDataUtility.GetOneParam( srcUserPlayerData , ParamType.Stamina ,false );
 		// This is the share of stamina left after tiredness. Example: stamina 80, tiredness 20
 		// gives (80-20)/80 = 0.75. Tiredness above stamina gives a negative value. A stamina of 0
 		// gives float infinity or NaN, not an exception.
@@ -637,17 +637,17 @@ public static class TeamUtility
 			srcUserPlayerData.CopyFrom( _UserPlayerData );
 		}
 		
-		totalPower 	+= DataBase.PlayerDataUtility.GetOneParam( srcUserPlayerData , DataBase.ParamType.InsideShoot,false);
-		totalPower 	+= DataBase.PlayerDataUtility.GetOneParam( srcUserPlayerData , DataBase.ParamType.OutsideShoot,false);
-		totalPower 	+= DataBase.PlayerDataUtility.GetOneParam( srcUserPlayerData , DataBase.ParamType.Dribble ,false);
-		totalPower 	+= DataBase.PlayerDataUtility.GetOneParam( srcUserPlayerData , DataBase.ParamType.Pass,false);
-		totalPower 	+= DataBase.PlayerDataUtility.GetOneParam( srcUserPlayerData , DataBase.ParamType.Rebound,false);
-		totalPower 	+= DataBase.PlayerDataUtility.GetOneParam( srcUserPlayerData , DataBase.ParamType.Block,false);
-		totalPower 	+= DataBase.PlayerDataUtility.GetOneParam( srcUserPlayerData , DataBase.ParamType.Steal,false);
-		totalPower 	+= DataBase.PlayerDataUtility.GetOneParam( srcUserPlayerData , DataBase.ParamType.Passcut,false);
+		totalPower 	+= PlayerDataUtility.GetOneParam( srcUserPlayerData , ParamType.InsideShoot,false);
+		totalPower 	+= PlayerDataUtility.GetOneParam( srcUserPlayerData , ParamType.OutsideShoot,false);
+		totalPower 	+= PlayerDataUtility.GetOneParam( srcUserPlayerData , ParamType.Dribble ,false);
+		totalPower 	+= PlayerDataUtility.GetOneParam( srcUserPlayerData , ParamType.Pass,false);
+		totalPower 	+= PlayerDataUtility.GetOneParam( srcUserPlayerData , ParamType.Rebound,false);
+		totalPower 	+= PlayerDataUtility.GetOneParam( srcUserPlayerData , ParamType.Block,false);
+		totalPower 	+= PlayerDataUtility.GetOneParam( srcUserPlayerData , ParamType.Steal,false);
+		totalPower 	+= PlayerDataUtility.GetOneParam( srcUserPlayerData , ParamType.Passcut,false);
 		// Unlike BalancePower, this total also counts stamina, and it always ignores the stamina
 		// flag (false).
-		totalPower	+= DataBase.PlayerDataUtility.GetOneParam( srcUserPlayerData , DataBase.ParamType.Stamina,false);
+		totalPower	+= PlayerDataUtility.GetOneParam( srcUserPlayerData , ParamType.Stamina,false);
 		return( totalPower );
 	}
 
@@ -671,16 +671,16 @@ public static class TeamUtility
 			srcUserPlayerData.CopyFrom( _UserPlayerData );
 		}
 
-		totalPower 	+= DataBase.PlayerDataUtility.GetOneParam( srcUserPlayerData , DataBase.ParamType.InsideShoot	, in_positionId, false);
-		totalPower 	+= DataBase.PlayerDataUtility.GetOneParam( srcUserPlayerData , DataBase.ParamType.OutsideShoot	, in_positionId, false);
-		totalPower 	+= DataBase.PlayerDataUtility.GetOneParam( srcUserPlayerData , DataBase.ParamType.Dribble 		, in_positionId, false);
-		totalPower 	+= DataBase.PlayerDataUtility.GetOneParam( srcUserPlayerData , DataBase.ParamType.Pass			, in_positionId, false);
-		totalPower 	+= DataBase.PlayerDataUtility.GetOneParam( srcUserPlayerData , DataBase.ParamType.Rebound		, in_positionId, false);
-		totalPower 	+= DataBase.PlayerDataUtility.GetOneParam( srcUserPlayerData , DataBase.ParamType.Block		, in_positionId, false);
-		totalPower 	+= DataBase.PlayerDataUtility.GetOneParam( srcUserPlayerData , DataBase.ParamType.Steal		, in_positionId, false);
-		totalPower 	+= DataBase.PlayerDataUtility.GetOneParam( srcUserPlayerData , DataBase.ParamType.Passcut		, in_positionId, false);
+		totalPower 	+= PlayerDataUtility.GetOneParam( srcUserPlayerData , ParamType.InsideShoot	, in_positionId, false);
+		totalPower 	+= PlayerDataUtility.GetOneParam( srcUserPlayerData , ParamType.OutsideShoot	, in_positionId, false);
+		totalPower 	+= PlayerDataUtility.GetOneParam( srcUserPlayerData , ParamType.Dribble 		, in_positionId, false);
+		totalPower 	+= PlayerDataUtility.GetOneParam( srcUserPlayerData , ParamType.Pass			, in_positionId, false);
+		totalPower 	+= PlayerDataUtility.GetOneParam( srcUserPlayerData , ParamType.Rebound		, in_positionId, false);
+		totalPower 	+= PlayerDataUtility.GetOneParam( srcUserPlayerData , ParamType.Block		, in_positionId, false);
+		totalPower 	+= PlayerDataUtility.GetOneParam( srcUserPlayerData , ParamType.Steal		, in_positionId, false);
+		totalPower 	+= PlayerDataUtility.GetOneParam( srcUserPlayerData , ParamType.Passcut		, in_positionId, false);
 		// Stamina is added without the position, while the other eight stats use it.
-		totalPower	+= DataBase.PlayerDataUtility.GetOneParam(srcUserPlayerData, DataBase.ParamType.Stamina, false);
+		totalPower	+= PlayerDataUtility.GetOneParam(srcUserPlayerData, ParamType.Stamina, false);
 
 		return( totalPower );
 	}

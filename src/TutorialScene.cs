@@ -2,7 +2,6 @@ using Network;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using TeamData;
 using UnityEngine;
 
 /// <summary>

@@ -414,7 +414,7 @@ namespace DataBase
 		{
 			string path = string.Format (DataDefine.RESOURCE_NAME, DatabaseName);
 			var csvtext = Resources.Load (path) as TextAsset;
-			string setupText = DataBase.Utility.EraseUtfBom (csvtext.text);
+			string setupText = Utility.EraseUtfBom (csvtext.text);
 			bool ret = Setup (setupText,
 			                  LOCAL_MASTER_VERASION);
 			if (!ret) {

@@ -26,7 +26,7 @@ namespace DataBase
 			}
 			int _rarity = _rarity_data.rarity;
 
-			ManagerBase<PlayerLevels, PlayerLevelData> _inst = GetInstance();
+			PlayerLevels _inst = GetInstance();
 			// This is a linear scan that returns the first row matching both level and rarity; if
 			// two rows match, which one wins depends on the dictionary's order.
 			foreach( var d in _inst.Dictionary )

@@ -1,5 +1,4 @@
 using System.Collections;
-using DralaTec.Enums;
 
 namespace DataBase
 {
@@ -34,7 +33,7 @@ namespace DataBase
 		}
 		
 		// same_player_nameデータから取得する（表示地域指定可能）
-		public static string ChangeFromSamePlayerId( int idnt, DralaTec.Enums.Region region )
+		public static string ChangeFromSamePlayerId( int idnt, Region region )
 		{
 			return TextDataManagerBase<PlayerNames>.Change( idnt, region );
 		}

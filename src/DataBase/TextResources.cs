@@ -97,6 +97,44 @@ namespace DataBase
     public class TextResources : TextDataManagerBase<TextResources>
     {
         public TextResources() : base("text_resources", 1) {}
+
+        /// <summary>
+        /// Keys of this table that the code names as constants; each value is the key itself, so
+        /// Change(TextResources.COMMON_LV) is Change("COMMON_LV").
+        /// </summary>
+        public const string ANDROID_PURCHASE_RETRY_MESSAGE = "ANDROID_PURCHASE_RETRY_MESSAGE";
+        public const string BREAKTHROUGH_TITLE = "BREAKTHROUGH_TITLE";
+        public const string COMMON_BUTTON_BACK = "COMMON_BUTTON_BACK";
+        public const string COMMON_BUTTON_MIGRATE = "COMMON_BUTTON_MIGRATE";
+        public const string COMMON_BUTTON_RETRY = "COMMON_BUTTON_RETRY";
+        public const string COMMON_BUTTON_YES = "COMMON_BUTTON_YES";
+        public const string COMMON_CHAMPIONSHIP = "COMMON_CHAMPIONSHIP";
+        public const string COMMON_COUNT_PLUS = "COMMON_COUNT_PLUS";
+        public const string COMMON_DRAFT = "COMMON_DRAFT";
+        public const string COMMON_FRIENDLY_MATCH = "COMMON_FRIENDLY_MATCH";
+        public const string COMMON_GAME_COST = "COMMON_GAME_COST";
+        public const string COMMON_LAST_LOGIN = "COMMON_LAST_LOGIN";
+        public const string COMMON_LV = "COMMON_LV";
+        public const string COMMON_PLAYERS_FULL_MOMENT = "COMMON_PLAYERS_FULL_MOMENT";
+        public const string COMMON_POSSESSION_NUMBER = "COMMON_POSSESSION_NUMBER";
+        public const string COMMON_QUEST = "COMMON_QUEST";
+        public const string COMMON_TRAINING_AUTO = "COMMON_TRAINING_AUTO";
+        public const string COMMON_TRAINING_COST = "COMMON_TRAINING_COST";
+        public const string COMMON_UNFRIENDLY_MATCH = "COMMON_UNFRIENDLY_MATCH";
+        public const string FRIENDY_MATCH_POINT_LABEL = "FRIENDY_MATCH_POINT_LABEL";
+        public const string ITEM_ERROR_MESSAGE_MATCH_PT_MAX = "ITEM_ERROR_MESSAGE_MATCH_PT_MAX";
+        public const string ITEM_ERROR_MESSAGE_PARAMETER_MAX = "ITEM_ERROR_MESSAGE_PARAMETER_MAX";
+        public const string ITEM_ERROR_MESSAGE_TRAINING_PT_MAX = "ITEM_ERROR_MESSAGE_TRAINING_PT_MAX";
+        public const string ITEM_RECOMMEND_MESSAGE = "ITEM_RECOMMEND_MESSAGE";
+        public const string ITEM_USE_RESULT_MESSAGE = "ITEM_USE_RESULT_MESSAGE";
+        public const string SHOP_ALREADY_ADD_IAP_POINT = "SHOP_ALREADY_ADD_IAP_POINT";
+        public const string SHOP_ERROR_NOTEXIST_MESSAGE = "SHOP_ERROR_NOTEXIST_MESSAGE";
+        public const string SHOP_ERROR_NOTEXIST_SUBJECT = "SHOP_ERROR_NOTEXIST_SUBJECT";
+        public const string SHOP_ERROR_PRICECHANGE_MESSAGE = "SHOP_ERROR_PRICECHANGE_MESSAGE";
+        public const string SHOP_ERROR_PRICECHANGE_SUBJECT = "SHOP_ERROR_PRICECHANGE_SUBJECT";
+        public const string SHOP_PURCHASE_ERROR_MESSAGE = "SHOP_PURCHASE_ERROR_MESSAGE";
+        public const string SPECIAL_MATCH_TITLE = "SPECIAL_MATCH_TITLE";
+        public const string UNFRIENDLYMATCH_RECOVERY = "UNFRIENDLYMATCH_RECOVERY";
         protected override void MakeData(string[,] csv, int line, IDictionary columnDic, out string idnt, out TextData data) { TextData.MakeData("text", csv, line, columnDic, out idnt, out data); }
 
         /// <summary>

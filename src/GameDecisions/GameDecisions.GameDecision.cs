@@ -548,7 +548,7 @@ namespace GameDecisions
 			switch (_point)
 			{
 			// A play worth no points changes neither score.
-			case PointType.None:
+			case PointType.No:
 				return;
 			}
 			// Any result other than User is credited to the opponent.

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using DataBase;
-using DataBase.MaterTableExtension;
 using Network;
 
 namespace GameDecisions

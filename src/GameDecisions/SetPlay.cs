@@ -123,7 +123,7 @@ namespace GameDecisions
 						
 						// OffenseAction means the user attacks. In any other action the opponent
 						// attacks and the user defends.
-						if(_action == ActionType.OffenseAction)
+						if(_action == ActionType.Offense)
 						{
 							offense = GamePlayerUtillity.GetTeamUserPlayerData(offensedecisionUserplayerID, OwnerType.User);
 							defense = GamePlayerUtillity.GetTeamUserPlayerData(defensedecisionUserplayerID, OwnerType.Opponent);
@@ -199,7 +199,7 @@ namespace GameDecisions
 						
 						
 						
-						if (_action == ActionType.OffenseAction){
+						if (_action == ActionType.Offense){
 							// Only the attacking side gets tacticsBonus. The defender always gets
 							// null.
 							offenseParmsum = GetDecisionParam(offensedecisionUserplayerID,matchupnum, OwnerType.User, m_UserTeamSkillBonus, tacticsBonus, ActionType.Offense);
@@ -322,7 +322,7 @@ namespace GameDecisions
 							
 							
 							
-							if(_action== ActionType.OffenseAction)
+							if(_action== ActionType.Offense)
 							{
 								offenserebound = GamePlayerUtillity.GetTeamUserPlayerData(offensedecisionReboundUserplayerID, OwnerType.User);
 								defenserebound = GamePlayerUtillity.GetTeamUserPlayerData(defensedecisionReboundUserplayerID, OwnerType.Opponent);
@@ -388,7 +388,7 @@ namespace GameDecisions
 								                             reboundofsk, reboundofdf, _action);
 
 
-								if (_action == ActionType.OffenseAction){
+								if (_action == ActionType.Offense){
 									offenseReboundparmsum = GetDecisionParam(offensedecisionReboundUserplayerID,REBOUND_CAL_PARAM, OwnerType.User, m_UserTeamSkillBonus, tacticsBonus, ActionType.Offense);
 									defenseReboundparmsum = GetDecisionParam(defensedecisionReboundUserplayerID,REBOUND_CAL_PARAM, OwnerType.Opponent, m_OpponentTeamSkillBonus, null, ActionType.Defense);
 								}else{

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using GameDecisions;
+using StateTypes = GameDecisions.StateTypes;
 
 namespace GameLogicTest
 {

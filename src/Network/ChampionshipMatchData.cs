@@ -1,3 +1,5 @@
+using JsonFx.Json;
+
 namespace Network
 {
     /// <summary>

@@ -1,5 +1,5 @@
 using UnityEngine;
-using DALTALOR.JsonFx;
+using JsonFx.Json;
 using Network;
 
 namespace Network

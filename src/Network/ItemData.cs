@@ -1,4 +1,5 @@
 using System;
+using JsonFx.Json;
 
 namespace Network
 {

@@ -18,6 +18,12 @@ namespace Network
 		public delegate bool CallbackError( Message message, ErrorType error, StatusCode status );
 		public delegate bool CallbackSuccess( Message message );
 
+		/// <summary>付与の宛先 (デバッグ通信の destination)</summary>
+		public enum Address
+		{
+			SELF,	// 自分
+		}
+
 		protected CallbackSuccess	callbackSuccess;
 		protected CallbackError		callbackError;
 		private string				url;

@@ -4,7 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using MiniJSON;
-using Zip;
+using Ionic.Zip;
 
 namespace Network
 {

@@ -22,7 +22,7 @@ namespace Network
 			data = new Dictionary<string, object>(  );
 			// This device's uuid and a fixed platform id are sent with the credentials.
 			data["uuid"] = NetworkManager.Instance.Uiid;
-			data["platform_id"] = (int)SystemInfo.PlatForm.kAlrorioMobile;
+			data["platform_id"] = 2;
 			data["change_device_id"] = ChangeDeviceId;
 			data["change_device_password"] = ChangeDevicePassword;
 

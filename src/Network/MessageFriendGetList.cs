@@ -1,5 +1,4 @@
 using DataBase;
-using Live;
 using System;
 using System.Collections;
 using System.Collections.Generic;

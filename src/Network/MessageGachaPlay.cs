@@ -1,6 +1,7 @@
 using DataBase;
 using System.Collections;
 using System.Collections.Generic;
+using JsonFx.Json;
 
 namespace Network
 {

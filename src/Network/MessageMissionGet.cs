@@ -44,7 +44,7 @@ namespace Network
 
 			List<int> mission_ids;
 			// A missing key fails the message; an empty array gives an empty list.
-			if (!GetData<int>(data, "mission_ids", out mission_ids))
+			if (!GetData(data, "mission_ids", out mission_ids))
 			{
 				return false;
 			}

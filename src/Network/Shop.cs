@@ -462,7 +462,7 @@ namespace Network
 	        // Callers therefore always see it set when the call succeeds.
 	        foreach (var data_iap in user_iap_point_additions)
 	        {
-	            data_iap.updated_at_time = Network.Utility.ToDateTime(data_iap.updated_at);
+	            data_iap.updated_at_time = Utility.ToDateTime(data_iap.updated_at);
 	        }
 		    UserIapPointAdditions = user_iap_point_additions;
 		    

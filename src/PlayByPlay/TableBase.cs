@@ -5,6 +5,7 @@ using UnityEngine;
 using Network;
 using DataBase;
 using GameDecisions;
+using StateTypes = GameDecisions.StateTypes;
 
 namespace PlayByPlay
 {

@@ -1,8 +1,6 @@
 using UnityEngine;
 
 using DataBase;
-using Player;
-using elManager;
 
 namespace Popups
 {

@@ -1,8 +1,6 @@
 using DataBase;
 using Network;
-using QuickSetupEvents;
 using UnityEngine;
-using UserInterfaceUtilities;
 
 namespace Popups
 {

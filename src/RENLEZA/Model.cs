@@ -2,10 +2,8 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using DataBase;
-using GameMediaManager;
-using MasterData;
 using Network;
-using TrainingSelectParts;
+using ItemData = Network.ItemData;
 
 
 namespace RENLEZA

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using DataBase;
-using DeclareCommon.Enum;
 using UnityEngine;
 
 /// <summary>

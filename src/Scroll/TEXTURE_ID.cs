@@ -1,8 +1,5 @@
 using UnityEngine;
-using elManager;
 using DataBase;
-using UI;
-using brameren.Util;
 
 namespace Scroll
 {

@@ -1,5 +1,5 @@
 using UnityEngine;
-using userdata;
+using userdata = Shop;
 
 namespace Shop {
 	/// <summary>

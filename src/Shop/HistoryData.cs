@@ -1,8 +1,7 @@
 using DataBase;
 using Network;
 using UnityEngine;
-using userdata;
-using tool;
+using userdata = Shop;
 
 namespace Shop {
 	/// <summary>

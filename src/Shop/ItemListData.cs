@@ -66,7 +66,7 @@ namespace Shop
             stringPrice = _data.price;
 
             itemId = 0;
-            possessionNum = Singleton<Network.GameStateManager>.Instance.IapPoint;
+            possessionNum = Singleton<GameStateManager>.Instance.IapPoint;
             campaignPrice = 0;
         }
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using elManager;
 
 namespace Shop
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Network;
 using DataBase;
-using PartyResource;
 
 
 namespace Shop
@@ -79,7 +78,7 @@ namespace Shop
 		private List<HistoryData>  m_HistoryData     = new List<HistoryData>();         //履歴リスト（商品のリストデータ）
 
 		[Header("--- 絞り込みタイプ ---")]
-		private HistorySelectType m_SelectType = HistorySelectType.ALL; // 絞り込みタイプ
+		private HistorySelectType m_SelectType = HistorySelectType.All; // 絞り込みタイプ
 
 		[Header("--- TagWindow ---")]
 		public GameObject m_TagWindow;

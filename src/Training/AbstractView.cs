@@ -1,7 +1,5 @@
 using UnityEngine;
 using Network;
-using StringFormat;
-using Constant;
 
 namespace Training
 {

@@ -1,10 +1,7 @@
 using UnityEngine;
 using Network;
 using System.Collections.Generic;
-using StringFormat;
-using Network.Model;
 using DataBase;
-using Constant;
 using TrainingItem;
 
 namespace Training

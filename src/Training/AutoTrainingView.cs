@@ -4,7 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using JsonFx.Json;
 using Network;
-using AutoTraining;
+using static Training.AutoTraining;
 using DataBase;
 
 namespace Training

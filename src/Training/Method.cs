@@ -11,24 +11,24 @@ namespace Training
         /// <summary>
         /// Sprite names a texture and Label a text resource key, not display text.
         /// </summary>
-        [elManager.SpriteAttribute("Training_Sp_Training")]
-        [elManager.LabelAttribute("COMMON_TRAINING_MINIGAME")]
+        [SpriteAttribute("Training_Sp_Training")]
+        [LabelAttribute("COMMON_TRAINING_MINIGAME")]
         SpecialTraining,    //ミニゲーム
 
-        [elManager.SpriteAttribute("Training_Training")]
-        [elManager.LabelAttribute("COMMON_TRAINING_AUTO")]
+        [SpriteAttribute("Training_Training")]
+        [LabelAttribute("COMMON_TRAINING_AUTO")]
         NormalTraining,     //オートトレーニング
 
 
         /// <summary>
         /// FriendlyMatch and RandomMatch use the friendly and unfriendly match commands.
         /// </summary>
-        [elManager.SpriteAttribute("Training_Friendly_Match2")]
-        [elManager.LabelAttribute("COMMON_FRIENDLY_MATCH")]
+        [SpriteAttribute("Training_Friendly_Match2")]
+        [LabelAttribute("COMMON_FRIENDLY_MATCH")]
         FriendlyMatch,      //友好試合
 
-        [elManager.SpriteAttribute("Training_Friendly_Match")]
-        [elManager.LabelAttribute("COMMON_UNFRIENDLY_MATCH")]
+        [SpriteAttribute("Training_Friendly_Match")]
+        [LabelAttribute("COMMON_UNFRIENDLY_MATCH")]
         RandomMatch,        //非友好試合
 
     }

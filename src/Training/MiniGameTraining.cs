@@ -5,7 +5,6 @@ using DataBase;
 using Network;
 using TrainingItem;
 using System.Linq;
-using Btr;
 
 namespace Training
 {

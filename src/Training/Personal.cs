@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using Network;
 using DataBase;
+using ItemData = Network.ItemData;
+using PersonalTrainingCampaignData = Network.PersonalTrainingCampaignData;
 using TrainingItem;
 
 namespace Training

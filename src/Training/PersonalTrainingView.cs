@@ -1,6 +1,7 @@
 namespace Training {
 
 	using UnityEngine;
+	using TextDataManager = DataBase.TextDataManager;
 
 	/// <summary>
 	/// Training menu: lists the configured methods, and routes a choice to player selection or a

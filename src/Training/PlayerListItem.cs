@@ -1,6 +1,7 @@
 namespace Training {
 
 	using UnityEngine;
+	using TextDataManager = DataBase.TextDataManager;
 
 	[RequireComponent(typeof(UIWidget))]
 	public class PlayerListItem : AbstractPlayerListItem {

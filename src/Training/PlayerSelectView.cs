@@ -4,6 +4,7 @@ namespace Training {
 	using System.Linq;
 	using Network;
 	using Popups;
+	using TextDataManager = DataBase.TextDataManager;
 
 	/// <summary>
 	/// Player and repeat-count selection for the active training method, and the start of training.

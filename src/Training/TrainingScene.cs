@@ -3,11 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;
-using StringFormat;
-using Constant;
 using Network;
-using DataBaseParameter;
 using DataBase;
+using ItemData = Network.ItemData;
 
 namespace Training
 {

@@ -3,7 +3,6 @@ using Object = UnityEngine.Object;
 using UnityEngine;
 using Network;
 using DataBase;
-using Btr;
 
 namespace TrainingItem {
     /// <summary>

@@ -9,6 +9,7 @@ namespace GameDecisions.StateTypes
 		/// Offense or defense.
 		/// </summary>
 		Offense, //!< オフェンス。
-		Defense //!< ディフェンス。
+		Defense, //!< ディフェンス。
+		NoAction //!< 行動なし。
 	}
 }

@@ -9,6 +9,7 @@ namespace GameDecisions.StateTypes
 		/// How a play ended.
 		/// </summary>
 		Normal,
+		Normal_Dunk,
 		OffenseRebound,
 		DefenseRebound,
 		FreeThrow,

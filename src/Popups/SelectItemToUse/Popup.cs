@@ -4,9 +4,8 @@ using System.Collections.Generic;
 using System.Linq;
 using DataBase;
 using Network;
-using QuickSetupEvents;
+using ItemData = Network.ItemData;
 using UnityEngine;
-using UserInterfaceUtilities;
 
 namespace Popups.SelectItemToUse
 {

@@ -4,7 +4,7 @@ namespace RENLEZA.Breakthrough
 	using System.Linq;
 	using UnityEngine;
 
-	using Popups.SelectItemToUse.ListAdapter;
+	using static Popups.SelectItemToUse.ListAdapter;
 
 	using Network;
 

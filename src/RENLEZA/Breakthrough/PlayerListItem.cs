@@ -196,7 +196,7 @@ namespace RENLEZA.Breakthrough
 			{
 				// In the Base step no row is highlighted; in the other step, only the row matching
 				// the view's selected index is highlighted.
-				if(playerSelectView.CurrentStep == PlayerSelectView.Step.Base)
+				if(playerSelectView.CurrentStep == PlayerSelectView.Step.BaseSelect)
 				{
 					this.CanSelect = this.PlayerStatus.IsEnabledForBase();
 					this.IsHighlighted = false;

@@ -1,4 +1,4 @@
-using RENLEZA.Network;
+using Network;
 using DataBase;
 using System.Collections;
 using System.Collections.Generic;

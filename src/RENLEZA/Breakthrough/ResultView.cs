@@ -1,7 +1,4 @@
 using UnityEngine;
-using Consts;
-using OrderBuilder;
-using DataManager;
 using Popups;
 using Network;
 

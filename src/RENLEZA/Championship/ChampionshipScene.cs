@@ -688,7 +688,7 @@ namespace RENLEZA.Championship
 		/// <param name="openNumber">大会情報ナンバー</param>
 		/// <param name="callback">返答があったときの処理</param>
 		/// <returns>取得を開始したかどうか</returns>
-		public bool CommunicateToGetDetail(int openNumber, GetDetailCallback callback)
+		public bool CommunicateToGetDetail(int openNumber, GetDetailCallback callback = null)
 		{
 			if (m_isCommunicating)
 			{

@@ -8,6 +8,14 @@ namespace RENLEZA.Championship
 	[RequireComponent(typeof(BoxCollider))]
 	public class RankingDecisionPopup : Popups.BlackWindowPopup
 	{
+	    /// <summary>
+	    /// ナビゲーターキャラクターのポーズ番号
+	    /// </summary>
+	    public enum NavigatePose
+	    {
+	        DecisionPending = 2,	// ランキング集計中
+	    }
+
 	    // ----- デリゲートの定義 -----
 	    public delegate void TappedDelegate(RankingDecisionPopup popup);
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Network;
+using TextDataManager = DataBase.TextDataManager;
 
 
 namespace RENLEZA.DeliveryBox

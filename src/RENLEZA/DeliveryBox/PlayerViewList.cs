@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Network;
+using TextDataManager = DataBase.TextDataManager;
 
 
 namespace RENLEZA.DeliveryBox

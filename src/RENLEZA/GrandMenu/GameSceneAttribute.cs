@@ -5,7 +5,7 @@ namespace RENLEZA.GrandMenu
 	/// <summary>
 	/// Tags an enum member with the GameScene it opens; a single member may carry several.
 	/// </summary>
-	[AttributeUsage( AttributeTargets.Enum, AllowMultiple = true)]
+	[AttributeUsage( AttributeTargets.Field, AllowMultiple = true)]
 	internal class GameSceneAttribute : ShortcutMenuAttribute
 	{
 		public GameScene GameScene {

@@ -6,7 +6,7 @@ namespace RENLEZA.GrandMenu
 	/// Marker for enum members that appear as shortcut menu entries; subclasses add the target
 	/// screen.
 	/// </summary>
-	[AttributeUsage( AttributeTargets.Enum, AllowMultiple = true)]
+	[AttributeUsage( AttributeTargets.Field, AllowMultiple = true)]
 	internal class ShortcutMenuAttribute : Attribute
 	{
 		public ShortcutMenuAttribute() : base()

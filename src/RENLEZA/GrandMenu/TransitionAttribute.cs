@@ -5,7 +5,7 @@ namespace RENLEZA.GrandMenu
 	/// <summary>
 	/// At most one transition attribute is allowed per enum member.
 	/// </summary>
-	[AttributeUsage( AttributeTargets.Enum, AllowMultiple = false)]
+	[AttributeUsage( AttributeTargets.Field, AllowMultiple = false)]
 	internal class TransitionAttribute : GameSceneAttribute
 	{
 		public TransitionAttribute( GameScene scene ) : base(scene)

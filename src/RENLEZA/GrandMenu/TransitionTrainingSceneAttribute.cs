@@ -5,7 +5,7 @@ namespace RENLEZA.GrandMenu
 	/// <summary>
 	/// Always targets the Training scene; only the training method varies.
 	/// </summary>
-	[AttributeUsage( AttributeTargets.Enum, AllowMultiple = false)]
+	[AttributeUsage( AttributeTargets.Field, AllowMultiple = false)]
 	internal class TransitionTrainingSceneAttribute : TransitionAttribute
 	{
 		public Training.Method Method {

@@ -4,6 +4,7 @@ namespace RENLEZA.Transfer
 	using System.Collections.Generic;
 	using System.Linq;
 	using Debug = UnityEngine.Debug;
+	using TextDataManager = DataBase.TextDataManager;
 
 	[System.Serializable]
 	public class Model

@@ -3,6 +3,7 @@ namespace RENLEZA.Transfer
 	using System.Collections;
 	using UnityEngine;
 	using Debug = UnityEngine.Debug;
+	using TextDataManager = DataBase.TextDataManager;
 
 	/// <summary>
 	/// 選手移籍画面の挙動を管理します。

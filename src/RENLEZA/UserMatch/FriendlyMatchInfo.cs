@@ -1,9 +1,10 @@
 using System;
 using UnityEngine;
 using System.Linq;
-using Message;
 using DataBase;
 using GameDecisions;
+using StateTypes = GameDecisions.StateTypes;
+using OriginalTeamNamesManager = DataBase.OriginalTeamNames;
 
 namespace RENLEZA.UserMatch
 {

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using DataBase;
-using Message;
 using ResultObjects;
 using GameDecisions;
 

@@ -6,7 +6,9 @@ using System.Linq;
 using DataBase;
 using Popups;
 using GameDecisions;
+using StateTypes = GameDecisions.StateTypes;
 using Network;
+using ItemData = Network.ItemData;
 
 /// <summary>
 /// フレンドリー/アンフレンドリー画面クラス

@@ -7,6 +7,7 @@ namespace RENLEZA.Championship.FinalResult
 		/// <summary>
 		/// Each flag shifts 1 by the MvpKind value, so Block is 16.
 		/// </summary>
+		None		= 0,
 		Point		= 1 << (int)MvpKind.Point,
 		Assist		= 1 << (int)MvpKind.Assist,
 		Rebound		= 1 << (int)MvpKind.Rebound,

@@ -76,14 +76,14 @@ namespace RENLEZA.Championship.Views
         /// Fades in only while a fade is running and returns whether it did, so the caller knows if
         /// the callback will fire later.
         /// </summary>
-        protected bool FadeInIfBlackOut(float duration, System.Action callback)
+        protected bool FadeInIfBlackOut(float duration, System.Action callback = null)
         {
             if (!FadeManager.IsExists) return false;
 
             FadeManager fadeManager = FadeManager.Instance;
             if(fadeManager.IsRunning)
             {
-                fadeManager.FadeIn(duration, callback, isCancelFade: false, playSE: true);
+                fadeManager.FadeIn(duration, callback, keepRaito: false, loadMargin: true);
                 return true; 
             }
             return false;
