@@ -32,7 +32,7 @@ public class CTLocalize : MonoBehaviour
         // its text.
         if (null != label && null != key && key != string.Empty)
         {
-            label.text = TextData.Change(key);
+            label.text = TextResources.Change(key);
         }
     }
 

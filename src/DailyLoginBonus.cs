@@ -156,7 +156,7 @@ public class DailyLoginBonus : MonoBehaviour {
     {
         mPlayerText = string.Empty;
         // Bonus records are looked up by one-based id, hence Get(i + 1) in the loop.
-        uint count = DailyLoginBonuses.Count;
+        uint count = (uint)DailyLoginBonuses.Count;
         int nDay = DailyLoginBonuses.Get(dailyId).day;
         for (int i = 0; i < count; ++i)
         {

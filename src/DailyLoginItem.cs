@@ -47,7 +47,7 @@ public class DailyLoginItem : MonoBehaviour {
         //このmtp的にmainのとか取ってくるかもしれんし、これ管理するのは本当は別にすべきなんかもしれない
         //が、直感的にはここにいるのが可読も含めて一番わかりやすい
 
-        uint count = DailyLoginBonuses.Count;
+        uint count = (uint)DailyLoginBonuses.Count;
         // If no record matches, data is left holding the last record read, not null.
         for (int i = 0; i < count; ++i)
         {

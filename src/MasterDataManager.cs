@@ -129,7 +129,7 @@ public class MasterDataManager : MonoBehaviour
 		foreach (Type type in DataDefine.AllMasterDataManager) {
 			try {
 				IManagerBase manager = type.InvokeMember ("GetInstance", 
-			                                          BindingFlags.InvokeMethod | BindingFlags.FlattenHierarchy,
+			                                          BindingFlags.InvokeMethod | BindingFlags.FlattenHierarchy | BindingFlags.Public | BindingFlags.Static,
 			                                          null,
 			                                          null,
 			                                          null) as IManagerBase;

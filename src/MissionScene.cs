@@ -119,7 +119,7 @@ public class MissionScene : MonoBehaviour
 	//ミッションリスト作成
 	void CreateMissionList()
 	{
-		int missionCnt = DataBase.Missions.Count;
+		int missionCnt = (int)DataBase.Missions.Count;
 		var missionItemInfos = new MissionListItem.Info[missionCnt];
 		var clearMissionIds = GameStateManager.Instance.CompleteMissionIds;
 		var newClearMissionIds = new List<int>();

@@ -93,7 +93,7 @@ public class OperationDataManager : MonoBehaviour
 		foreach (Type type in DataDefine.AllOperationDataManager) {
 			try {
 				IManagerBase manager = type.InvokeMember ("GetInstance", 
-			                                          BindingFlags.InvokeMethod | BindingFlags.FlattenHierarchy,
+			                                          BindingFlags.InvokeMethod | BindingFlags.FlattenHierarchy | BindingFlags.Public | BindingFlags.Static,
 			                                          null,
 			                                          null,
 			                                          null) as IManagerBase;

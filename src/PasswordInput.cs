@@ -24,7 +24,7 @@ public class PasswordInput : MonoBehaviour {
     {
         // The decision button stays hidden until the explanation dialog is closed, even if text
         // was typed before.
-        SimpleDialogManager.Instance.PopUp(DialogParam.BUTTON_NUM.ONE, TextData.Change("CHANGE_DEVICE_PREPARE_HK_EXPLAIN"), ()=> {
+        SimpleDialogManager.Instance.PopUp(DialogParam.BUTTON_NUM.ONE, TextResources.Change("CHANGE_DEVICE_PREPARE_HK_EXPLAIN"), ()=> {
             SimpleDialogManager.Instance.Exit();
             decisionButton.gameObject.SetActive(false);
             disabledButton.gameObject.SetActive(true);
@@ -58,7 +58,7 @@ public class PasswordInput : MonoBehaviour {
                     SaveDataManager.Instance.Save();
                     Singleton<GameStateManager>.Instance.RegisteredAccountTransfer = true;
 
-                    SimpleDialogManager.Instance.PopUp(DialogParam.BUTTON_NUM.ONE, string.Format(TextData.Change("CHANGE_DEVICE_PREPARE_HK_PW_OK"), (result as Network.MessageChangeDevicePrepareHK).ChangeDeviceId,inputId), () =>
+                    SimpleDialogManager.Instance.PopUp(DialogParam.BUTTON_NUM.ONE, string.Format(TextResources.Change("CHANGE_DEVICE_PREPARE_HK_PW_OK"), (result as Network.MessageChangeDevicePrepareHK).ChangeDeviceId,inputId), () =>
                             {
                                 SimpleDialogManager.Instance.Exit();
                                 (result as Network.MessageChangeDevicePrepareHK).ChangeDeviceId = string.Empty;
@@ -73,11 +73,11 @@ public class PasswordInput : MonoBehaviour {
                     // other status returns false and is left to default handling.
                     if (status == StatusCode.ACCESS_TOKEN_UNUSABLE)
                     {
-                        SimpleDialogManager.Instance.PopUp(DialogParam.BUTTON_NUM.ONE, TextData.Change("CHANGE_DEVICE_PREPARE_HK_PW_NG"), () =>
+                        SimpleDialogManager.Instance.PopUp(DialogParam.BUTTON_NUM.ONE, TextResources.Change("CHANGE_DEVICE_PREPARE_HK_PW_NG"), () =>
                                 {
                                     SimpleDialogManager.Instance.Exit();
                                     _input.value = string.Empty;
-                                    _input.defaultText = TextData.Change("CHANGE_DEVICE_HK_INPUT_PW");
+                                    _input.defaultText = TextResources.Change("CHANGE_DEVICE_HK_INPUT_PW");
                                 });
                         return true;
                     }

@@ -905,7 +905,7 @@ public class PlayOffScene : MonoBehaviour
                 var message = TextResources.Change("CHAMPIONSHIP_MATCHCOST_LACK_MESSAGE_GO_SHOP");
                 dialog.PopUp(DialogParam.BUTTON_NUM.TWO, message,
                     // [OK] のコールバック。ショップへ、Sceneが変わる時のメソッド
-                    CloseOkCallback: () =>
+                    _rightCallback: () =>
                     {
                         dialog.SetEndCallback(() =>
                             Singleton<FadeManager>.Instance.FadeOut(0.5f, () =>
@@ -918,7 +918,7 @@ public class PlayOffScene : MonoBehaviour
                         dialog.Exit();
                     },
                     // [Back] のコールバック
-                    CloseBackCallback: () =>
+                    _leftCallback: () =>
                     {
                         dialog.Exit();
                         m_isOnButton = false;

@@ -14,4 +14,8 @@ public enum PositionId
 
 	// for team member list
 	Max,
+
+	// チームメンバー配列 (UserTeamCategory.All) の人数: スタメン 5、ベンチを含めて 10
+	STARTING_MEMBER_MAX = 5,
+	ALL_MEMBER_MAX = 10,
 }

@@ -62,7 +62,7 @@ public class PwAndIdInput : MonoBehaviour
                 // keeps the transfer.
                 NetworkManager.Instance.SaveUserId((result as MessageChangeDeviceHK).UserId);
 
-                SimpleDialogManager.Instance.PopUp(DialogParam.BUTTON_NUM.ONE, TextData.Change("CHANGE_DEVICE_HK_SUCCESS"), () =>
+                SimpleDialogManager.Instance.PopUp(DialogParam.BUTTON_NUM.ONE, TextResources.Change("CHANGE_DEVICE_HK_SUCCESS"), () =>
                 {
                     SimpleDialogManager.Instance.Exit();
                     // ログインシーン使用時は影響なし、通常時には初期ページに戻す
@@ -84,7 +84,7 @@ public class PwAndIdInput : MonoBehaviour
                         // ID, password and combined failures all show one message and clear both
                         // fields, so the user cannot tell which was wrong.
                         case StatusCode.CHANGE_DEVICE_HK_PW_NG:
-                            text = TextData.Change("CHANGE_DEVICE_HK_ID_AND_PW_NG");
+                            text = TextResources.Change("CHANGE_DEVICE_HK_ID_AND_PW_NG");
                             isErasePw = true;
                             isEraseId = true;
                             break;
@@ -100,12 +100,12 @@ public class PwAndIdInput : MonoBehaviour
                             // Needs both inputs cached by earlier change events; a field never
                             // edited is still null here.
                             _input_id.value = string.Empty;
-                            _input_id.defaultText = TextData.Change("CHANGE_DEVICE_HK_INPUT_ID");
+                            _input_id.defaultText = TextResources.Change("CHANGE_DEVICE_HK_INPUT_ID");
                         }
                         if (isErasePw)
                         {
                             _input_pw.value = string.Empty;
-                            _input_pw.defaultText = TextData.Change("CHANGE_DEVICE_HK_INPUT_PW");
+                            _input_pw.defaultText = TextResources.Change("CHANGE_DEVICE_HK_INPUT_PW");
                         }
                     });
 

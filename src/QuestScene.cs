@@ -734,7 +734,7 @@ public class QuestScene : MonoBehaviour
                 break;
             case DrawState.Match:
                 Debug.Log("DrawState.Match");
-                if (m_MatchInfo.m_InfoState == QuestMatchInfo.MatchInfoState.Set)
+                if (m_MatchInfo.m_InfoState == QuestMatchInfo.MatchInfoState.MatchInfo)
                 {
                     // State and panels are swapped while the screen is faded out, so the change is
                     // not visible.
@@ -750,7 +750,7 @@ public class QuestScene : MonoBehaviour
                 }
                 else
                 {
-                    // Outside the Set state, back closes only the item dialog and stays on the
+                    // Outside the MatchInfo state, back closes only the item dialog and stays on the
                     // match screen.
                     m_MatchInfo.m_InfoState = QuestMatchInfo.MatchInfoState.MatchInfo;
                     m_MatchInfo.CloseItemUseDialog();

@@ -43,8 +43,8 @@ public class RaidRankingListAwardAddItem : MonoBehaviour
 
 		ItemUtility.UpdateItemIcon(player, "item_icon00_player_2");
 
-		PlayerData playerData = PlayerData.Get(player_id);
-		RarityData rarityData = RarityData.Get(playerData.rarity_id);
+		PlayerData playerData = Players.Get(player_id);
+		RarityData rarityData = Rarities.Get(playerData.rarity_id);
 
 		m_rarity.color = PlayerDataUtility.GetPlayerRarityColor(playerData.player_id);
 		// The rarity sprite is 21 units wide per star, so a rarity of 3 gives a 63 by 21 strip.
@@ -83,7 +83,7 @@ public class RaidRankingListAwardAddItem : MonoBehaviour
 		m_item_Sprite[itemCount].enabled = true;
 		m_cnt_Label[itemCount].enabled = true;
 
-		ItemData itemData = ItemData.Get(item_id);
+		ItemData itemData = Items.Get(item_id);
 		ItemUtility.UpdateItemIcon(m_item_Sprite[itemCount], ItemUtility.GetItemSpriteName(item_id, true));
 
 		m_cnt_Label[itemCount].text = string.Format(TextDataManager.Change("COMMON_ITEM_NUMBER"), "", cnt.ToString());

@@ -131,8 +131,8 @@ public class RaidRankingListItemAward : MonoBehaviour
 
 		ItemUtility.UpdateItemIcon(player, "item_icon00_player_2");
 
-		PlayerData playerData = PlayerData.Get(player_id);
-		RarityData rarityData = RarityData.Get(playerData.rarity_id);
+		PlayerData playerData = Players.Get(player_id);
+		RarityData rarityData = Rarities.Get(playerData.rarity_id);
 
 		m_rarity.color = PlayerDataUtility.GetPlayerRarityColor(playerData.player_id);
 		m_rarity.SetDimensions((21 * rarityData.rarity), 21);
@@ -232,7 +232,7 @@ public class RaidRankingListItemAward : MonoBehaviour
 					m_item_Sprite[itemCount].enabled = true;
 					m_cnt_Label[itemCount].enabled = true;
 
-					ItemData itemData = ItemData.Get(list[i].item_id);
+					ItemData itemData = Items.Get(list[i].item_id);
 					ItemUtility.UpdateItemIcon(m_item_Sprite[itemCount], ItemUtility.GetItemSpriteName(itemData.item_id, true));
 
 					m_cnt_Label[itemCount].text = string.Format(TextDataManager.Change ("COMMON_ITEM_NUMBER"), "", list[i].count.ToString ());//"×" + list[i].count.ToString();

@@ -107,7 +107,7 @@ public class RaidRankingListItemMission : MonoBehaviour
 			else if (award.item_id > 0)
 			{
 				m_playerOrItem_Id[index] = award.item_id;
-				ItemUtility.UpdateItemIcon(m_icon[index], ItemData.Get(m_playerOrItem_Id[index]).icon);
+				ItemUtility.UpdateItemIcon(m_icon[index], Items.Get(m_playerOrItem_Id[index]).icon);
 				m_icon[index].gameObject.SetActive(true);
 				
 				m_playerOrItem_count[index] = award.count;
@@ -120,8 +120,8 @@ public class RaidRankingListItemMission : MonoBehaviour
 				string name2 = null;
 				if (award.player_id > 0)
 				{
-					PlayerData playerData = PlayerData.Get(award.player_id);
-					RarityData rarityData = RarityData.Get(playerData.rarity_id);
+					PlayerData playerData = Players.Get(award.player_id);
+					RarityData rarityData = Rarities.Get(playerData.rarity_id);
 					var rarityColorString = PlayerDataUtility.GetPlayerRarityColorString(playerData.player_id);
 					name = playerData.name;
 					name += string.Format(TextDataManager.Change("COMMON_PLAYERS_SEASON"), playerData.season);

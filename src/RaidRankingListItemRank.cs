@@ -97,7 +97,7 @@ public class RaidRankingListItemRank : MonoBehaviour
 		m_Level.text += level.ToString();
 
 		// ロゴ
-		m_Logo.spriteName = OriginalTeamData.Get(original_team_id).team_logo_id;
+		m_Logo.spriteName = OriginalTeams.Get(original_team_id).team_logo_id;
 
 		m_parentView = parentView;
 	}

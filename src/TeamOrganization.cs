@@ -301,7 +301,7 @@ public class TeamOrganization : TeamOrganizationBase {
 			{
 				// Models are created one at a time by waiting for each coroutine. SetUpPlayerData
 				// at the end runs only after all of them exist.
-				yield return StartCoroutine(m_teamPlayerSetting.CreatePlayer(userPlayerIdArray[i], playerIdArray[i], uniformNumArray[i], OriginalTeamId, m_modelLocalPositionArray[i], m_teamPlayerSetting.UserPlayerRotation[i]));
+				yield return StartCoroutine(m_teamPlayerSetting.CreatePlayer(userPlayerIdArray[i], playerIdArray[i], uniformNumArray[i], OriginalTeamId, m_modelLocalPositionArray[i], m_teamPlayerSetting.UserPlayerRotation[i], new Vector3(70, 70, 70)));
                 m_TeamScene.SetKillerPlayerEffect(i, userPlayerIdArray[i], m_modelLocalPositionArray[i]);
             }
 		}
@@ -313,7 +313,7 @@ public class TeamOrganization : TeamOrganizationBase {
 				// 選手データが設定されているか判断
 				if (0 <= playerIdArray[i])
 				{
-					yield return StartCoroutine(m_teamPlayerSetting.CreatePlayer(userPlayerIdArray[i], playerIdArray[i], uniformNumArray[i], OriginalTeamId, m_modelLocalPositionArray[i], m_teamPlayerSetting.UserPlayerRotation[i]));
+					yield return StartCoroutine(m_teamPlayerSetting.CreatePlayer(userPlayerIdArray[i], playerIdArray[i], uniformNumArray[i], OriginalTeamId, m_modelLocalPositionArray[i], m_teamPlayerSetting.UserPlayerRotation[i], new Vector3(70, 70, 70)));
                     // Effects use positions 0 to 4, so bench index i maps to i - 5.
                     m_TeamScene.SetKillerPlayerEffect(i - 5, userPlayerIdArray[i], m_modelLocalPositionArray[i-5]);
                 }

@@ -238,7 +238,7 @@ public abstract class TeamOrganizationBase : MonoBehaviour
             UserPlayerData upd = TeamUtility.GetUserPlayerData(in_userPlayerId);
             TeamUtility.SetUserPlayerData(upd);
 
-            PlayerData pDate = TeamUtility.GetPlayerData(upd.player_id);
+            TeamUtility.GetPlayerData(upd.player_id);
             iBase.SetupData(false, true);
         }
     }
@@ -503,7 +503,7 @@ public abstract class TeamOrganizationBase : MonoBehaviour
     {
         // Taken before any ChangeTeamMember call. Both loops below therefore find the slots each
         // player held before the swap, even after the first loop has rewritten one slot.
-        UserPlayerData[] upd = TeamUtility.SearchPlayerId(isStarting: false);
+        UserPlayerData[] upd = TeamUtility.SearchPlayerId(false);
         
         // 交換される片方に選手の設定がない可能性がある
         var afterPlayerData = Players.Get(PopUpGroup.AfterItem.SelectUserPlayerData.player_id);
@@ -637,7 +637,7 @@ public abstract class TeamOrganizationBase : MonoBehaviour
             int beforeUserPlayerId = PopUpGroup.BeforeItem.SelectUserPlayerData == null ? 0 : PopUpGroup.BeforeItem.SelectUserPlayerData.user_player_id;
             int afterUserPlayerId = PopUpGroup.AfterItem.SelectUserPlayerData.user_player_id;
 
-            _TeamButtonAccess.SetTotalData(true, isSub: false);
+            _TeamButtonAccess.SetTotalData(true, false);
             PopUpGroup.gameObject.SetActive(false);
             PopUpGroup.Reset();
 
@@ -827,7 +827,7 @@ public abstract class TeamOrganizationBase : MonoBehaviour
 
         m_selectListIndex = upd.user_player_id;
 
-        upd2.AddRange(TeamUtility.SearchPlayerId(utd, isStarting: false));
+        upd2.AddRange(TeamUtility.SearchPlayerId(utd, false));
         m_isDup = false;
 
         // Indices 0–4 are starters and 5 onward are the rest, so only the shown group is searched
@@ -858,7 +858,7 @@ public abstract class TeamOrganizationBase : MonoBehaviour
         }
 
         TeamUtility.SetUserPlayerData(upd);
-        PlayerData pd = TeamUtility.GetPlayerData(upd.player_id);
+        TeamUtility.GetPlayerData(upd.player_id);
         // in_modelCreateEnd runs after the model exists, or immediately when a model is already
         // present.
         if (!m_isDup)

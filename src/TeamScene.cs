@@ -706,7 +706,7 @@ public class TeamScene : MonoBehaviour
 
 			m_teamBase.StepChange = StepChange;
 			// ListReset keeps the search order only when a position is selected, or when the sort
-			// type is neither Position nor Stamina_Bench. Otherwise it falls back to starters and
+			// type is neither None nor Stamina_Bench. Otherwise it falls back to starters and
 			// bench first. BackStep's MemberSort case uses the same rule.
 			m_teamBase.ListReset = delegate
 			{
@@ -714,7 +714,7 @@ public class TeamScene : MonoBehaviour
 
 				if (m_teamBase.IsUser)
 				{
-					if (tempSearch.IsSelectPosition || (tempSearch.SearchConditionIndex != SearchPopupGroup.PlayerSortType.Position && tempSearch.SearchConditionIndex != SearchPopupGroup.PlayerSortType.Stamina_Bench))
+					if (tempSearch.IsSelectPosition || (tempSearch.SearchConditionIndex != SearchPopupGroup.PlayerSortType.None && tempSearch.SearchConditionIndex != SearchPopupGroup.PlayerSortType.Stamina_Bench))
 					{
 						m_memberList.setOriginalData(new ArrayList(TeamUtility._UserPlayerDataArray), true);
 					}
@@ -1216,7 +1216,7 @@ public class TeamScene : MonoBehaviour
 				{
 					SearchPopupGroup tempSearch = SearchWindowComponent;
 
-					if (tempSearch.IsSelectPosition || (tempSearch.SearchConditionIndex != SearchPopupGroup.PlayerSortType.Position && tempSearch.SearchConditionIndex != SearchPopupGroup.PlayerSortType.Stamina_Bench))
+					if (tempSearch.IsSelectPosition || (tempSearch.SearchConditionIndex != SearchPopupGroup.PlayerSortType.None && tempSearch.SearchConditionIndex != SearchPopupGroup.PlayerSortType.Stamina_Bench))
 					{
 						m_memberList.setOriginalData(new ArrayList(TeamUtility._UserPlayerDataArray), true);
 					}

@@ -154,7 +154,7 @@ public class TutorialScene : MonoBehaviour
             // オープニング
 
             // 球場ロード
-            yield return StartCoroutine(mStadium.Initial(mStadiumSpawn, isEqualize: false, textureId: Scroll.TEXTURE_ID.NBA, teamId: Singleton<GameStateManager>.Instance.User.Value.original_team_id, isPower: false));
+            yield return StartCoroutine(mStadium.Initial(mStadiumSpawn, isUseOriginScreen: false, textureId: Scroll.TEXTURE_ID.MELTANIA, originTeamId: Singleton<GameStateManager>.Instance.User.Value.original_team_id, isChampionsWin: false));
             // Texture loading must finish before ChangeScreenTexture below, which indexes
             // mTextureList directly.
             yield return StartCoroutine(LoadingPlayerTextureForOP());
@@ -164,7 +164,7 @@ public class TutorialScene : MonoBehaviour
             // エンディング
 
             // 球場ロード
-            yield return StartCoroutine(mStadium.Initial(mStadiumSpawn, isEqualize: false, textureId: Scroll.TEXTURE_ID.CLUTCH_TIME, teamId: Singleton<GameStateManager>.Instance.User.Value.original_team_id, isPower: false));
+            yield return StartCoroutine(mStadium.Initial(mStadiumSpawn, isUseOriginScreen: false, textureId: Scroll.TEXTURE_ID.CLUTCH_TIME, originTeamId: Singleton<GameStateManager>.Instance.User.Value.original_team_id, isChampionsWin: false));
             yield return StartCoroutine(LoadingPlayerTextureForED());
         }
 

@@ -189,14 +189,6 @@ public static class Utility
 	}
 
 	/// <summary>
-	/// 今から date までの時間（過ぎていれば負）
-	/// </summary>
-	public static TimeSpan GetSpanFromNowTo(this DateTime date)
-	{
-		return date - DateTime.Now;
-	}
-
-	/// <summary>
 	/// unix 秒 → UTC 時刻
 	/// </summary>
 	public static DateTime ToUtcDateTime(long unixTime)

@@ -643,6 +643,7 @@ namespace Network
 	/// </summary>
 	public enum EntryStatus : int
 	{
+		None = -1,		// エントリー状態なし（エントリー失敗）
 		CannotEntry = 0,// エントリー不可（あらかじめ決めたレベルなど）
 		NoEntry,		// エントリーしていない
 		Entried,		// エントリー済み

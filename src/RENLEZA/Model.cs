@@ -806,7 +806,7 @@ namespace RENLEZA
                 return isOk;
             }
 
-            public static List<ItemData> GetBreakthroughItems( UserPlayerData baseUserPlayer )
+            public static List<ItemData> GetBreakthroughItems( this UserPlayerData baseUserPlayer )
             {
                 return GetBreakthroughItems( GameStateManager.Instance.UserItemStacks.Value, baseUserPlayer );
             }

@@ -224,7 +224,7 @@ namespace Training
 		/// <value>ビューのタイトル。</value>
 		public override string Title
 		{
-			get { return DataBase.Text.Change(Scene.Personal.ActiveMethod.GetLabel()); }
+			get { return DataBase.TextResources.Change(Scene.Personal.ActiveMethod.GetLabel()); }
 		}
 
 		[Range(0.1f, 5.0f), Header("Level Up Animation")]

@@ -537,12 +537,12 @@ namespace Training
                     string message = null;
                     message = TextResources.Change("TRAINING_COST_LACK_MESSAGE_GO_SHOP");
                     dialog.PopUp(DialogParam.BUTTON_NUM.TWO, message,
-                        OnOK: () =>
+                        _rightCallback: () =>
                         {
                             dialog.Exit();
                             Singleton<GameStateManager>.Instance.GotoScene(GameScene.Shop, false); 
                         },
-                        OnCancel: () => { dialog.Exit(); });
+                        _leftCallback: () => { dialog.Exit(); });
                 }
                 return false;
             }
@@ -559,11 +559,11 @@ namespace Training
                 SimpleDialogManager dialog = SimpleDialogManager.Instance;
                 string message = TextResources.Change("TRAINING_MESSAGE_ERROR_PLAYERS_LEVEL_MAX");
                 dialog.PopUp(DialogParam.BUTTON_NUM.ONE, message,
-                    OnOK: () =>
+                    _rightCallback: () =>
                     {
                         dialog.Exit();
                     },
-                    OnCancel: null);
+                    _leftCallback: null);
                 
                 return false;
             }

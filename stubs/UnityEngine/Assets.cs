@@ -52,7 +52,9 @@ namespace UnityEngine
 				if (type.IsInstanceOfType(g)) l.Add(g);
 				foreach (var c in g.m_comps) if (type.IsInstanceOfType(c)) l.Add(c);
 			}
-			return l.ToArray();
+			var a = (Object[])Array.CreateInstance(type, l.Count);
+			l.CopyTo(a);
+			return a;
 		}
 		public static T[] FindObjectsOfTypeAll<T>() where T : Object { return Array.ConvertAll(FindObjectsOfTypeAll(typeof(T)), o => (T)o); }
 
@@ -62,6 +64,9 @@ namespace UnityEngine
 			if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
 			{
 				var g = new GameObject(name) { m_asset = true, m_placeholder = true };
+				// A prefab named after a behaviour of the game carries it, as a scene object does.
+				var main = World.FindType(name, typeof(MonoBehaviour));
+				if (main != null) g.AddComponent(main);
 				if (t == typeof(GameObject)) return g;
 				return g.GetComponent(t);
 			}

@@ -15,6 +15,16 @@ namespace UnityEngine
 	public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
 	public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
 
+	static class RuntimeSetup
+	{
+		// Unity's Mono runtime carries the code-page encodings (zip entry names use IBM437); .NET registers them on demand.
+		[System.Runtime.CompilerServices.ModuleInitializer]
+		internal static void Init()
+		{
+			Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
+		}
+	}
+
 	public static class Application
 	{
 		static string Root

@@ -80,7 +80,14 @@ namespace UnityEngine
 			foreach (var o in World.FindAll(typeof(T), false)) l.Add((T)o);
 			return l.ToArray();
 		}
-		public static Object[] FindObjectsOfType(Type type) { return new List<Object>(World.FindAll(type, false)).ToArray(); }
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			// Like Unity, the array is of the type asked for, so `as T[]` works.
+			var l = new List<Object>(World.FindAll(type, false));
+			var a = (Object[])Array.CreateInstance(type, l.Count);
+			l.CopyTo(a);
+			return a;
+		}
 	}
 
 	public sealed class GameObject : Object

@@ -313,7 +313,8 @@ namespace UnityEngine
 		}
 		static GameObject Child(GameObject parent, string name)
 		{
-			var g = new GameObject(name);
+			// Blank scene content: asking it for a component gives one, as a placeholder prefab does.
+			var g = new GameObject(name) { m_placeholder = true };
 			g.m_tr.m_parent = parent.m_tr;
 			parent.m_tr.m_children.Add(g.m_tr);
 			g.layer = parent.layer;
@@ -438,6 +439,7 @@ namespace UnityEngine
 			map[src] = g;
 			map[src.m_tr] = g.m_tr;
 			g.m_active = src.m_active;
+			g.m_placeholder = src.m_placeholder;
 			g.tag = src.tag;
 			g.layer = src.layer;
 			g.m_tr.m_lp = src.m_tr.m_lp;

@@ -157,7 +157,7 @@ namespace RENLEZA.Breakthrough
 			CurrentViewType = ViewType.None;
 		
 			// ゲームを始める前の初期化を行います。
-			Singleton<GameStateManager>.Instance.StartGame( Initialize, isDisplayUIHeaderFooter: false, isSkipQuestInfo: false );
+			Singleton<GameStateManager>.Instance.StartGame( Initialize, false, false );
 			Singleton<GrandMenuManager>.Instance.BackCallback = Back;
 
 			DebugManager.GetInstance();

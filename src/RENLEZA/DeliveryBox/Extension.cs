@@ -24,12 +24,12 @@ namespace RENLEZA.DeliveryBox
         }
 
         /// <summary>
-        /// expires_at_time is compared to UtcNow, so it must be in UTC; a past time gives a
-        /// negative span.
+        /// The time (local, as Utility.ToDateTime gives it, or UTC) is taken to UTC and compared to
+        /// UtcNow; a past time gives a negative span.
         /// </summary>
-        public static TimeSpan GetSpanFromNowTo(DateTime toDateTime)
+        public static TimeSpan GetSpanFromNowTo(this DateTime toDateTime)
         {
-            return toDateTime - DateTime.UtcNow;
+            return toDateTime.ToUniversalTime() - DateTime.UtcNow;
         }
 
         public static TimeSpan GetSpanToExpire(this Network.DeliveryBoxItemData deliveryItem)

@@ -120,7 +120,7 @@ namespace RENLEZA.Transfer
 				m_highRarityObject.SetActive(0 < highRarityItems.Count<UserPlayerData>());
 			}
 
-			m_messageLabel.text = string.Format(DataBase.Text.Change("DELIVERYBOX_SALE_CHACK"), m_scene.Model.AcquireTeamPoint);
+			m_messageLabel.text = string.Format(DataBase.TextResources.Change("DELIVERYBOX_SALE_CHACK"), m_scene.Model.AcquireTeamPoint);
 
 			//	演出開始
 			PlayTween(false);

@@ -415,7 +415,7 @@ namespace RENLEZA.Transfer
 		/// <param name="e">イベント引数。</param>
 		private void OnTransfered(Model sender, TransferedEventArgs e)
 		{
-			var message = DataBase.Text.Change("TRANS_FINISH_MESSAGE");
+			var message = DataBase.TextResources.Change("TRANS_FINISH_MESSAGE");
 			Debug.Log("<color=gray>" + message + "</color>");
 
 			var dialog = SimpleDialogManager.Instance;

@@ -56,7 +56,7 @@ namespace RENLEZA.Championship.FinalResult
 			var message = TextResources.Change(locon.Key);
 			// The category name fills the only format slot in the localized text that comes before
 			// the rank.
-			var name = userResult.entry_category.GetName(false);
+			var name = CategoryUtility.GetName(userResult.entry_category, false);
 			locon.Label.text = string.Format(message, name);
 
 			// Digits from a previous Setup are destroyed before new ones are created.
