@@ -9,6 +9,7 @@ using DataBase;
 using System.Runtime.CompilerServices;
 using RENLEZA.Championship.Competitions;
 
+[RequireComponent(typeof(AssetBundleDownloader))]
 public partial class GameStateManager : Singleton<GameStateManager> {
 	private GameScene scene = GameScene.Top;
 	private GameScene prevScene = GameScene.Top;

@@ -6,8 +6,9 @@ using UnityEngine;
 
 /// <summary>
 /// ユーザー登録シーン
-/// A new user enters a nickname and picks an original team, and the sign-up stores the new user
-/// ID on the device before going on to the top scene (which starts the tutorial). The same scene
+/// A new user enters a nickname, and the sign-up stores the new user ID on the device before going
+/// on to the top scene (which starts the tutorial). The team list is master data, which a new
+/// device only gets at its first login, so the team is picked later with TeamChange. The same scene
 /// changes the nickname (GameScene.NameChange) or the team (GameScene.TeamChange) of an existing
 /// user. A user moving from another device enters the transfer ID and password instead.
 /// </summary>
@@ -94,7 +95,7 @@ public class SignUpScene : MonoBehaviour
         }
 
         nameGroup.SetActive(m_mode != Mode.TeamChange);
-        teamGroup.SetActive(m_mode != Mode.NameChange);
+        teamGroup.SetActive(m_mode == Mode.TeamChange);
 
         nameInput.value = m_nickname;
         DrawTeamName();
@@ -102,7 +103,7 @@ public class SignUpScene : MonoBehaviour
 
         Singleton<FadeManager>.Instance.FadeIn(0.5f, null);
 
-        if (m_mode != Mode.NameChange)
+        if (m_mode == Mode.TeamChange)
         {
             // The team logos start with the eastern conference.
             selectTeam.Active = true;
@@ -135,11 +136,11 @@ public class SignUpScene : MonoBehaviour
     }
 
     /// <summary>
-    /// Both a nickname and a team are needed before the decision button can be pressed.
+    /// A nickname, and for a team change a team, are needed before the decision button can be pressed.
     /// </summary>
     private void CheckStatus()
     {
-        decisionButton.isEnabled = !string.IsNullOrEmpty(m_nickname) && m_originalTeamId != 0;
+        decisionButton.isEnabled = !string.IsNullOrEmpty(m_nickname) && (m_mode != Mode.TeamChange || m_originalTeamId != 0);
     }
 
     /// <summary>
@@ -147,7 +148,7 @@ public class SignUpScene : MonoBehaviour
     /// </summary>
     public void OnDecision()
     {
-        if (m_isSending || string.IsNullOrEmpty(m_nickname) || m_originalTeamId == 0)
+        if (m_isSending || string.IsNullOrEmpty(m_nickname) || (m_mode == Mode.TeamChange && m_originalTeamId == 0))
         {
             return;
         }

@@ -155,8 +155,10 @@ public partial class Server
 		}
 		response["result_code"] = code;
 		response["time"] = now;
-		response["master_data_hash"] = MasterHash;
-		response["operation_data_hash"] = OperationHash;
+		// The data downloads answer "dummy", which leaves the client's update flags as its login set them.
+		bool download = path == "app/get_master_data" || path == "app/get_operation_data";
+		response["master_data_hash"] = download ? "dummy" : MasterHash;
+		response["operation_data_hash"] = download ? "dummy" : OperationHash;
 		return response;
 	}
 

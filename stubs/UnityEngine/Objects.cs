@@ -95,6 +95,7 @@ namespace UnityEngine
 		internal readonly List<Component> m_comps = new List<Component>();
 		internal Transform m_tr;
 		internal bool m_active = true, m_asset, m_placeholder, m_keep;
+		internal int m_fillDepth;
 		string m_tag = "Untagged";
 
 		public GameObject() : this("New Game Object") { }
@@ -420,6 +421,8 @@ namespace UnityEngine
 				if (part.Length == 0) continue;
 				Transform next = null;
 				foreach (var c in t.m_children) if (c.m_go.name == part) { next = c; break; }
+				// Blank scene content holds the named child the code looks for, itself blank.
+				if (next == null && t.m_go.m_placeholder) next = World.Child(t.m_go, part).m_tr;
 				if (next == null) return null;
 				t = next;
 			}

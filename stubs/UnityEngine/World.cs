@@ -13,7 +13,6 @@ namespace UnityEngine
 		internal static readonly List<MonoBehaviour> Behaviours = new List<MonoBehaviour>();
 		static readonly List<Object> s_destroyQueue = new List<Object>();
 		static readonly List<KeyValuePair<Object, float>> s_delayed = new List<KeyValuePair<Object, float>>();
-		static int s_fillDepth;
 		const BindingFlags Inst = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
 		internal static void Register(GameObject go) { All.Add(go); }
@@ -281,40 +280,47 @@ namespace UnityEngine
 
 		static void Fill(Component c)
 		{
-			var t = c.GetType();
-			if (t.Assembly == typeof(Object).Assembly) return;
-			bool deep = s_fillDepth < MaxFillDepth;
-			s_fillDepth++;
-			try
-			{
-				foreach (var f in SerializedFields(t))
-				{
-					var ft = f.FieldType;
-					if (c.m_destroyed || c.m_go == null || c.m_go.m_destroyed) return;
-					if ((ft.IsArray || (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))) && Storable(ft))
-					{
-						if (f.GetValue(c) == null) f.SetValue(c, ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : Activator.CreateInstance(ft));
-						continue;
-					}
-					if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft)) continue;
-					if (f.GetValue(c) is Object cur && cur) continue;
-					Object v = null;
-					if (ft != typeof(GameObject))
-						for (var tr = c.m_go.m_tr; tr != null && v == null; tr = tr.m_parent) v = tr.m_go.Raw(ft);
-					if (v == null && deep)
-					{
-						if (ft == typeof(GameObject)) v = Child(c.m_go, f.Name);
-						else if (!ft.IsAbstract) v = Add(Child(c.m_go, f.Name), ft, true);
-					}
-					if (v != null) f.SetValue(c, v);
-				}
-			}
-			finally { s_fillDepth--; }
+			if (c.GetType().Assembly == typeof(Object).Assembly) return;
+			Fill(c, c.m_go, c.m_go.m_fillDepth < MaxFillDepth, 0);
 		}
-		static GameObject Child(GameObject parent, string name)
+		static void Fill(object o, GameObject go, bool deep, int nest)
+		{
+			foreach (var f in SerializedFields(o.GetType()))
+			{
+				var ft = f.FieldType;
+				if (go.m_destroyed || (o is Component c && c.m_destroyed)) return;
+				if ((ft.IsArray || (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))) && Storable(ft))
+				{
+					if (f.GetValue(o) == null) f.SetValue(o, ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : Activator.CreateInstance(ft));
+					continue;
+				}
+				if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft))
+				{
+					// A plain [Serializable] class is always there after loading, with its own fields filled.
+					if (ft.IsClass && ft != typeof(string) && !typeof(Object).IsAssignableFrom(ft) && Storable(ft) && nest < MaxFillDepth)
+					{
+						var inner = f.GetValue(o) ?? Activator.CreateInstance(ft, true);
+						f.SetValue(o, inner);
+						Fill(inner, go, deep, nest + 1);
+					}
+					continue;
+				}
+				if (f.GetValue(o) is Object cur && cur) continue;
+				Object v = null;
+				if (ft != typeof(GameObject))
+					for (var tr = go.m_tr; tr != null && v == null; tr = tr.m_parent) v = tr.m_go.Raw(ft);
+				if (v == null && deep)
+				{
+					if (ft == typeof(GameObject)) v = Child(go, f.Name);
+					else if (!ft.IsAbstract) v = Add(Child(go, f.Name), ft, true);
+				}
+				if (v != null) f.SetValue(o, v);
+			}
+		}
+		internal static GameObject Child(GameObject parent, string name)
 		{
 			// Blank scene content: asking it for a component gives one, as a placeholder prefab does.
-			var g = new GameObject(name) { m_placeholder = true };
+			var g = new GameObject(name) { m_placeholder = true, m_fillDepth = parent.m_fillDepth + 1 };
 			g.m_tr.m_parent = parent.m_tr;
 			parent.m_tr.m_children.Add(g.m_tr);
 			g.layer = parent.layer;
@@ -440,6 +446,7 @@ namespace UnityEngine
 			map[src.m_tr] = g.m_tr;
 			g.m_active = src.m_active;
 			g.m_placeholder = src.m_placeholder;
+			g.m_fillDepth = src.m_fillDepth;
 			g.tag = src.tag;
 			g.layer = src.layer;
 			g.m_tr.m_lp = src.m_tr.m_lp;

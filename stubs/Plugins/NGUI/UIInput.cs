@@ -45,6 +45,12 @@ public class UIInput : MonoBehaviour
 		if (enabled) Run(onSubmit);
 	}
 
+	// Typed text reaches the selected input as this message.
+	void OnInput(string text)
+	{
+		if (enabled) value = mValue + text;
+	}
+
 	public void SaveValue()
 	{
 		if (!string.IsNullOrEmpty(savedAs)) PlayerPrefs.SetString(savedAs, mValue);
