@@ -1,3 +1,6 @@
+using System;
+using System.Linq;
+using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -7,11 +10,42 @@ namespace Game.Tests
 	public class SceneTests
 	{
 		[Fact]
-		public void GameSceneLabelsNameTheirScenes()
+		public void EveryLabelledGameSceneIsASceneThatLoads()
 		{
-			Assert.Equal("TitleScene", GameScene.Title.GetLabel());
-			Assert.Equal("SignUpScene", GameScene.TeamChange.GetLabel());
+			var game = typeof(GameScene).Assembly;
+			foreach (GameScene scene in Enum.GetValues(typeof(GameScene)))
+			{
+				string label = scene.GetLabel();
+				if (label == null) continue;
+				Assert.True(game.GetTypes().Any(t => t.Name == label && typeof(MonoBehaviour).IsAssignableFrom(t)), label);
+			}
 			Assert.Null(GameScene.MenuKind.GetLabel());
+		}
+
+		[Fact]
+		public void AReturningPlayersStartTapReachesTheTopScreen()
+		{
+			Play.Start(1);
+			Play.Tap("TitleScene", "OnClick");
+			string screen = Play.Tap("TitleScene", "GameStart");
+			Assert.Equal("TopScene", Application.loadedLevelName);
+			Assert.Contains("GrandMenuManager/m_Level: 3", screen);
+			Assert.Contains(": 5,000", screen);
+		}
+
+		[Fact]
+		public void ANewPlayerAgreesSignsUpAndIsLoggedIn()
+		{
+			Play.Start(-1);
+			string screen = Play.Tap("TitleScene", "GameStart");
+			Assert.Contains("m_SimpleText: TITLE_AGREE", screen);
+			Play.Tap("SimpleDialogManager(Clone)", "OnClickRight");
+			Assert.Equal("SignUpScene", Application.loadedLevelName);
+			Play.Tap("nameInput", "OnInput", "Rookie");
+			Play.Tap("SignUpScene", "OnInputNameChange");
+			Play.Tap("SignUpScene", "OnDecision");
+			Assert.True(NetworkManager.Instance.UserId > 0);
+			Assert.Equal("Rookie", Singleton<GameStateManager>.Instance.User.Value.nickname);
 		}
 	}
 }

@@ -37,13 +37,13 @@ public abstract class UIRect : MonoBehaviour
 
 	public abstract float alpha { get; set; }
 
-	/// <summary>The nearest UIRect above this one.</summary>
+	/// <summary>The nearest UIRect above this one; in blank scene content, where none encloses it, the rect itself.</summary>
 	public UIRect parent
 	{
 		get
 		{
 			var p = transform.parent;
-			return p == null ? null : p.GetComponentInParent<UIRect>();
+			return (p == null ? null : p.GetComponentInParent<UIRect>()) ?? this;
 		}
 	}
 

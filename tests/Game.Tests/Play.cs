@@ -1,0 +1,38 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// One game for the whole run, as the host plays it: the server stand-in in-process on a free
+	/// loopback port, the client pointed at it and at a fresh data folder.
+	/// </summary>
+	static class Play
+	{
+		static Play()
+		{
+			var server = GameServer.GameServerHost.Start(0);
+			Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Urls.First() + "/");
+			string data = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+			Environment.SetEnvironmentVariable("GAME_DATA_PATH", data);
+		}
+
+		public static void Start(int userId)
+		{
+			if (userId < 0) NetworkManager.Instance.DeleteUserId();
+			else NetworkManager.Instance.SaveUserId(userId);
+			Application.LoadLevel("TitleScene");
+			Player.Settle();
+		}
+
+		/// <summary>Taps, runs frames until nothing is pending, and returns the screen.</summary>
+		public static string Tap(string name, string method, string argument = null)
+		{
+			if (!Player.Tap(name, method, argument)) throw new InvalidOperationException("no such object: " + name + "\n" + Player.Screen());
+			Player.Settle();
+			return Player.Screen();
+		}
+	}
+}
