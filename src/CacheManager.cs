@@ -10,6 +10,12 @@ public class CacheManager : Singleton<CacheManager>
 	void Awake()
 	{
 		m_teamLogoCache = GetComponent<TeamLogoCache>();
+		// Made by Singleton (not from a prefab): the cache and its loader are added here.
+		if (m_teamLogoCache == null)
+		{
+			gameObject.AddComponent<AssetBundleLoader>();
+			m_teamLogoCache = gameObject.AddComponent<TeamLogoCache>();
+		}
 	}
 
 	public TeamLogoCache TeamLogo { get { return m_teamLogoCache; } }

@@ -86,12 +86,18 @@ public class CutSceneCompareAbility : MonoBehaviour
 	public void SetupSelectedTarget( GameObject target )
 	{
 		mTarget = target;
-		mMarkSprite.gameObject.SetActive( mTarget != null );
+		if( mMarkSprite != null )
+		{
+			mMarkSprite.gameObject.SetActive( mTarget != null );
+		}
 	}
 
 	public void SetMarkAlpha( float alpha )
 	{
-		mMarkSprite.alpha = alpha;
+		if( mMarkSprite != null )
+		{
+			mMarkSprite.alpha = alpha;
+		}
 	}
 
 	/// <summary>

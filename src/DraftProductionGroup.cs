@@ -81,6 +81,8 @@ public class DraftProductionGroup : MonoBehaviour
 	{
 		m_scene = in_scene;
 		m_isPlaying = true;
+		// The production is laid out for 16:9; the back step to the result resets the camera.
+		m_scene.CameraSetAspect(true);
 
 		for(int i = 0; i < in_players.Length && m_isPlaying; i++)
 		{
@@ -100,10 +102,19 @@ public class DraftProductionGroup : MonoBehaviour
 		}
 
 		// A skip has already moved the scene on, so only a production that ran to its end does.
+		// In the tutorial no draft was chosen: the navi explains the draw and leads on instead.
 		if(m_isPlaying)
 		{
 			m_isPlaying = false;
-			m_scene.BackDraftStep();
+			if(!Singleton<GameStateManager>.Instance.IsFinishTutorial)
+			{
+				Singleton<TutorialManager>.Instance.Initial(Tutorial.STATE.DRAFT);
+				Singleton<TutorialManager>.Instance.ShowDraftTutorial();
+			}
+			else
+			{
+				m_scene.BackDraftStep();
+			}
 		}
 	}
 

@@ -10,6 +10,7 @@ using System.Runtime.CompilerServices;
 using RENLEZA.Championship.Competitions;
 
 [RequireComponent(typeof(AssetBundleDownloader))]
+[RequireComponent(typeof(PurchaseEventListener))]
 public partial class GameStateManager : Singleton<GameStateManager> {
 	private GameScene scene = GameScene.Top;
 	private GameScene prevScene = GameScene.Top;

@@ -201,10 +201,12 @@ public class MatchGame : Singleton<MatchGame>
 	}
 
 	/// <summary>
-	/// 1 クォーター（全スキップなら残り全部）を判定し、試合シーンへ進む。全スキップは試合終了へ。
+	/// 1 クォーター（全スキップなら残り全部）を判定し、そのクォーターのプレビュー対象のプレイを試合シーンで再生する。
+	/// 全スキップは試合終了へ。最終クォーターの後はプレイバイプレイ（結果へのボタン）へ。
 	/// </summary>
 	private void PlayQuarter()
 	{
+		GameStateManager gsm = GameStateManager.Instance;
 		if (GameDecision.m_isAllSkip)
 		{
 			while (!GameDecision.EndGameCheck())
@@ -214,8 +216,15 @@ public class MatchGame : Singleton<MatchGame>
 			Finish();
 			return;
 		}
+		if (GameDecision.EndGameCheck())
+		{
+			gsm.CurrentQuaterNumber = (int)GameDecision.GetQuarterType();
+			gsm.GotoScene(GameScene.PlayByPlay, false);
+			return;
+		}
 		GameDecision.Game();
-		GameStateManager.Instance.GotoScene(GameScene.Match, false);
+		gsm.SceneMatchData = gsm.MatchDatas[gsm.MatchDatas.Count - 1].FindAll(data => data.isPreview);
+		gsm.GotoScene(GameScene.Match, false);
 	}
 
 	/// <summary>

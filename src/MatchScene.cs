@@ -543,7 +543,8 @@ public class MatchScene : MonoBehaviour
 			}
 			else
 			{
-				ChangeState(STATE.STATE_EVENT_SCENE_END);
+				// 再生するイベントが無ければ終了待ちをせずに次の処理へ進む
+				ChangeState(STATE.STATE_SELECT_CUT_SCENE_TYPE);
 			}			
 		}
 	}

@@ -303,8 +303,7 @@ public static class Utility
 		{
 			return null;
 		}
-		T[] components = obj.GetComponentsInChildren<T>(includeInactive);
-		return components.Length > 0 ? components[0] : null;
+		return obj.GetComponentInChildren<T>(includeInactive);
 	}
 
 	public static T GetComponentInChildren<T>(Component component, bool includeInactive = false) where T : Component

@@ -29,6 +29,10 @@ public static class GameServerHost
 		app.MapGet("/master_data.zip", () => Results.Bytes(server.MasterZip, "application/zip"));
 		app.MapGet("/operation_data/{file}", () => Results.Bytes(server.OperationZip, "application/zip"));
 		app.MapGet("/operation_data.zip", () => Results.Bytes(server.OperationZip, "application/zip"));
+		// Asset bundles: the art is not here, so every listed bundle is the same blank one (an empty file, whose
+		// MD5 is the hash android_assetbundles.csv names), zipped as the client's downloader unpacks it.
+		app.MapGet("/assetbundle/{hash}", (string hash) => server.Table("android_assetbundles").Any(r => r["hash"] == hash)
+			? Results.Bytes(server.BlankBundleZip, "application/zip") : Results.NotFound());
 		app.MapPost("/{**path}", async (HttpContext ctx, string path) =>
 		{
 			string body = await new StreamReader(ctx.Request.Body).ReadToEndAsync();
@@ -76,6 +80,7 @@ public partial class Server
 	public readonly JsonObject World;
 	public byte[] MasterZip { get; private set; }
 	public byte[] OperationZip { get; private set; }
+	public readonly byte[] BlankBundleZip = ZipEntry("bundle", new byte[0]);
 	public string MasterHash { get; private set; }
 	public string OperationHash { get; private set; }
 	readonly Dictionary<string, Func<Ctx, JsonObject>> handlers = new Dictionary<string, Func<Ctx, JsonObject>>();
@@ -176,6 +181,19 @@ public partial class Server
 				byte[] bytes = File.ReadAllBytes(file);
 				stream.Write(bytes, 0, bytes.Length);
 			}
+		}
+		return memory.ToArray();
+	}
+
+	static byte[] ZipEntry(string name, byte[] bytes)
+	{
+		using var memory = new MemoryStream();
+		using (var zip = new ZipArchive(memory, ZipArchiveMode.Create, true))
+		{
+			var entry = zip.CreateEntry(name, CompressionLevel.Optimal);
+			entry.LastWriteTime = new DateTimeOffset(2020, 1, 1, 0, 0, 0, TimeSpan.Zero);
+			using var stream = entry.Open();
+			stream.Write(bytes, 0, bytes.Length);
 		}
 		return memory.ToArray();
 	}

@@ -251,7 +251,8 @@ public partial class Server
 			var other = Other(c, "opponent_user_id");
 			if ((FriendshipState(c.UserId, other.I("user_id")) == 3) != friends) throw new Refuse(1202);
 			var u = UserData(c.U);
-			if (u.I("friendly_match_cnt") >= u.I("max_friendly_match_cnt")) throw new Refuse(1201);
+			// friendly_match_cnt is what is left of the day's matches against non-friends; friendly matches have no count.
+			if (!friends && u.I("friendly_match_cnt") <= 0) throw new Refuse(1201);
 			SpendPoint(u, "training_point", Constant("FRIENDLY_MATCH_TRAINING_POINT"), c.Now);
 			return Json.Obj(("transaction_id", Transaction(Json.Obj(("kind", prefix), ("user_id", c.UserId), ("opponent_user_id", other.I("user_id"))))));
 		});
@@ -262,7 +263,7 @@ public partial class Server
 			int mine = c.Int("user_score"), theirs = c.Int("opponent_score");
 			bool win = mine > theirs;
 			var u = UserData(rec);
-			u.Inc("friendly_match_cnt", 1);
+			if (!friends) u.Inc("friendly_match_cnt", -1);
 			rec["user_stats"].Inc(win ? "friendly_match_win" : "friendly_match_lose", 1);
 			int exp = Rules.I(win ? "friendly_match_win_exp" : "friendly_match_lose_exp");
 			var players = SaveMatchPlayers(c, rec, exp);
@@ -525,9 +526,10 @@ public partial class Server
 			return null;
 		});
 		On("friend/decline", c => RemoveFriendship(c, f => f.I("user_id") == c.Int("target_user_id") && f.I("target_user_id") == c.UserId && (string)f["state"] == "proposing"));
-		On("friend/cancel", c => RemoveFriendship(c, f => f.I("user_id") == c.UserId && f.I("target_user_id") == c.Int("target_user_id") && (string)f["state"] == "proposing"));
-		On("friend/withdraw", c => RemoveFriendship(c, f => (f.I("user_id") == c.UserId && f.I("target_user_id") == c.Int("target_user_id"))
-			|| (f.I("user_id") == c.Int("target_user_id") && f.I("target_user_id") == c.UserId && (string)f["state"] == "friends")));
+		// The client withdraws its own request with friend/withdraw and ends a friendship with friend/cancel.
+		On("friend/withdraw", c => RemoveFriendship(c, f => f.I("user_id") == c.UserId && f.I("target_user_id") == c.Int("target_user_id") && (string)f["state"] == "proposing"));
+		On("friend/cancel", c => RemoveFriendship(c, f => (string)f["state"] == "friends" && ((f.I("user_id") == c.UserId && f.I("target_user_id") == c.Int("target_user_id"))
+			|| (f.I("user_id") == c.Int("target_user_id") && f.I("target_user_id") == c.UserId))));
 		On("greeting/send", c =>
 		{
 			var other = Other(c, "target_user_id");

@@ -28,6 +28,13 @@ public partial class Server
 		}
 	}
 
+	/// <summary>A draw answers any shortage with NOT_ENOUGH_POINT, the code the draft and gacha screens handle.</summary>
+	void PayForDraw(JsonObject rec, int paymentType, int itemId, int price)
+	{
+		try { Pay(rec, paymentType, itemId, price); }
+		catch (Refuse r) when (r.Code == 206 || r.Code == 1407 || r.Code == 801 || r.Code == 803) { throw new Refuse(404); }
+	}
+
 	int MaxPlayers(JsonObject rec) => Cell(Row("team_levels", "level", UserData(rec).I("level")), "max_player_cnt") + UserData(rec).I("add_player_cnt");
 
 	JsonArray GachaList(JsonObject rec) => new JsonArray(World["gachas"].Objs().Select(g =>
@@ -56,7 +63,8 @@ public partial class Server
 	{
 		var cats = c.Ints("category_ids");
 		var all = rec["delivery_box_items"].Objs().Where(i => (i.I("state") != 0) == history).ToList();
-		var shown = all.Where(i => cats.Count == 0 || cats.Contains(Cell(Row("items", "item_id", i.I("item_id")), "category_id")))
+		// Category 0 is the client's "all" filter.
+		var shown = all.Where(i => cats.Count == 0 || cats.Contains(0) || cats.Contains(Cell(Row("items", "item_id", i.I("item_id")), "category_id")))
 			.OrderBy(i => c.Int("order") == 1 ? i.I("created_at") : -i.I("created_at")).ThenBy(i => i.I("user_delivery_box_item_id")).ToList();
 		var data = Page(shown, c.Int("page", 1), 20, "user_delivery_box_items");
 		data["total_cnt"] = all.Count;
@@ -119,7 +127,7 @@ public partial class Server
 			if (count > Math.Max(1, Constant("MAX_CONTINUATION_GACHA"))) throw new Refuse(405);
 			if (c.Int("payment_type") != draft.I("payment_type")) throw new Refuse(403);
 			if (c.Int("price") != draft.I("price") * count) throw new Refuse(402);
-			Pay(rec, draft.I("payment_type"), draft.I("payment_item_id"), draft.I("price") * count);
+			PayForDraw(rec, draft.I("payment_type"), draft.I("payment_item_id"), draft.I("price") * count);
 			var pool = draft["players"].AsArray().Select(n => Json.ToInt(n)).ToList();
 			var got = new JsonArray();
 			bool toBox = false;
@@ -150,7 +158,7 @@ public partial class Server
 			int count = Math.Max(1, c.Int("play_cnt", 1));
 			if (c.Int("payment_type") != gacha.I("payment_type")) throw new Refuse(403);
 			if (c.Int("price") != gacha.I("price") * count) throw new Refuse(402);
-			Pay(rec, gacha.I("payment_type"), gacha.I("payment_item_id"), gacha.I("price") * count);
+			PayForDraw(rec, gacha.I("payment_type"), gacha.I("payment_item_id"), gacha.I("price") * count);
 			var targets = gacha["get_targets"].Objs().OrderBy(t => t.I("sequence")).ToList();
 			var got = new JsonArray();
 			for (int n = 0; n < count; n++)

@@ -87,7 +87,7 @@ public partial class Server
 		rec["uuid"] = uuid ?? "";
 		rec["user"] = Json.Obj(("nickname", nickname ?? ""), ("original_team_id", originalTeamId), ("level", 1), ("exp", 0), ("exp_total", 0), ("team_point", 0),
 			("match_point_recovers_at", 0), ("training_point_recovers_at", 0), ("login_days", 0), ("daily_login_bonus_day", 0), ("tutorial_state", 0),
-			("add_player_cnt", 0), ("friendly_match_cnt", 0), ("max_friendly_match_cnt", 5), ("sns_share_at", 0));
+			("add_player_cnt", 0), ("friendly_match_cnt", 5), ("max_friendly_match_cnt", 5), ("sns_share_at", 0));
 		Users.Add(rec);
 		// The starting roster: the players of the chosen team, in a first team of five starters and the rest on the bench.
 		var ids = Table("players").Where(r => Cell(r, "original_team_id") == originalTeamId).Take(10).Select(r => NewPlayer(rec, Cell(r, "player_id")).I("user_player_id")).ToList();
@@ -130,11 +130,19 @@ public partial class Server
 		return AddItem(rec, itemId, -1);
 	}
 
-	void RaiseRarity(JsonObject player)
+	/// <summary>What raising a player's rarity a step costs: the team points its rarity names (the cost the client shows). Refuses at the last step or when the points are short.</summary>
+	int BreakthroughCost(JsonObject rec, JsonObject player)
 	{
-		int next = Cell(Row("rarities", "rarity_id", player.I("rarity_id")), "next_rarity_id");
-		if (next == 0) throw new Refuse(315);
-		player["rarity_id"] = next;
+		var rarity = Row("rarities", "rarity_id", player.I("rarity_id"));
+		if (Cell(rarity, "next_rarity_id") == 0) throw new Refuse(315);
+		if (UserData(rec).I("team_point") < Cell(rarity, "team_point")) throw new Refuse(206);
+		return Cell(rarity, "team_point");
+	}
+
+	void RaiseRarity(JsonObject rec, JsonObject player, int cost)
+	{
+		UserData(rec).Inc("team_point", -cost);
+		player["rarity_id"] = Cell(Row("rarities", "rarity_id", player.I("rarity_id")), "next_rarity_id");
 	}
 
 	void RegisterUser()
@@ -146,9 +154,11 @@ public partial class Server
 		On("user/sign_up", c =>
 		{
 			string uuid = c.Str("uuid");
-			if (!string.IsNullOrEmpty(uuid) && Users.Objs().Any(u => (string)u["uuid"] == uuid)) throw new Refuse(202);
+			// A device that signs up again (the client's reset of its registration) leaves its earlier user behind.
+			foreach (var earlier in Users.Objs().Where(u => !string.IsNullOrEmpty(uuid) && (string)u["uuid"] == uuid)) earlier["uuid"] = "";
 			var rec = NewUser(uuid, c.Str("nickname"), c.Int("original_team_id"), c.Now);
-			CountLogin(rec, c.Now);
+			// The login that follows counts the first day (and gives its bonus).
+			rec["session_id"] = Guid.NewGuid().ToString("N");
 			return LoginContent(rec, c.Now);
 		});
 		On("user/login", c =>
@@ -341,8 +351,9 @@ public partial class Server
 		{
 			var rec = c.U;
 			var p = UserPlayer(rec, c.Int("base_user_player_id"));
+			int cost = BreakthroughCost(rec, p);
 			UseItem(rec, c.Int("item_id"), 40);
-			RaiseRarity(p);
+			RaiseRarity(rec, p, cost);
 			return Json.Obj(("user", UserOut(rec, c.Now)), ("user_player", Copy(p)));
 		});
 		On("breakthrough/use_player", c =>
@@ -353,7 +364,7 @@ public partial class Server
 			if (p == material) throw new Refuse(309);
 			if (Cell(Row("players", "player_id", p.I("player_id")), "same_player_id") != Cell(Row("players", "player_id", material.I("player_id")), "same_player_id")) throw new Refuse(316);
 			if (InAnyTeam(rec, material.I("user_player_id"))) throw new Refuse(319);
-			RaiseRarity(p);
+			RaiseRarity(rec, p, BreakthroughCost(rec, p));
 			((JsonArray)rec["user_players"]).Remove(material);
 			return Json.Obj(("user", UserOut(rec, c.Now)), ("user_player", Copy(p)));
 		});

@@ -78,7 +78,7 @@ namespace UnityEngine
 			return o;
 		}
 
-		static Type CallerCast(StackFrame frame)
+		internal static Type CallerCast(StackFrame frame, MethodInfo target = null)
 		{
 			try
 			{
@@ -89,9 +89,9 @@ namespace UnityEngine
 				var calls = new List<int>();
 				for (int i = 0; i + 5 <= il.Length; i++)
 				{
-					if (il[i] != 0x28) continue;
+					if (il[i] != 0x28 && il[i] != 0x6F) continue;
 					int tok = BitConverter.ToInt32(il, i + 1);
-					try { if (m.Module.ResolveMethod(tok) == s_load1) calls.Add(i); } catch { }
+					try { if (m.Module.ResolveMethod(tok) == (target ?? s_load1)) calls.Add(i); } catch { }
 				}
 				if (calls.Count == 0) return null;
 				int at = calls[calls.Count - 1];
@@ -139,7 +139,10 @@ namespace UnityEngine
 		public static AssetBundle LoadFromMemory(byte[] binary) { return new AssetBundle(binary, ""); }
 		public static AssetBundleCreateRequest CreateFromMemory(byte[] binary) { return new AssetBundleCreateRequest { m_bundle = new AssetBundle(binary, ""), m_done = true }; }
 		public bool Contains(string name) { return true; }
-		public Object Load(string name) { return Load(name, typeof(GameObject)); }
+		static readonly MethodInfo s_load1 = Array.Find(typeof(AssetBundle).GetMethods(), m => m.Name == "Load" && !m.IsGenericMethodDefinition && m.GetParameters().Length == 1);
+		// Untyped, the asset is of the type the caller casts it to (as Resources.Load), else a GameObject.
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public Object Load(string name) { return Load(name, Resources.CallerCast(new StackFrame(1, false), s_load1) ?? typeof(GameObject)); }
 		public Object Load(string name, Type type)
 		{
 			string key = type.FullName + ":" + name;

@@ -217,7 +217,7 @@ namespace UnityEngine
 				var c = t.m_go.Raw(type);
 				if (c != null) return c;
 			}
-			return null;
+			return m_placeholder ? Auto(type) : null;
 		}
 		public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
 		public T[] GetComponentsInParent<T>(bool includeInactive)
@@ -372,7 +372,12 @@ namespace UnityEngine
 		public Transform parent { get { return m_parent; } set { SetParent(value, true); } }
 		public Transform root { get { var t = this; while (t.m_parent != null) t = t.m_parent; return t; } }
 		public int childCount { get { return m_children.Count; } }
-		public Transform GetChild(int index) { return m_children[index]; }
+		public Transform GetChild(int index)
+		{
+			// Blank scene content holds the child the code asks for by index, itself blank.
+			while (m_go.m_placeholder && index >= m_children.Count) World.Child(m_go, "Child" + m_children.Count);
+			return m_children[index];
+		}
 		public IEnumerator GetEnumerator() { return m_children.ToArray().GetEnumerator(); }
 
 		public void SetParent(Transform p) { SetParent(p, true); }

@@ -299,7 +299,7 @@ namespace UnityEngine
 					// A plain [Serializable] class is always there after loading, with its own fields filled.
 					if (ft.IsClass && ft != typeof(string) && !typeof(Object).IsAssignableFrom(ft) && Storable(ft) && nest < MaxFillDepth)
 					{
-						var inner = f.GetValue(o) ?? Activator.CreateInstance(ft, true);
+						var inner = f.GetValue(o) ?? (ft.GetConstructor(Inst, null, Type.EmptyTypes, null) != null ? Activator.CreateInstance(ft, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(ft));
 						f.SetValue(o, inner);
 						Fill(inner, go, deep, nest + 1);
 					}
@@ -418,6 +418,8 @@ namespace UnityEngine
 			root.name = src.name + "(Clone)";
 			root.m_asset = true;
 			root.m_placeholder = src.m_placeholder || src.m_tr.root.m_go.m_placeholder;
+			// A copy of blank content is a prefab of its own: what is asked of it is filled as on a loaded one.
+			if (root.m_placeholder) root.m_fillDepth = 0;
 			foreach (var kv in map)
 				if (kv.Key is Component sc && !(sc is Transform)) CopyFields(sc, (Component)kv.Value, map);
 			var rt = root.m_tr;

@@ -38,7 +38,7 @@ namespace Game.Tests
 		{
 			Play.Start(-1);
 			string screen = Play.Tap("TitleScene", "GameStart");
-			Assert.Contains("m_SimpleText: TITLE_AGREE", screen);
+			Assert.Contains("m_SimpleText: " + DataBase.TextResources.Change("TITLE_AGREE"), screen);
 			Play.Tap("SimpleDialogManager(Clone)", "OnClickRight");
 			Assert.Equal("SignUpScene", Application.loadedLevelName);
 			Play.Tap("nameInput", "OnInput", "Rookie");

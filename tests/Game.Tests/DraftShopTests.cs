@@ -1,0 +1,174 @@
+using System.Linq;
+using Network;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>Drafting, the shop, the new player's tutorial, login bonuses and asset bundles (user 4 spends, user 6 is past the beginner's days, new players sign up).</summary>
+	public class DraftShopTests : System.IDisposable
+	{
+		/// <summary>Each test leaves the game as back at the title, so the next start logs in anew.</summary>
+		public void Dispose() { Game.ExitGame(); }
+
+		static GameStateManager Game { get { return Singleton<GameStateManager>.Instance; } }
+
+		static string StartAs(int userId)
+		{
+			Play.Start(userId);
+			Game.ExitGame(); // back at the title the game logs in anew, as the user now on the device
+			Play.Tap("TitleScene", "OnClick");
+			return Play.Tap("TitleScene", "GameStart");
+		}
+
+		static void AtTop(int userId)
+		{
+			StartAs(userId);
+			Assert.Equal("TopScene", Application.loadedLevelName);
+		}
+
+		/// <summary>A player waits a moment (fades run in the frame loop without being awaited).</summary>
+		static void Wait(int frames)
+		{
+			for (int i = 0; i < frames; i++) PlayerLoop.Step();
+			Player.Settle();
+		}
+
+		/// <summary>Signs a new player up on this device, as the registration reset does.</summary>
+		static void SignUp(string name)
+		{
+			Play.Start(-1);
+			Game.ExitGame();
+			Play.Tap("TitleScene", "GameStart");
+			Play.Tap("SimpleDialogManager(Clone)", "OnClickRight");
+			Play.Tap("nameInput", "OnInput", name);
+			Play.Tap("SignUpScene", "OnInputNameChange");
+			Play.Tap("SignUpScene", "OnDecision");
+		}
+
+		/// <summary>Sends a message as its screen does and runs frames; the status it was refused with, or null.</summary>
+		static StatusCode? Send(Message message)
+		{
+			StatusCode? refused = null;
+			message.OnError = (m, e, s) => { refused = s; return true; };
+			message.Send();
+			Player.Settle();
+			return refused;
+		}
+
+		[Fact]
+		public void ADraftFromTheTopScreenPaysTeamPointsForAPlayerOfTheDraft()
+		{
+			AtTop(4);
+			string screen = Play.Tap("GrandMenuManager", "OnClickDraftButton");
+			Assert.Equal("DraftScene", Application.loadedLevelName);
+			Assert.Contains("m_TopTitle: DRAFT_TITLE_TOP", screen);
+			int points = Game.User.Value.team_point;
+			var draft = new MessageDraftPlay(m => true) { DraftGroupId = 1, PaymentType = 2, Price = 300, PlayCnt = 1 };
+			Assert.Null(Send(draft));
+			Assert.Equal(points - 300, draft.User.team_point);
+			Assert.Contains(draft.LeveledPlayers.Single().player_id, new[] { 1009, 1010, 1011, 1012, 1014, 1015 });
+			Assert.Contains(draft.UserPlayers, p => p.player_id == draft.LeveledPlayers[0].player_id);
+		}
+
+		[Fact]
+		public void ADrawIsRefusedWhenThePriceIsWrongOrThePlayerCannotPay()
+		{
+			AtTop(4);
+			Assert.Equal(StatusCode.INVALID_REQUEST_PRICE, Send(new MessageDraftPlay(m => true) { DraftGroupId = 1, PaymentType = 2, Price = 1, PlayCnt = 1 }));
+			// Draft 2 takes an entry ticket (item 4), which the player does not have.
+			Assert.Equal(StatusCode.NOT_ENOUGH_POINT, Send(new MessageDraftPlay(m => true) { DraftGroupId = 2, PaymentType = 3, UseItemId = 4, Price = 1, PlayCnt = 1 }));
+		}
+
+		[Fact]
+		public void AGachaDrawOfTwoPaysForBothAndGivesTwoOfItsTargets()
+		{
+			AtTop(4);
+			int points = Game.User.Value.team_point;
+			var gacha = new MessageGachaPlay(m => true) { GachaGroupId = 1, PaymentType = 2, Price = 200, PlayCnt = 2 };
+			Assert.Null(Send(gacha));
+			Assert.Equal(points - 200, gacha.User.team_point);
+			Assert.Equal(2, gacha.GetTargets.Count);
+			Assert.All(gacha.GetTargets, t => Assert.True(t.player_id == 1016 || new[] { 1, 2, 3, 5 }.Contains(t.item_id)));
+			Assert.Contains(gacha.Gachas, g => g.gacha_group_id == 1);
+		}
+
+		[Fact]
+		public void TheShopSellsAnItemForTeamPointsButNeverTakesRealMoney()
+		{
+			AtTop(4);
+			Play.Tap("GrandMenuManager", "OnClickShopButton");
+			Assert.Equal("ShopScene", Application.loadedLevelName);
+			var shop = new Shop.ShopApiManager();
+			int points = Game.User.Value.team_point;
+			int had = Game.UserItemStacks.Value.Where(i => i.item_id == 1).Sum(i => i.cnt);
+			bool bought = false;
+			shop.PurchaseShopItem(1, 200, iap => bought = true);
+			Player.Settle();
+			Assert.True(bought);
+			Assert.Equal(points - 200, Game.User.Value.team_point);
+			Assert.Equal(had + 1, Game.UserItemStacks.Value.Where(i => i.item_id == 1).Sum(i => i.cnt));
+
+			int iap = Game.IapPoint;
+			bool paid = false;
+			shop.PurchaseIapPoint("100 points", "points_100", "0.99", 100, "", (p, payload) => paid = true);
+			Player.Settle();
+			Assert.False(paid);
+			Assert.Equal(iap, Game.IapPoint);
+			Assert.Contains("m_SimpleText: ANDROID_PURCHASE_RETRY_MESSAGE", Player.Screen());
+			Play.Tap("SimpleDialogManager(Clone)", "OnClickRight"); // the player closes the failure notice
+		}
+
+		[Fact]
+		public void ANewPlayersTutorialDraftsTheirTeamAndLeadsOnToTrainingThenCompletes()
+		{
+			SignUp("Learner");
+			Assert.Equal("TutorialScene", Application.loadedLevelName);
+			Assert.False(Game.IsFinishTutorial);
+			// The opening saves the draft step as it ends; a start in that step goes on with the tutorial draft.
+			int user = NetworkManager.Instance.UserId;
+			Assert.Null(Send(new MessageUserSetTutorialState(m => true) { TutorialState = (int)Tutorial.STATE.DRAFT }));
+			string screen = StartAs(user);
+			Assert.Equal("DraftScene", Application.loadedLevelName);
+			Assert.Contains("PlayerNameLabel: ", screen);
+			// The navi's first two pages (result, congratulations) are tapped through; the third leads on.
+			Play.Tap("TutorialManager", "OnClickScreen");
+			Assert.Contains("mNavigatorExplainLabel: MUST_TUTORIAL_TRANING_LETSPRACTICE", Play.Tap("TutorialManager", "OnClickScreen"));
+			Play.Tap("TutorialManager", "OnClickScreen");
+			Wait(60);
+			Assert.Equal((int)Tutorial.STATE.TRAINING, Game.User.Value.tutorial_state);
+			Assert.Equal("TrainingScene", Application.loadedLevelName);
+			// Once the tutorial is complete, the next start goes to the top screen.
+			Assert.Null(Send(new MessageUserSetTutorialState(m => true) { Complete = true }));
+			AtTop(user);
+			Assert.True(Game.IsFinishTutorial);
+		}
+
+		[Fact]
+		public void TheDaysFirstLoginGivesTheBeginnersBonusAtFirstAndLaterTheDailyOne()
+		{
+			SignUp("Newcomer");
+			Assert.True(Game.BeginnerLoginBonusId > 0);
+			var counts = new MessageGetCounts(m => true);
+			Assert.Null(Send(counts));
+			Assert.True(counts.user_delivery_box_item_cnt + counts.user_delivery_box_player_cnt > 0);
+			// User 6 is past the beginner's days: the daily bonus, into the delivery box the top screen counts.
+			StartAs(6);
+			Assert.True(Game.DailyLoginBonusId > 0);
+			Assert.Contains("TopScene/deliveryCount: 1", Player.Screen());
+		}
+
+		[Fact]
+		public void AListedBundleComesFromTheServerAsABlankBundleWithPlaceholderArt()
+		{
+			AtTop(1);
+			var loader = new GameObject("loader").AddComponent<AssetBundleLoader>();
+			AssetBundle got = null;
+			loader.StartCoroutine(loader.Load("2DAssets/Draft", b => got = b));
+			Player.Settle();
+			Assert.NotNull(got);
+			Assert.True(loader.CheckFile("2DAssets/Draft"));
+			Assert.False(loader.CheckFile("2DAssets/NoSuchBundle"));
+		}
+	}
+}
