@@ -19,8 +19,10 @@ namespace Game.Tests
 			Environment.SetEnvironmentVariable("GAME_DATA_PATH", data);
 		}
 
+		/// <summary>Starts the game from the title, on a device that holds this user (none when negative).</summary>
 		public static void Start(int userId)
 		{
+			Singleton<GameStateManager>.Instance.ExitGame();
 			if (userId < 0) NetworkManager.Instance.DeleteUserId();
 			else NetworkManager.Instance.SaveUserId(userId);
 			Application.LoadLevel("TitleScene");

@@ -137,7 +137,8 @@ namespace Game.Tests
 			Assert.Contains("m_SimpleText: ITEM_USE_RESULT_MESSAGE", Play.Tap("m_RequestWindow", "OnClickOk"));
 			Assert.True(State.User.Value.training_point_recovers_at < recoversAt);
 			Assert.Equal(count - 1, Count(2));
-			Answer("OnClickLeft");
+			Answer("OnClickRight");
+			Assert.Equal("TrainingScene", Application.loadedLevelName);
 		}
 
 		[Fact]
