@@ -307,12 +307,18 @@ namespace UnityEngine
 				}
 				if (f.GetValue(o) is Object cur && cur) continue;
 				Object v = null;
-				if (ft != typeof(GameObject))
+				// A Transform field names another part of the scene, like a GameObject field.
+				if (ft != typeof(GameObject) && ft != typeof(Transform))
 					for (var tr = go.m_tr; tr != null && v == null; tr = tr.m_parent) v = tr.m_go.Raw(ft);
-				if (v == null && deep)
+				if (v == null && deep && !ft.IsAbstract)
 				{
-					if (ft == typeof(GameObject)) v = Child(go, f.Name);
-					else if (!ft.IsAbstract) v = Add(Child(go, f.Name), ft, true);
+					// The part sits in a blank group of its own, so switching off its parent leaves the owner on.
+					var group = Child(go, f.Name + "Parent");
+					group.m_fillDepth = go.m_fillDepth;
+					var part = Child(group, f.Name);
+					if (ft == typeof(GameObject)) v = part;
+					else if (ft == typeof(Transform)) v = part.m_tr;
+					else v = Add(part, ft, true);
 				}
 				if (v != null) f.SetValue(o, v);
 			}

@@ -155,7 +155,7 @@ namespace Game.Tests
 			// User 6 is past the beginner's days: the daily bonus, into the delivery box the top screen counts.
 			StartAs(6);
 			Assert.True(Game.DailyLoginBonusId > 0);
-			Assert.Contains("TopScene/deliveryCount: 1", Player.Screen());
+			Assert.Contains("TopScene/deliveryCountParent/deliveryCount: 1", Player.Screen());
 		}
 
 		[Fact]

@@ -83,9 +83,9 @@ namespace Game.Tests
 			Assert.DoesNotContain("m_QuestName:", Group("Rookie League"));
 			Frames(60);
 			screen = Choose("Match 1 vs Mountain Bears");
-			Assert.Contains("m_SelectInfo/m_QuestName: Match 1 vs Mountain Bears", screen);
-			Assert.Contains("m_MatchInfo/m_OpponentTeamName: Mountain Bears", screen);
-			Assert.Contains("m_MatchInfo/m_NeedCost: 1", screen);
+			Assert.Contains("m_SelectInfo/m_QuestNameParent/m_QuestName: Match 1 vs Mountain Bears", screen);
+			Assert.Contains("m_MatchInfo/m_OpponentTeamNameParent/m_OpponentTeamName: Mountain Bears", screen);
+			Assert.Contains("m_MatchInfo/m_NeedCostParent/m_NeedCost: 1", screen);
 			Assert.Equal(1, Game.QuestId);
 
 			Play.Tap("m_MatchInfo", "OnClickTeamScene");
@@ -139,7 +139,7 @@ namespace Game.Tests
 		public void EachQuarterPlaysInTheMatchSceneAndAfterTheLastThePlayByPlayOpens()
 		{
 			ToTeam();
-			Play.Tap("TeamScene/RightButton", "OnClick");
+			Play.Tap("TeamScene/RightButtonParent/RightButton", "OnClick");
 			string screen = NextQuarter(1);
 			Assert.Equal(GameScene.Match, Game.PrevScene);
 			Assert.Single(Game.MatchDatas);
@@ -149,12 +149,12 @@ namespace Game.Tests
 			while (!GameDecision.EndGameCheck())
 			{
 				int next = Game.CurrentQuaterNumber + 1;
-				Play.Tap("TeamScene/RightButton", "OnClick");
+				Play.Tap("TeamScene/RightButtonParent/RightButton", "OnClick");
 				NextQuarter(next);
 			}
 			Assert.InRange(Game.MatchDatas.Count, 4, 5);
 			Assert.NotEqual(Game.UserScore, Game.OpponentScore);
-			Play.Tap("TeamScene/RightButton", "OnClick");
+			Play.Tap("TeamScene/RightButtonParent/RightButton", "OnClick");
 			for (int i = 0; i < 10 && Application.loadedLevelName != "PlayByPlayScene"; i++) Frames(30);
 			Assert.Equal("PlayByPlayScene", Application.loadedLevelName);
 			Assert.Equal(Game.MatchDatas.Count - 1, Game.CurrentQuaterNumber);
@@ -167,8 +167,8 @@ namespace Game.Tests
 			Game.GotoScene(GameScene.TutorialMatch);
 			string screen = Frames(30);
 			Assert.Equal("TutorialMatchScene", Application.loadedLevelName);
-			Assert.Contains("MatchInfo/m_UserName: Bears Boss", screen);
-			Assert.Contains("MatchInfo/m_OpponentName: Mountain Bears", screen);
+			Assert.Contains("MatchInfo/m_UserNameParent/m_UserName: Bears Boss", screen);
+			Assert.Contains("MatchInfo/m_OpponentNameParent/m_OpponentName: Mountain Bears", screen);
 			Play.Tap("MatchInfo", "OnNextMatch");
 			Assert.Equal("TeamScene", Application.loadedLevelName);
 			Assert.Equal(MatchType.TutorialMatch, TeamUtility._MatchType);

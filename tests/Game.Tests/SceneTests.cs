@@ -29,7 +29,7 @@ namespace Game.Tests
 			Play.Tap("TitleScene", "OnClick");
 			string screen = Play.Tap("TitleScene", "GameStart");
 			Assert.Equal("TopScene", Application.loadedLevelName);
-			Assert.Contains("GrandMenuManager/m_Level: 3", screen);
+			Assert.Contains("GrandMenuManager/m_LevelParent/m_Level: 3", screen);
 			Assert.Contains(": 5,000", screen);
 		}
 

@@ -76,13 +76,13 @@ namespace Game.Tests
 			Top();
 			string screen = Play.Tap("GrandMenuManager", "OnMenusButton", "17");
 			Assert.Equal("OwnerScene", Application.loadedLevelName);
-			Assert.Contains("OwnerScene/ownerNameValue: Coach", screen);
-			Assert.Contains("OwnerScene/teamNameValue: Harbor Hawks", screen);
+			Assert.Contains("OwnerScene/ownerNameValueParent/ownerNameValue: Coach", screen);
+			Assert.Contains("OwnerScene/teamNameValueParent/teamNameValue: Harbor Hawks", screen);
 			// The friend limit and what is left to the next level (its experience less the experience held) come from the team level.
 			var user = Singleton<GameStateManager>.Instance.User.Value;
 			var level = DataBase.TeamLevels.Get(user.level);
-			Assert.Matches(@"OwnerScene/friendCountValue: Friends : \d+/" + level.max_friend_cnt + "\n", screen);
-			Assert.Contains("OwnerScene/nextLevelValue: " + (level.exp - user.exp) + "\n", screen);
+			Assert.Matches(@"OwnerScene/friendCountValueParent/friendCountValue: Friends : \d+/" + level.max_friend_cnt + "\n", screen);
+			Assert.Contains("OwnerScene/nextLevelValueParent/nextLevelValue: " + (level.exp - user.exp) + "\n", screen);
 			try
 			{
 				Play.Tap("OwnerScene", "OnNameChange");
@@ -91,7 +91,7 @@ namespace Game.Tests
 				Play.Tap("SignUpScene", "OnInputNameChange");
 				screen = Play.Tap("SignUpScene", "OnDecision");
 				Assert.Equal("OwnerScene", Application.loadedLevelName);
-				Assert.Contains("OwnerScene/ownerNameValue: CoachJr", screen);
+				Assert.Contains("OwnerScene/ownerNameValueParent/ownerNameValue: CoachJr", screen);
 				Top();
 				Assert.Equal("CoachJr", Singleton<GameStateManager>.Instance.User.Value.nickname);
 			}
@@ -109,10 +109,10 @@ namespace Game.Tests
 				Assert.Equal(GameScene.TeamChange, Singleton<GameStateManager>.Instance.Scene);
 				Play.Tap("selectTeam", "OnWesternClick");
 				string screen = Play.Tap("selectTeam", "OnNameButton");
-				Assert.Contains("SignUpScene/teamNameLabel: Mountain Bears", screen);
+				Assert.Contains("SignUpScene/teamNameLabelParent/teamNameLabel: Mountain Bears", screen);
 				screen = Play.Tap("SignUpScene", "OnDecision");
-				Assert.Contains("OwnerScene/teamNameValue: Mountain Bears", screen);
-				Assert.Contains("OwnerScene/teamSprite [team_logo_2]", screen);
+				Assert.Contains("OwnerScene/teamNameValueParent/teamNameValue: Mountain Bears", screen);
+				Assert.Contains("OwnerScene/teamSpriteParent/teamSprite [team_logo_2]", screen);
 				Assert.Equal(2, Singleton<GameStateManager>.Instance.User.Value.original_team_id);
 			}
 			finally { Restore(); }
@@ -172,7 +172,7 @@ namespace Game.Tests
 			Assert.Contains("m_labelName: Ace Haw", screen);
 			Assert.Contains("m_labelName: Uma Fox", screen);
 			screen = Play.Tap("m_playerIcon(Clone)", "OnClickButton");
-			Assert.Contains("m_playerDetail/NameGroup/PlayerNameLabel: Ace Haw", screen);
+			Assert.Contains("m_playerDetail/NameGroupParent/NameGroup/PlayerNameLabelParent/PlayerNameLabel: Ace Haw", screen);
 			screen = Play.Tap("PictorialBookScene", "OnRaritySort");
 			// Highest rarity first, by name within it: Cody Haw is the first SR.
 			string first = screen.Split('\n').First(l => l.Contains("m_labelName: "));
