@@ -7,7 +7,7 @@ using UnityEngine;
 
 public static class Player
 {
-	const int MaxFrames = 1200;
+	const int MinFrames = 60, MaxFrames = 1200;
 
 	static void Main()
 	{
@@ -55,10 +55,11 @@ public static class Player
 		return (object)GameObject.Find(text) ?? text;
 	}
 
-	/// <summary>Runs frames until nothing is pending, or the bound is reached.</summary>
+	/// <summary>Runs frames until nothing is pending, or the bound is reached; at least as long as a player
+	/// takes to tap again, so that fades and slides have ended.</summary>
 	public static void Settle()
 	{
-		for (int i = 0; i < MaxFrames && (i < 2 || PlayerLoop.Pending); i++) PlayerLoop.Step();
+		for (int i = 0; i < MaxFrames && (i < MinFrames || PlayerLoop.Pending); i++) PlayerLoop.Step();
 	}
 
 	/// <summary>What the renderer would show: each active label's text and each active sprite's name, by name path.</summary>

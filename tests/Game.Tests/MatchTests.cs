@@ -79,9 +79,6 @@ namespace Game.Tests
 			string screen = Play.Tap("GrandMenuManager", "OnClickQuestButton");
 			Assert.Equal("QuestScene", Application.loadedLevelName);
 			Assert.Contains("m_GroupName: Rookie League", screen);
-			// While the panels still slide in, a tap on the group is ignored.
-			Assert.DoesNotContain("m_QuestName:", Group("Rookie League"));
-			Frames(60);
 			screen = Choose("Match 1 vs Mountain Bears");
 			Assert.Contains("m_SelectInfo/m_QuestNameParent/m_QuestName: Match 1 vs Mountain Bears", screen);
 			Assert.Contains("m_MatchInfo/m_OpponentTeamNameParent/m_OpponentTeamName: Mountain Bears", screen);
