@@ -61,15 +61,37 @@ namespace Game.Tests
 			return Frames(90);
 		}
 
-		static void ToTeam()
+		/// <summary>From the quest top to the team screen of the first quest; returns exp, team points, weekly score and whether quest 1 was done before.</summary>
+		static int[] ToTeam()
 		{
 			AtTop(3);
 			Play.Tap("GrandMenuManager", "OnClickQuestButton");
 			Frames(60);
+			var q = Quest.m_QuestData;
+			int[] before = { Game.User.Value.exp_total, Game.User.Value.team_point, q.UserQuestResult.weekly_score, q.UserQuests.Any(u => u.quest_id == 1 && u.complete_flg == 1) ? 1 : 0 };
 			Choose("Match 1 vs Mountain Bears");
 			Play.Tap("m_MatchInfo", "OnClickTeamScene");
 			Frames(30);
 			Assert.Equal("TeamScene", Application.loadedLevelName);
+			return before;
+		}
+
+		/// <summary>Back at the quest top, the decided match's result shows and the server kept it: a win gives 50 exp, 100 team points, a weekly point and the quest; a loss 20 exp. Returns whether it was won.</summary>
+		static bool Saved(int[] before, string screen)
+		{
+			Assert.Equal("QuestScene", Application.loadedLevelName);
+			Assert.True(GameDecision.EndGameCheck());
+			Assert.NotEqual(Game.UserScore, Game.OpponentScore);
+			Assert.Equal(Game.UserScore, Game.UserQuarterPoint.Sum());
+			Assert.Equal(Game.OpponentScore, Game.OpponentQuarterPoint.Sum());
+			Assert.True(Quest.m_Result.m_isResult);
+
+			bool won = Game.UserScore > Game.OpponentScore;
+			Assert.Equal(before[0] + (won ? 50 : 20), Game.User.Value.exp_total);
+			Assert.Equal(before[1] + (won ? 100 : 0), Game.User.Value.team_point);
+			Assert.Contains("m_WeekPoint: " + (before[2] + (won ? 1 : 0)) + "COMMON_POINTS_ENGLISH", screen);
+			Assert.Equal(before[3] == 1 || won, Quest.m_QuestData.UserQuests.Any(q => q.quest_id == 1 && q.complete_flg == 1));
+			return won;
 		}
 
 		[Fact]
@@ -96,46 +118,24 @@ namespace Game.Tests
 		[Fact]
 		public void AMatchSkippedToTheEndIsDecidedAndItsResultSaved()
 		{
-			AtTop(3);
-			Play.Tap("GrandMenuManager", "OnClickQuestButton");
-			Frames(60);
-			var before = Quest.m_QuestData;
-			bool wasDone = before.UserQuests.Any(q => q.quest_id == 1 && q.complete_flg == 1);
-			int exp = Game.User.Value.exp_total, points = Game.User.Value.team_point, weekly = before.UserQuestResult.weekly_score;
-			Choose("Match 1 vs Mountain Bears");
-			Play.Tap("m_MatchInfo", "OnClickTeamScene");
-			Frames(30);
-
+			int[] before = ToTeam();
 			Play.Tap("TeamScene", "OnAllSkip");
-			string screen = Frames(60);
-			Assert.Equal("QuestScene", Application.loadedLevelName);
-			Assert.True(GameDecision.EndGameCheck());
-			Assert.NotEqual(Game.UserScore, Game.OpponentScore);
-			Assert.Equal(Game.UserScore, Game.UserQuarterPoint.Sum());
-			Assert.Equal(Game.OpponentScore, Game.OpponentQuarterPoint.Sum());
-			Assert.True(Quest.m_Result.m_isResult);
-
-			bool won = Game.UserScore > Game.OpponentScore;
-			var after = Quest.m_QuestData;
-			Assert.Equal(exp + (won ? 50 : 20), Game.User.Value.exp_total);
-			Assert.Equal(points + (won ? 100 : 0), Game.User.Value.team_point);
-			Assert.Contains("m_WeekPoint: " + (weekly + (won ? 1 : 0)) + "COMMON_POINTS_ENGLISH", screen);
-			Assert.Equal(wasDone || won, after.UserQuests.Any(q => q.quest_id == 1 && q.complete_flg == 1));
+			bool won = Saved(before, Frames(60));
 
 			// Back closes the effect, then the result; the match is cleared and the next quest opens once the first is won.
 			for (int i = 0; i < 5 && Quest.m_Result.m_isResult; i++) Play.Tap("GrandMenuManager", "OnClickBackButton");
 			Assert.False(Quest.m_Result.m_isResult);
 			Assert.False(GameDecision.EndGameCheck());
 			Frames(60);
-			screen = Group("Rookie League");
+			string screen = Group("Rookie League");
 			Assert.Contains("m_QuestName: Match 1 vs Mountain Bears", screen);
-			Assert.Equal(wasDone || won, screen.Contains("m_QuestName: Match 2 vs River Sharks"));
+			Assert.Equal(before[3] == 1 || won, screen.Contains("m_QuestName: Match 2 vs River Sharks"));
 		}
 
 		[Fact]
 		public void EachQuarterPlaysInTheMatchSceneAndAfterTheLastThePlayByPlayOpens()
 		{
-			ToTeam();
+			int[] before = ToTeam();
 			Play.Tap("TeamScene/RightButtonParent/RightButton", "OnClick");
 			string screen = NextQuarter(1);
 			Assert.Equal(GameScene.Match, Game.PrevScene);
@@ -155,6 +155,10 @@ namespace Game.Tests
 			for (int i = 0; i < 10 && Application.loadedLevelName != "PlayByPlayScene"; i++) Frames(30);
 			Assert.Equal("PlayByPlayScene", Application.loadedLevelName);
 			Assert.Equal(Game.MatchDatas.Count - 1, Game.CurrentQuaterNumber);
+
+			// Its skip button ends the timeline; the result is saved and the quest top shows it.
+			Play.Tap("PlayByPlayScene", "OnSkip");
+			Saved(before, Frames(60));
 		}
 
 		[Fact]

@@ -14,11 +14,6 @@ namespace Game.Tests
 			return Play.Tap("TitleScene", "GameStart");
 		}
 
-		static void Frames(int n)
-		{
-			for (int i = 0; i < n; i++) PlayerLoop.Step();
-		}
-
 		static Network.UserTeamData SavedTeam()
 		{
 			Top();
@@ -36,21 +31,24 @@ namespace Game.Tests
 			before.CopyFrom(Singleton<GameStateManager>.Instance.UserTeams.Value[0]);
 			try
 			{
-				var team = Resources.FindObjectsOfTypeAll<TeamScene>()[0];
-				team.OnRecommendationWindowDraw();
-				Resources.FindObjectsOfTypeAll<RecommendMemberSetting>()[0].OnClickChange();
+				Play.Tap("TeamScene", "OnRecommendationWindowDraw");
+				Play.Tap("RecommendWindowObject", "OnClickChange");
 				int[] five = Five(TeamUtility._UserTeamData);
+				int tactics = TeamUtility._UserTeamData.tactics_id;
 				// One player for each main position, and the N point guard (user player 1) gives
 				// way to the SR one (user player 6).
 				Assert.Equal(new[] { 1, 2, 3, 4, 5 }, five.Select(Position).OrderBy(p => p));
 				Assert.Contains(6, five);
 				Assert.DoesNotContain(1, five);
-				team.SaveChack();
-				Frames(30);
-				Assert.Contains("m_SimpleText: TEAM_DATA_SAVE_MOVE_MESSAGE", Player.Screen());
+				string screen = Play.Tap("TeamScene/RightButtonParent/RightButton", "OnClick");
+				Assert.Contains("m_SimpleText: TEAM_DATA_SAVE_MOVE_MESSAGE", screen);
 				Play.Tap("SimpleDialogManager(Clone)", "OnClickRight");
 				Assert.Equal("TopScene", Application.loadedLevelName);
 				Assert.Equal(five, Five(SavedTeam()));
+				// The next visit reads the saved team back, tactics included.
+				Play.Tap("GrandMenuManager", "OnClickTeamButton");
+				screen = Play.Tap("GrandMenuManager", "OnTeamMenusButton", "0");
+				Assert.Contains("SelectTacticsLabel: " + DataBase.TextDataManagerBase<DataBase.TacticsNames>.Change(tactics) + "\n", screen);
 			}
 			finally
 			{
