@@ -580,7 +580,8 @@ namespace UnityEngine
 				LoadedLevel++;
 				Time.s_levelLoadTime = Time.time;
 			}
-			var go = new GameObject(name);
+			// The game finds its scene's own object by this name (GameObject.Find("SceneState")).
+			var go = new GameObject("SceneState");
 			var t = FindType(name, typeof(MonoBehaviour));
 			if (t != null) Add(go, t, true);
 			else Debug.LogWarning("Scene '" + name + "' has no MonoBehaviour of that name");

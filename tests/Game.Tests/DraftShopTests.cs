@@ -17,8 +17,8 @@ namespace Game.Tests
 		{
 			Play.Start(userId);
 			Game.ExitGame(); // back at the title the game logs in anew, as the user now on the device
-			Play.Tap("TitleScene", "OnClick");
-			return Play.Tap("TitleScene", "GameStart");
+			Play.Tap("SceneState", "OnClick");
+			return Play.Tap("SceneState", "GameStart");
 		}
 
 		static void AtTop(int userId)
@@ -39,11 +39,11 @@ namespace Game.Tests
 		{
 			Play.Start(-1);
 			Game.ExitGame();
-			Play.Tap("TitleScene", "GameStart");
+			Play.Tap("SceneState", "GameStart");
 			Play.Tap("SimpleDialogManager(Clone)", "OnClickRight");
 			Play.Tap("nameInput", "OnInput", name);
-			Play.Tap("SignUpScene", "OnInputNameChange");
-			Play.Tap("SignUpScene", "OnDecision");
+			Play.Tap("SceneState", "OnInputNameChange");
+			Play.Tap("SceneState", "OnDecision");
 		}
 
 		/// <summary>Sends a message as its screen does and runs frames; the status it was refused with, or null.</summary>
@@ -155,7 +155,7 @@ namespace Game.Tests
 			// User 6 is past the beginner's days: the daily bonus, into the delivery box the top screen counts.
 			StartAs(6);
 			Assert.True(Game.DailyLoginBonusId > 0);
-			Assert.Contains("TopScene/deliveryCountParent/deliveryCount: 1", Player.Screen());
+			Assert.Contains("SceneState/deliveryCountParent/deliveryCount: 1", Player.Screen());
 		}
 
 		[Fact]

@@ -35,8 +35,8 @@ namespace Game.Tests
 		{
 			Play.Start(userId);
 			Game.ExitGame();
-			Play.Tap("TitleScene", "OnClick");
-			Play.Tap("TitleScene", "GameStart");
+			Play.Tap("SceneState", "OnClick");
+			Play.Tap("SceneState", "GameStart");
 			Assert.Equal("TopScene", Application.loadedLevelName);
 		}
 
@@ -119,7 +119,7 @@ namespace Game.Tests
 		public void AMatchSkippedToTheEndIsDecidedAndItsResultSaved()
 		{
 			int[] before = ToTeam();
-			Play.Tap("TeamScene", "OnAllSkip");
+			Play.Tap("SceneState", "OnAllSkip");
 			bool won = Saved(before, Frames(60));
 
 			// Back closes the effect, then the result; the match is cleared and the next quest opens once the first is won.
@@ -136,7 +136,7 @@ namespace Game.Tests
 		public void EachQuarterPlaysInTheMatchSceneAndAfterTheLastThePlayByPlayOpens()
 		{
 			int[] before = ToTeam();
-			Play.Tap("TeamScene/RightButtonParent/RightButton", "OnClick");
+			Play.Tap("SceneState/RightButtonParent/RightButton", "OnClick");
 			string screen = NextQuarter(1);
 			Assert.Equal(GameScene.Match, Game.PrevScene);
 			Assert.Single(Game.MatchDatas);
@@ -146,18 +146,18 @@ namespace Game.Tests
 			while (!GameDecision.EndGameCheck())
 			{
 				int next = Game.CurrentQuaterNumber + 1;
-				Play.Tap("TeamScene/RightButtonParent/RightButton", "OnClick");
+				Play.Tap("SceneState/RightButtonParent/RightButton", "OnClick");
 				NextQuarter(next);
 			}
 			Assert.InRange(Game.MatchDatas.Count, 4, 5);
 			Assert.NotEqual(Game.UserScore, Game.OpponentScore);
-			Play.Tap("TeamScene/RightButtonParent/RightButton", "OnClick");
+			Play.Tap("SceneState/RightButtonParent/RightButton", "OnClick");
 			for (int i = 0; i < 10 && Application.loadedLevelName != "PlayByPlayScene"; i++) Frames(30);
 			Assert.Equal("PlayByPlayScene", Application.loadedLevelName);
 			Assert.Equal(Game.MatchDatas.Count - 1, Game.CurrentQuaterNumber);
 
 			// Its skip button ends the timeline; the result is saved and the quest top shows it.
-			Play.Tap("PlayByPlayScene", "OnSkip");
+			Play.Tap("SceneState", "OnSkip");
 			Saved(before, Frames(60));
 		}
 

@@ -20,8 +20,8 @@ namespace Game.Tests
 		{
 			Play.Start(5);
 			State.ExitGame(); // back at the title the game logs in anew, as user 5
-			Play.Tap("TitleScene", "OnClick");
-			Play.Tap("TitleScene", "GameStart");
+			Play.Tap("SceneState", "OnClick");
+			Play.Tap("SceneState", "GameStart");
 			Play.Tap("GrandMenuManager", method, argument);
 			var scene = Object.FindObjectOfType<T>();
 			Assert.NotNull(scene);
@@ -123,7 +123,7 @@ namespace Game.Tests
 		public void PointItemsRecoverOnlyPointsBelowTheMaximum()
 		{
 			Scene<ItemScene>("OnMenusButton", "6");
-			Play.Tap("ItemScene", "OnClickListButton", Index(1));
+			Play.Tap("SceneState", "OnClickListButton", Index(1));
 			Assert.Contains("m_ItemName: Energy Drink", Player.Screen());
 			Assert.Contains("m_SimpleText: ITEM_ERROR_MESSAGE_MATCH_PT_MAX", Play.Tap("m_RequestWindow", "OnClickOk"));
 			Answer("OnClickRight");
@@ -132,7 +132,7 @@ namespace Game.Tests
 			Player.Settle();
 			Scene<ItemScene>("OnMenusButton", "6");
 			int recoversAt = State.User.Value.training_point_recovers_at, count = Count(2);
-			Play.Tap("ItemScene", "OnClickListButton", Index(2));
+			Play.Tap("SceneState", "OnClickListButton", Index(2));
 			Assert.Contains("m_ItemName: Practice Drink", Player.Screen());
 			Assert.Contains("m_SimpleText: ITEM_USE_RESULT_MESSAGE", Play.Tap("m_RequestWindow", "OnClickOk"));
 			Assert.True(State.User.Value.training_point_recovers_at < recoversAt);

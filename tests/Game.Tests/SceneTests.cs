@@ -26,8 +26,8 @@ namespace Game.Tests
 		public void AReturningPlayersStartTapReachesTheTopScreen()
 		{
 			Play.Start(1);
-			Play.Tap("TitleScene", "OnClick");
-			string screen = Play.Tap("TitleScene", "GameStart");
+			Play.Tap("SceneState", "OnClick");
+			string screen = Play.Tap("SceneState", "GameStart");
 			Assert.Equal("TopScene", Application.loadedLevelName);
 			Assert.Contains("GrandMenuManager/m_LevelParent/m_Level: 3", screen);
 			Assert.Contains(": 5,000", screen);
@@ -37,13 +37,13 @@ namespace Game.Tests
 		public void ANewPlayerAgreesSignsUpAndIsLoggedIn()
 		{
 			Play.Start(-1);
-			string screen = Play.Tap("TitleScene", "GameStart");
+			string screen = Play.Tap("SceneState", "GameStart");
 			Assert.Contains("m_SimpleText: " + DataBase.TextResources.Change("TITLE_AGREE"), screen);
 			Play.Tap("SimpleDialogManager(Clone)", "OnClickRight");
 			Assert.Equal("SignUpScene", Application.loadedLevelName);
 			Play.Tap("nameInput", "OnInput", "Rookie");
-			Play.Tap("SignUpScene", "OnInputNameChange");
-			Play.Tap("SignUpScene", "OnDecision");
+			Play.Tap("SceneState", "OnInputNameChange");
+			Play.Tap("SceneState", "OnDecision");
 			Assert.True(NetworkManager.Instance.UserId > 0);
 			Assert.Equal("Rookie", Singleton<GameStateManager>.Instance.User.Value.nickname);
 		}

@@ -13,8 +13,8 @@ namespace Game.Tests
 		static void Top()
 		{
 			Play.Start(1);
-			Play.Tap("TitleScene", "OnClick");
-			Play.Tap("TitleScene", "GameStart");
+			Play.Tap("SceneState", "OnClick");
+			Play.Tap("SceneState", "GameStart");
 		}
 
 		// Fades and dialog animations run in Update and keep nothing pending: let them play out.
@@ -37,9 +37,9 @@ namespace Game.Tests
 		public void AFriendRequestIsAcceptedFromTheRequestsTab()
 		{
 			Top();
-			Assert.Contains("NameLabel: Bears Boss", Play.Tap("TopScene", "GotoFriendScene"));
-			Assert.Contains("NameLabel: Shark Tank", Play.Tap("FriendScene", "OnChangeListData", "1"));
-			Assert.Contains("OwnerName: Shark Tank", Play.Tap("FriendScene", "OnClickListItem", "3"));
+			Assert.Contains("NameLabel: Bears Boss", Play.Tap("SceneState", "GotoFriendScene"));
+			Assert.Contains("NameLabel: Shark Tank", Play.Tap("SceneState", "OnChangeListData", "1"));
+			Assert.Contains("OwnerName: Shark Tank", Play.Tap("SceneState", "OnClickListItem", "3"));
 			Play.Tap("OwnerDetailPrefab(Clone)", "OnCenterClick");
 			Assert.Contains("m_SimpleText: You are now friends.", Confirm());
 			Play.Tap("SimpleDialogManager(Clone)", "OnClickRight");
@@ -51,21 +51,21 @@ namespace Game.Tests
 		public void ARequestSentCanBeWithdrawnAndAnUnknownUserIsReported()
 		{
 			Top();
-			Play.Tap("TopScene", "GotoFriendScene");
-			Assert.Contains("OwnerName: Fox Den", Play.Tap("FriendScene", "OnClickListItem", "4"));
+			Play.Tap("SceneState", "GotoFriendScene");
+			Assert.Contains("OwnerName: Fox Den", Play.Tap("SceneState", "OnClickListItem", "4"));
 			Play.Tap("OwnerDetailPrefab(Clone)", "OnLeftClick");
 			Assert.Contains("m_SimpleText: Friend request sent.", Confirm());
 			Play.Tap("SimpleDialogManager(Clone)", "OnClickRight");
 			Frames();
-			Assert.Contains("NameLabel: Fox Den", Play.Tap("FriendScene", "OnChangeListData", "2"));
+			Assert.Contains("NameLabel: Fox Den", Play.Tap("SceneState", "OnChangeListData", "2"));
 
-			Play.Tap("FriendScene", "OnClickListItem", "4");
+			Play.Tap("SceneState", "OnClickListItem", "4");
 			Play.Tap("OwnerDetailPrefab(Clone)", "OnLeftClick");
 			Assert.Contains("m_SimpleText: Friend request withdrawn.", Confirm());
 			Play.Tap("SimpleDialogManager(Clone)", "OnClickRight");
 			Assert.DoesNotContain("Fox Den", Frames());
 
-			Assert.Contains("m_SimpleText: FRIEND_SEARCH_MESSAGE_USER_ID_UNKNOWN", Play.Tap("FriendScene", "OnClickListItem", "99"));
+			Assert.Contains("m_SimpleText: FRIEND_SEARCH_MESSAGE_USER_ID_UNKNOWN", Play.Tap("SceneState", "OnClickListItem", "99"));
 			Confirm();
 		}
 
@@ -73,8 +73,8 @@ namespace Game.Tests
 		public void AGreetingIsChosenFromTheListAndSentToAFriend()
 		{
 			Top();
-			Play.Tap("TopScene", "GotoFriendScene");
-			Play.Tap("FriendScene", "OnClickListItem", "2");
+			Play.Tap("SceneState", "GotoFriendScene");
+			Play.Tap("SceneState", "OnClickListItem", "2");
 			Assert.Contains("PopupListLabel: Nice to meet you!", Play.Tap("OwnerDetailPrefab(Clone)", "OnRightClick"));
 			Play.Tap("GreetingPatternPrefab(Clone)", "OnGreetingSend");
 			Assert.Contains("m_SimpleText: Greeting sent.", Frames());
@@ -88,7 +88,7 @@ namespace Game.Tests
 			Top();
 			Play.Tap("GrandMenuManager", "OnMenusButton", "2");
 			Frames();
-			Play.Tap("FriendlyMatchScene", "OnMatchPreparation", "0");
+			Play.Tap("SceneState", "OnMatchPreparation", "0");
 			Frames();
 			Assert.Equal("TeamScene", Application.loadedLevelName);
 			Assert.Equal(GameDecisions.StateTypes.MatchType.FriendlyMatch, TeamUtility._MatchType);
@@ -102,7 +102,7 @@ namespace Game.Tests
 			Top();
 			Play.Tap("GrandMenuManager", "OnMenusButton", "3");
 			Assert.Contains("MatchCountLabel: Matches left: 5", Frames());
-			Play.Tap("FriendlyMatchScene", "OnMatchPreparation", "0");
+			Play.Tap("SceneState", "OnMatchPreparation", "0");
 			Frames();
 			Assert.Equal("TeamScene", Application.loadedLevelName);
 			Assert.DoesNotContain(State.OpponentUser.nickname, new[] { "Coach", "Bears Boss" });
@@ -113,7 +113,7 @@ namespace Game.Tests
 		public void AMissionMetIsAchievedAndItsRewardWaitsInTheDeliveryBox()
 		{
 			Top();
-			string seen = Play.Tap("TopScene", "GotoMissionScene");
+			string seen = Play.Tap("SceneState", "GotoMissionScene");
 			for (int i = 0; i < 5; i++)
 			{
 				Play.Tap("missionItemLayout", "OnClickClose");
@@ -125,14 +125,14 @@ namespace Game.Tests
 
 			GrandMenuManager.Instance.BackCallback();
 			Player.Settle();
-			Assert.Contains("m_nameLabel: Ice Pack x1", Play.Tap("TopScene", "GotoDeliveryBoxScene"));
+			Assert.Contains("m_nameLabel: Ice Pack x1", Play.Tap("SceneState", "GotoDeliveryBoxScene"));
 		}
 
 		[Fact]
 		public void AnItemIsReceivedFromTheDeliveryBox()
 		{
 			Top();
-			string screen = Play.Tap("TopScene", "GotoDeliveryBoxScene");
+			string screen = Play.Tap("SceneState", "GotoDeliveryBoxScene");
 			int rows = screen.Split('\n').Count(l => l.EndsWith("m_acquireButton: Receive"));
 			Assert.True(rows > 0, screen);
 			var row = GameObject.Find("m_listItemPrefab(Clone)").GetComponent<DeliveryListItem>();
@@ -150,7 +150,7 @@ namespace Game.Tests
 			DeliveryBoxScene.InitialTabType = TabType.Players;
 			try
 			{
-				Assert.Contains("m_windowTitleLabel: Players to receive", Play.Tap("TopScene", "GotoDeliveryBoxScene"));
+				Assert.Contains("m_windowTitleLabel: Players to receive", Play.Tap("SceneState", "GotoDeliveryBoxScene"));
 				int before = State.UserPlayers.Value.Count;
 				Play.Tap("m_listPlayerPrefab(Clone)", "OnClickAcquire");
 				Assert.Equal(before + 1, State.UserPlayers.Value.Count);

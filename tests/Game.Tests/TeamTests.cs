@@ -10,8 +10,8 @@ namespace Game.Tests
 		static string Top()
 		{
 			Play.Start(1);
-			Play.Tap("TitleScene", "OnClick");
-			return Play.Tap("TitleScene", "GameStart");
+			Play.Tap("SceneState", "OnClick");
+			return Play.Tap("SceneState", "GameStart");
 		}
 
 		static Network.UserTeamData SavedTeam()
@@ -31,7 +31,7 @@ namespace Game.Tests
 			before.CopyFrom(Singleton<GameStateManager>.Instance.UserTeams.Value[0]);
 			try
 			{
-				Play.Tap("TeamScene", "OnRecommendationWindowDraw");
+				Play.Tap("SceneState", "OnRecommendationWindowDraw");
 				Play.Tap("RecommendWindowObject", "OnClickChange");
 				int[] five = Five(TeamUtility._UserTeamData);
 				int tactics = TeamUtility._UserTeamData.tactics_id;
@@ -40,7 +40,7 @@ namespace Game.Tests
 				Assert.Equal(new[] { 1, 2, 3, 4, 5 }, five.Select(Position).OrderBy(p => p));
 				Assert.Contains(6, five);
 				Assert.DoesNotContain(1, five);
-				string screen = Play.Tap("TeamScene/RightButtonParent/RightButton", "OnClick");
+				string screen = Play.Tap("SceneState/RightButtonParent/RightButton", "OnClick");
 				Assert.Contains("m_SimpleText: TEAM_DATA_SAVE_MOVE_MESSAGE", screen);
 				Play.Tap("SimpleDialogManager(Clone)", "OnClickRight");
 				Assert.Equal("TopScene", Application.loadedLevelName);
@@ -74,22 +74,22 @@ namespace Game.Tests
 			Top();
 			string screen = Play.Tap("GrandMenuManager", "OnMenusButton", "17");
 			Assert.Equal("OwnerScene", Application.loadedLevelName);
-			Assert.Contains("OwnerScene/ownerNameValueParent/ownerNameValue: Coach", screen);
-			Assert.Contains("OwnerScene/teamNameValueParent/teamNameValue: Harbor Hawks", screen);
+			Assert.Contains("SceneState/ownerNameValueParent/ownerNameValue: Coach", screen);
+			Assert.Contains("SceneState/teamNameValueParent/teamNameValue: Harbor Hawks", screen);
 			// The friend limit and what is left to the next level (its experience less the experience held) come from the team level.
 			var user = Singleton<GameStateManager>.Instance.User.Value;
 			var level = DataBase.TeamLevels.Get(user.level);
-			Assert.Matches(@"OwnerScene/friendCountValueParent/friendCountValue: Friends : \d+/" + level.max_friend_cnt + "\n", screen);
-			Assert.Contains("OwnerScene/nextLevelValueParent/nextLevelValue: " + (level.exp - user.exp) + "\n", screen);
+			Assert.Matches(@"SceneState/friendCountValueParent/friendCountValue: Friends : \d+/" + level.max_friend_cnt + "\n", screen);
+			Assert.Contains("SceneState/nextLevelValueParent/nextLevelValue: " + (level.exp - user.exp) + "\n", screen);
 			try
 			{
-				Play.Tap("OwnerScene", "OnNameChange");
+				Play.Tap("SceneState", "OnNameChange");
 				Assert.Equal(GameScene.NameChange, Singleton<GameStateManager>.Instance.Scene);
 				Play.Tap("nameInput", "OnInput", "Jr");
-				Play.Tap("SignUpScene", "OnInputNameChange");
-				screen = Play.Tap("SignUpScene", "OnDecision");
+				Play.Tap("SceneState", "OnInputNameChange");
+				screen = Play.Tap("SceneState", "OnDecision");
 				Assert.Equal("OwnerScene", Application.loadedLevelName);
-				Assert.Contains("OwnerScene/ownerNameValueParent/ownerNameValue: CoachJr", screen);
+				Assert.Contains("SceneState/ownerNameValueParent/ownerNameValue: CoachJr", screen);
 				Top();
 				Assert.Equal("CoachJr", Singleton<GameStateManager>.Instance.User.Value.nickname);
 			}
@@ -103,14 +103,14 @@ namespace Game.Tests
 			Play.Tap("GrandMenuManager", "OnMenusButton", "17");
 			try
 			{
-				Play.Tap("OwnerScene", "OnTeamChange");
+				Play.Tap("SceneState", "OnTeamChange");
 				Assert.Equal(GameScene.TeamChange, Singleton<GameStateManager>.Instance.Scene);
 				Play.Tap("selectTeam", "OnWesternClick");
 				string screen = Play.Tap("selectTeam", "OnNameButton");
-				Assert.Contains("SignUpScene/teamNameLabelParent/teamNameLabel: Mountain Bears", screen);
-				screen = Play.Tap("SignUpScene", "OnDecision");
-				Assert.Contains("OwnerScene/teamNameValueParent/teamNameValue: Mountain Bears", screen);
-				Assert.Contains("OwnerScene/teamSpriteParent/teamSprite [team_logo_2]", screen);
+				Assert.Contains("SceneState/teamNameLabelParent/teamNameLabel: Mountain Bears", screen);
+				screen = Play.Tap("SceneState", "OnDecision");
+				Assert.Contains("SceneState/teamNameValueParent/teamNameValue: Mountain Bears", screen);
+				Assert.Contains("SceneState/teamSpriteParent/teamSprite [team_logo_2]", screen);
 				Assert.Equal(2, Singleton<GameStateManager>.Instance.User.Value.original_team_id);
 			}
 			finally { Restore(); }
@@ -152,7 +152,7 @@ namespace Game.Tests
 			Top();
 			Play.Tap("GrandMenuManager", "OnMenusButton", "21");
 			Assert.Equal("OtherScene", Application.loadedLevelName);
-			Play.Tap("OtherScene", "OnClickTermsButton");
+			Play.Tap("SceneState", "OnClickTermsButton");
 			Assert.True(CTWebView.Instance.Visible);
 			// The page was opened with back=no, so the back button closes the viewer.
 			Play.Tap("CTWebView", "OnBackButton");
@@ -171,7 +171,7 @@ namespace Game.Tests
 			Assert.Contains("m_labelName: Uma Fox", screen);
 			screen = Play.Tap("m_playerIcon(Clone)", "OnClickButton");
 			Assert.Contains("m_playerDetail/NameGroupParent/NameGroup/PlayerNameLabelParent/PlayerNameLabel: Ace Haw", screen);
-			screen = Play.Tap("PictorialBookScene", "OnRaritySort");
+			screen = Play.Tap("SceneState", "OnRaritySort");
 			// Highest rarity first, by name within it: Cody Haw is the first SR.
 			string first = screen.Split('\n').First(l => l.Contains("m_labelName: "));
 			Assert.EndsWith("m_labelName: Cody Haw", first);
