@@ -120,9 +120,11 @@ public partial class Server
 
 	bool QuestOpen(JsonObject rec, Dictionary<string, string> quest)
 	{
-		var group = Row("quest_groups", "quest_group_id", Cell(quest, "quest_group_id"));
-		return (Cell(group, "unlock_id") == 0 || QuestDone(rec, Cell(group, "unlock_id"))) && (Cell(quest, "unlock_id") == 0 || QuestDone(rec, Cell(quest, "unlock_id")));
+		return GroupOpen(rec, Row("quest_groups", "quest_group_id", Cell(quest, "quest_group_id"))) && (Cell(quest, "unlock_id") == 0 || QuestDone(rec, Cell(quest, "unlock_id")));
 	}
+
+	/// <summary>A group's unlock_id names the group whose completion opens it (0: always open), as the client reads it.</summary>
+	bool GroupOpen(JsonObject rec, Dictionary<string, string> group) => Cell(group, "unlock_id") == 0 || GroupDone(rec, Cell(group, "unlock_id"));
 
 	JsonArray UserQuests(JsonObject rec, bool completeOnly) => new JsonArray(Table("quests").Where(q => QuestOpen(rec, q) && (!completeOnly || QuestDone(rec, Cell(q, "quest_id"))))
 		.Select(q => (JsonNode)Json.Obj(("quest_group_id", Cell(q, "quest_group_id")), ("quest_id", Cell(q, "quest_id")), ("complete_flg", QuestDone(rec, Cell(q, "quest_id")) ? 1 : 0))).ToArray());
@@ -130,7 +132,7 @@ public partial class Server
 	bool GroupDone(JsonObject rec, int groupId) => Table("quests").Where(q => Cell(q, "quest_group_id") == groupId).All(q => QuestDone(rec, Cell(q, "quest_id")));
 
 	JsonArray UserQuestGroups(JsonObject rec, bool completeOnly) => new JsonArray(Table("quest_groups")
-		.Where(g => (Cell(g, "unlock_id") == 0 || QuestDone(rec, Cell(g, "unlock_id"))) && (!completeOnly || GroupDone(rec, Cell(g, "quest_group_id"))))
+		.Where(g => GroupOpen(rec, g) && (!completeOnly || GroupDone(rec, Cell(g, "quest_group_id"))))
 		.Select(g => (JsonNode)Json.Obj(("quest_group_id", Cell(g, "quest_group_id")), ("complete_flg", GroupDone(rec, Cell(g, "quest_group_id")) ? 1 : 0))).ToArray());
 
 	(long start, long end) Week(long now)

@@ -216,7 +216,8 @@ public partial class Server
 			string password = c.Str("change_device_password");
 			if (string.IsNullOrEmpty(password)) throw new Refuse(251);
 			var rec = c.U;
-			if (string.IsNullOrEmpty((string)rec["change_device_id"])) rec["change_device_id"] = (100000000 + rec.I("user_id")).ToString();
+			// The client takes ids of exactly ten characters (PwAndIdInput.TRANSFER_ID_SIZE).
+			if (string.IsNullOrEmpty((string)rec["change_device_id"])) rec["change_device_id"] = (1000000000 + rec.I("user_id")).ToString();
 			rec["change_device_password"] = password;
 			return Json.Obj(("change_device_id", (string)rec["change_device_id"]));
 		});
