@@ -48,8 +48,18 @@ public partial class Server
 		rec["logged_in_at"] = now;
 		rec["daily_login_bonus_id"] = 0;
 		rec["beginner_login_bonus_id"] = 0;
+		rec["special_login_bonus_id"] = 0;
 		if ((string)rec["last_login_day"] == today) return;
 		rec["last_login_day"] = today;
+		// A special login bonus of this time is given once, at the first login of a day while it runs.
+		var received = rec["special_login_bonus_ids"] as JsonArray ?? (JsonArray)(rec["special_login_bonus_ids"] = new JsonArray());
+		var special = SpecialLoginBonuses(now).FirstOrDefault(b => !received.Any(id => Json.ToInt(id) == b.I("special_login_bonus_id")));
+		if (special != null)
+		{
+			rec["special_login_bonus_id"] = special.I("special_login_bonus_id");
+			received.Add(special.I("special_login_bonus_id"));
+			for (int i = 1; i <= 4; i++) Deliver(rec, special.I("player_id" + i), special.I("item_id" + i), special.I("cnt" + i), 1, now);
+		}
 		var u = UserData(rec);
 		u.Inc("login_days", 1);
 		u.Inc("daily_login_bonus_day", 1);
@@ -60,6 +70,9 @@ public partial class Server
 		rec[beginner != null ? "beginner_login_bonus_id" : "daily_login_bonus_id"] = Cell(bonus, beginner != null ? "beginner_login_bonus_id" : "daily_login_bonus_id");
 		for (int i = 1; i <= 4; i++) Deliver(rec, Cell(bonus, "player_id" + i), Cell(bonus, "item_id" + i), Cell(bonus, "cnt" + i), 1, now);
 	}
+
+	/// <summary>The special login bonuses of the world that run at this time.</summary>
+	IEnumerable<JsonObject> SpecialLoginBonuses(long now) => World["special_login_bonuses"].Objs().Where(b => Unix((string)b["start_at"]) <= now && now < Unix((string)b["end_at"]));
 
 	/// <summary>Puts a player or items into the user's delivery box.</summary>
 	public void Deliver(JsonObject rec, int playerId, int itemId, int cnt, int reasonId, long now)
@@ -191,7 +204,12 @@ public partial class Server
 			UserData(c.U)["tutorial_state"] = c.Body["complete"] is JsonValue done && done.TryGetValue(out bool complete) && complete ? 6 : c.Int("tutorial_state");
 			return Json.Obj(("user", UserOut(c.U, c.Now)));
 		});
-		On("user/get_special_login_bonuses", c => Json.Obj(("special_login_bonuses", new JsonArray())));
+		On("user/get_special_login_bonuses", c => Json.Obj(("special_login_bonuses", new JsonArray(SpecialLoginBonuses(c.Now).Select(b =>
+		{
+			var bonus = Json.Obj(("special_login_bonus_id", b.I("special_login_bonus_id")), ("date", (string)b["date"]));
+			for (int i = 1; i <= 4; i++) foreach (string k in new[] { "player_id", "item_id", "cnt" }) bonus[k + i] = b.I(k + i);
+			return (JsonNode)bonus;
+		}).ToArray()))));
 		On("user/get_counts", c =>
 		{
 			var rank = ChampionshipRank(c.U, c.Now);
