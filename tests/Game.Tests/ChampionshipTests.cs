@@ -1,0 +1,75 @@
+using GameDecisions;
+using RENLEZA.Championship;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>The championship as user 7 joins it: entry, the opponent, a match and the result the server keeps.</summary>
+	public class ChampionshipTests : System.IDisposable
+	{
+		public void Dispose() { GameDecision.Clear(); Game.ExitGame(); }
+
+		static GameStateManager Game { get { return Singleton<GameStateManager>.Instance; } }
+
+		static string Frames(int n)
+		{
+			for (int i = 0; i < n; i++) PlayerLoop.Step();
+			Player.Settle();
+			return Player.Screen();
+		}
+
+		/// <summary>What the championship's scene file holds: a ChampionshipScene over the PlayOffScene. Its view switching stays off, as its views are only in the scene file.</summary>
+		static PlayOffScene PlayOff()
+		{
+			var scene = new GameObject("Championship").AddComponent<ChampionshipScene>();
+			scene.enabled = false;
+			return scene.GetComponentInChildren<PlayOffScene>(true);
+		}
+
+		[Fact]
+		public void AnEntrantMeetsTheOpponentPlaysTheMatchAndTheServerKeepsTheResult()
+		{
+			Play.Start(7);
+			Game.ExitGame();
+			Play.Tap("SceneState", "OnClick");
+			Play.Tap("SceneState", "GameStart");
+			Play.Tap("SceneState", "GotoPlayOffScene");
+			Assert.Equal("PlayOffScene", Application.loadedLevelName);
+
+			// The competition top: the list, then the detail of the open one; entry with the first team.
+			var playOff = PlayOff();
+			playOff.Scene.CommunicateToGetList(playOff.Scene.CallbackGetListSucceeded);
+			Player.Settle();
+			playOff.Scene.CommunicateToGetDetail(playOff.Scene.Competitions[0].OpenNumber);
+			Player.Settle();
+			Assert.Equal(Network.EntryStatus.NoEntry, Game.CurrentChampionship.entry_status);
+			playOff.EntryChampionship(Game.CurrentPhase.championship_schedule_id);
+			Player.Settle();
+			Assert.Equal(Network.EntryStatus.Entried, Game.CurrentChampionship.entry_status);
+
+			// The opponent comes with their team; the match starts from the team screen and is skipped to its end.
+			playOff.GetMatchOpponent();
+			Frames(60);
+			Assert.Equal("Coach", Game.OpponentUser.nickname);
+			Assert.Equal(8, Game.OpponentPlayers.Count); // Coach's starters and bench
+			playOff.OnClickMatchStart();
+			Frames(60);
+			Assert.Equal("TeamScene", Application.loadedLevelName);
+			Play.Tap("SceneState", "OnAllSkip");
+			Frames(60);
+			Assert.Equal("PlayOffScene", Application.loadedLevelName);
+			Assert.True(GameDecision.EndGameCheck());
+			Assert.NotEqual(Game.UserScore, Game.OpponentScore);
+
+			// Back at the championship its top saves the match, and the detail shows the result the server keeps.
+			playOff = PlayOff();
+			playOff.StartCoroutine(playOff.InitPlayOffScene());
+			Frames(60);
+			bool won = Game.UserScore > Game.OpponentScore;
+			var result = Game.CurrentPhase.user_result;
+			Assert.Equal(new[] { won ? 1 : 0, won ? 0 : 1, Game.UserScore - Game.OpponentScore }, new[] { result.win, result.lose, result.goal_diff });
+			Assert.Equal(won ? 1 : 0, Game.UserResult.win);
+		}
+	}
+}
