@@ -39,7 +39,7 @@ public static class Player
 	/// <summary>Sends the message a wired button would send to the named object.</summary>
 	public static bool Tap(string name, string method, string argument = null)
 	{
-		var target = GameObject.Find(name);
+		var target = Find(name);
 		if (target == null) return false;
 		if (argument != null) target.SendMessage(method, Argument(argument), SendMessageOptions.DontRequireReceiver);
 		else target.SendMessage(method, SendMessageOptions.DontRequireReceiver);
@@ -52,7 +52,22 @@ public static class Player
 		if (int.TryParse(text, out int i)) return i;
 		if (float.TryParse(text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f)) return f;
 		if (bool.TryParse(text, out bool b)) return b;
-		return (object)GameObject.Find(text) ?? text;
+		return (object)Find(text) ?? text;
+	}
+
+	/// <summary>The named object; "name#N" is the N-th active object of that name, in the order the screen prints them.</summary>
+	static GameObject Find(string name)
+	{
+		int hash = name.LastIndexOf('#');
+		if (hash < 0 || !int.TryParse(name.Substring(hash + 1), out int n)) return GameObject.Find(name);
+		name = name.Substring(0, hash);
+		var named = Roots().SelectMany(r => r.GetComponentsInChildren<Transform>()).Where(t => t.name == name);
+		return named.Skip(n - 1).FirstOrDefault()?.gameObject;
+	}
+
+	static IOrderedEnumerable<Transform> Roots()
+	{
+		return UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).OrderBy(t => t.name);
 	}
 
 	/// <summary>Runs frames until nothing is pending, or the bound is reached; at least as long as a player
@@ -66,8 +81,7 @@ public static class Player
 	public static string Screen()
 	{
 		var screen = new StringBuilder("=== " + Application.loadedLevelName + " ===\n");
-		var roots = UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).OrderBy(t => t.name);
-		foreach (var root in roots) Print(root, root.name, screen);
+		foreach (var root in Roots()) Print(root, root.name, screen);
 		return screen.AppendLine().ToString();
 	}
 

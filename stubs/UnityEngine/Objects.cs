@@ -95,7 +95,6 @@ namespace UnityEngine
 		internal readonly List<Component> m_comps = new List<Component>();
 		internal Transform m_tr;
 		internal bool m_active = true, m_asset, m_placeholder, m_keep;
-		internal int m_fillDepth;
 		string m_tag = "Untagged";
 
 		public GameObject() : this("New Game Object") { }

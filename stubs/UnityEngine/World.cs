@@ -8,7 +8,6 @@ namespace UnityEngine
 {
 	internal static class World
 	{
-		internal const int MaxFillDepth = 3;
 		internal static readonly List<GameObject> All = new List<GameObject>();
 		internal static readonly List<MonoBehaviour> Behaviours = new List<MonoBehaviour>();
 		static readonly List<Object> s_destroyQueue = new List<Object>();
@@ -281,9 +280,10 @@ namespace UnityEngine
 		static void Fill(Component c)
 		{
 			if (c.GetType().Assembly == typeof(Object).Assembly) return;
-			Fill(c, c.m_go, c.m_go.m_fillDepth < MaxFillDepth, 0);
+			Fill(c, c.m_go, new List<Type>());
 		}
-		static void Fill(object o, GameObject go, bool deep, int nest)
+		// outer: the plain classes being filled around o, which are not filled again inside themselves.
+		static void Fill(object o, GameObject go, List<Type> outer)
 		{
 			foreach (var f in SerializedFields(o.GetType()))
 			{
@@ -297,11 +297,13 @@ namespace UnityEngine
 				if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft))
 				{
 					// A plain [Serializable] class is always there after loading, with its own fields filled.
-					if (ft.IsClass && ft != typeof(string) && !typeof(Object).IsAssignableFrom(ft) && Storable(ft) && nest < MaxFillDepth)
+					if (ft.IsClass && ft != typeof(string) && !typeof(Object).IsAssignableFrom(ft) && Storable(ft) && !outer.Contains(ft))
 					{
 						var inner = f.GetValue(o) ?? (ft.GetConstructor(Inst, null, Type.EmptyTypes, null) != null ? Activator.CreateInstance(ft, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(ft));
 						f.SetValue(o, inner);
-						Fill(inner, go, deep, nest + 1);
+						outer.Add(ft);
+						Fill(inner, go, outer);
+						outer.RemoveAt(outer.Count - 1);
 					}
 					continue;
 				}
@@ -310,11 +312,10 @@ namespace UnityEngine
 				// A Transform field names another part of the scene, like a GameObject field.
 				if (ft != typeof(GameObject) && ft != typeof(Transform))
 					for (var tr = go.m_tr; tr != null && v == null; tr = tr.m_parent) v = tr.m_go.Raw(ft);
-				if (v == null && deep && !ft.IsAbstract)
+				if (v == null && !ft.IsAbstract)
 				{
 					// The part sits in a blank group of its own, so switching off its parent leaves the owner on.
 					var group = Child(go, f.Name + "Parent");
-					group.m_fillDepth = go.m_fillDepth;
 					var part = Child(group, f.Name);
 					if (ft == typeof(GameObject)) v = part;
 					else if (ft == typeof(Transform)) v = part.m_tr;
@@ -326,7 +327,7 @@ namespace UnityEngine
 		internal static GameObject Child(GameObject parent, string name)
 		{
 			// Blank scene content: asking it for a component gives one, as a placeholder prefab does.
-			var g = new GameObject(name) { m_placeholder = true, m_fillDepth = parent.m_fillDepth + 1 };
+			var g = new GameObject(name) { m_placeholder = true };
 			g.m_tr.m_parent = parent.m_tr;
 			parent.m_tr.m_children.Add(g.m_tr);
 			g.layer = parent.layer;
@@ -424,8 +425,6 @@ namespace UnityEngine
 			root.name = src.name + "(Clone)";
 			root.m_asset = true;
 			root.m_placeholder = src.m_placeholder || src.m_tr.root.m_go.m_placeholder;
-			// A copy of blank content is a prefab of its own: what is asked of it is filled as on a loaded one.
-			if (root.m_placeholder) root.m_fillDepth = 0;
 			foreach (var kv in map)
 				if (kv.Key is Component sc && !(sc is Transform)) CopyFields(sc, (Component)kv.Value, map);
 			var rt = root.m_tr;
@@ -454,7 +453,6 @@ namespace UnityEngine
 			map[src.m_tr] = g.m_tr;
 			g.m_active = src.m_active;
 			g.m_placeholder = src.m_placeholder;
-			g.m_fillDepth = src.m_fillDepth;
 			g.tag = src.tag;
 			g.layer = src.layer;
 			g.m_tr.m_lp = src.m_tr.m_lp;

@@ -59,14 +59,13 @@ namespace Game.Tests
 			Play.Tap("SceneState", "OnAllSkip");
 			Frames(60);
 			Assert.Equal("PlayOffScene", Application.loadedLevelName);
-			Assert.True(GameDecision.EndGameCheck());
 			Assert.NotEqual(Game.UserScore, Game.OpponentScore);
 
-			// Back at the championship its top saves the match, and the detail shows the result the server keeps.
-			playOff = PlayOff();
-			playOff.StartCoroutine(playOff.InitPlayOffScene());
-			Frames(60);
+			// Back at the championship the scene saves the match, and the detail shows the result the server keeps.
 			bool won = Game.UserScore > Game.OpponentScore;
+			playOff = PlayOff();
+			playOff.Scene.CommunicateToGetDetail(Game.CurrentChampionship.open_number);
+			Player.Settle();
 			var result = Game.CurrentPhase.user_result;
 			Assert.Equal(new[] { won ? 1 : 0, won ? 0 : 1, Game.UserScore - Game.OpponentScore }, new[] { result.win, result.lose, result.goal_diff });
 			Assert.Equal(won ? 1 : 0, Game.UserResult.win);

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Quests and matches: choosing an opponent, the match the game's own decision code plays, and the result the server keeps (user 3 plays quests, user 2 only reads).</summary>
+	/// <summary>Quests and matches: choosing an opponent, the match the game's own decision code plays, and the result the server keeps (user 3 plays quests, user 2 only reads, user 9 has no match points left).</summary>
 	public class MatchTests : System.IDisposable
 	{
 		/// <summary>A match left unfinished is dropped, and the next start logs in anew.</summary>
@@ -113,6 +113,20 @@ namespace Game.Tests
 			Assert.Equal(MatchType.Quest, TeamUtility._MatchType);
 			Assert.Equal(5, Game.OpponentPlayers.Count);
 			Assert.Contains("RightButtonLabel: COMMON_GAME_START", Player.Screen());
+			Play.NoPartMissing();
+		}
+
+		[Fact]
+		public void AQuestBegunWithTooFewMatchPointsOffersTheItemsThatRecoverThem()
+		{
+			AtTop(9);
+			Play.Tap("GrandMenuManager", "OnClickQuestButton");
+			Frames(60);
+			Choose("Match 1 vs Mountain Bears");
+			string screen = Play.Tap("m_MatchInfo", "OnClickTeamScene");
+			Assert.Equal("QuestScene", Application.loadedLevelName);
+			Assert.Contains("m_selectItemPopup/m_messageLabelParent/m_messageLabel: CHAMPIONSHIP_MATCHCOST_LACK_MESSAGE_USE_ITEM", screen);
+			Play.NoPartMissing();
 		}
 
 		[Fact]
@@ -159,6 +173,7 @@ namespace Game.Tests
 			// Its skip button ends the timeline; the result is saved and the quest top shows it.
 			Play.Tap("SceneState", "OnSkip");
 			Saved(before, Frames(60));
+			Play.NoPartMissing();
 		}
 
 		[Fact]

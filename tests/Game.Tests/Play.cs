@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using Xunit;
 
 namespace Game.Tests
 {
@@ -11,8 +13,12 @@ namespace Game.Tests
 	/// </summary>
 	static class Play
 	{
+		/// <summary>What the game threw since the last start: the engine logs it and goes on with the next frame.</summary>
+		static readonly List<string> s_thrown = new List<string>();
+
 		static Play()
 		{
+			Application.logMessageReceived += (message, stack, type) => { if (type == LogType.Exception) s_thrown.Add(message); };
 			var server = GameServer.GameServerHost.Start(0);
 			Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Urls.First() + "/");
 			string data = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
@@ -27,6 +33,13 @@ namespace Game.Tests
 			else NetworkManager.Instance.SaveUserId(userId);
 			Application.LoadLevel("TitleScene");
 			Player.Settle();
+			s_thrown.Clear();
+		}
+
+		/// <summary>Fails if the game reached a part that the scene holds and found none.</summary>
+		public static void NoPartMissing()
+		{
+			Assert.DoesNotContain(s_thrown, e => e.Contains("NullReferenceException"));
 		}
 
 		/// <summary>Taps, runs frames until nothing is pending, and returns the screen.</summary>

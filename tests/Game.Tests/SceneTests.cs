@@ -31,6 +31,7 @@ namespace Game.Tests
 			Assert.Equal("TopScene", Application.loadedLevelName);
 			Assert.Contains("GrandMenuManager/m_LevelParent/m_Level: 3", screen);
 			Assert.Contains(": 5,000", screen);
+			Play.NoPartMissing();
 		}
 
 		[Fact]

@@ -169,8 +169,8 @@ namespace Game.Tests
 			Assert.Equal("PictorialBookScene", Application.loadedLevelName);
 			Assert.Contains("m_labelName: Ace Haw", screen);
 			Assert.Contains("m_labelName: Uma Fox", screen);
-			screen = Play.Tap("m_playerIcon(Clone)", "OnClickButton");
-			Assert.Contains("m_playerDetail/NameGroupParent/NameGroup/PlayerNameLabelParent/PlayerNameLabel: Ace Haw", screen);
+			screen = Play.Tap("m_playerIcon(Clone)#2", "OnClickButton");
+			Assert.Contains("m_playerDetail/NameGroupParent/NameGroup/PlayerNameLabelParent/PlayerNameLabel: Blake Haw", screen);
 			screen = Play.Tap("SceneState", "OnRaritySort");
 			// Highest rarity first, by name within it: Cody Haw is the first SR.
 			string first = screen.Split('\n').First(l => l.Contains("m_labelName: "));
