@@ -156,6 +156,65 @@ public partial class Server
 	JsonObject QuestRankRow(JsonObject rec, int rank, long now) => Json.Obj(("user_id", rec.I("user_id")), ("nickname", (string)UserData(rec)["nickname"]),
 		("original_team_id", UserData(rec).I("original_team_id")), ("rank", rank), ("level", UserData(rec).I("level")), ("score", WeeklyScore(rec, now)));
 
+	// ---- special matches and raids ----
+
+	/// <summary>A group of the world is open while now lies in its start_at..end_at.</summary>
+	static bool PeriodOpen(JsonObject group, long now) => group != null && group.I("start_at") <= now && now < group.I("end_at");
+
+	JsonObject SpecialMatchGroup(int groupId) => World["special_match_groups"].Objs().FirstOrDefault(g => g.I("special_match_group_id") == groupId);
+
+	JsonArray SpecialMatchStates(JsonObject rec) => rec["special_matches"] as JsonArray ?? (JsonArray)(rec["special_matches"] = new JsonArray());
+
+	bool SpecialMatchDone(JsonObject rec, int matchId) => SpecialMatchStates(rec).Objs().Any(m => m.I("special_match_id") == matchId && m.I("complete_flg") == 1);
+
+	bool SpecialMatchGroupDone(JsonObject rec, int groupId) => Table("special_matches").Where(m => Cell(m, "special_match_group_id") == groupId).All(m => SpecialMatchDone(rec, Cell(m, "special_match_id")));
+
+	/// <summary>As the client reads them: a group's unlock_id names a group to complete, a match's unlock_id a match.</summary>
+	bool SpecialMatchGroupUnlocked(JsonObject rec, JsonObject group) => group.I("unlock_id") == 0 || SpecialMatchGroupDone(rec, group.I("unlock_id"));
+
+	bool SpecialMatchUnlocked(JsonObject rec, Dictionary<string, string> match) => Cell(match, "unlock_id") == 0 || SpecialMatchDone(rec, Cell(match, "unlock_id"));
+
+	JsonObject RaidGroup(int groupId) => World["raid_groups"].Objs().FirstOrDefault(g => g.I("raid_group_id") == groupId);
+
+	JsonArray RaidBosses(JsonObject rec) => rec["raid_bosses"] as JsonArray ?? (JsonArray)(rec["raid_bosses"] = new JsonArray());
+
+	JsonArray RaidResults(JsonObject rec) => rec["raid_results"] as JsonArray ?? (JsonArray)(rec["raid_results"] = new JsonArray());
+
+	JsonObject RaidResult(JsonObject rec, int groupId) => RaidResults(rec).Objs().FirstOrDefault(r => r.I("raid_group_id") == groupId);
+
+	/// <summary>The users with raid points in a group, most points first.</summary>
+	List<JsonObject> RaidRanking(int groupId) => Users.Objs().Where(u => RaidResult(u, groupId)?.I("total_raid_point") > 0)
+		.OrderByDescending(u => RaidResult(u, groupId).I("total_raid_point")).ThenBy(u => u.I("user_id")).ToList();
+
+	JsonObject RaidGroupResult(JsonObject rec, JsonObject result) => Json.Obj(("raid_group_id", result.I("raid_group_id")), ("raid_level", result.I("raid_level")),
+		("total_raid_point", result.I("total_raid_point")), ("rank", RaidRanking(result.I("raid_group_id")).IndexOf(rec) + 1));
+
+	JsonObject RaidBossOut(JsonObject boss) => Json.Obj(("user_raid_boss_id", boss.I("user_raid_boss_id")), ("raid_group_id", boss.I("raid_group_id")), ("raid_boss_id", boss.I("raid_boss_id")),
+		("raid_team_id", boss.I("raid_team_id")), ("level", boss.I("level")), ("max_hp", boss.I("max_hp")), ("begin_match_hp", boss.I("hp")), ("raid_point", boss.I("raid_point")),
+		("expires", boss.I("expires")), ("raid_status", boss.I("raid_status")));
+
+	/// <summary>A finished special match brings the boss of an open raid group to a user who has none left to fight there; its first match is free (raid_status 1).</summary>
+	JsonObject RaidBossAppears(JsonObject rec, long now)
+	{
+		var group = World["raid_groups"].Objs().FirstOrDefault(g => PeriodOpen(g, now) && !RaidBosses(rec).Objs().Any(b => b.I("raid_group_id") == g.I("raid_group_id") && b.I("expires") > now));
+		if (group == null) return null;
+		var b = (JsonObject)group["boss"];
+		var boss = Json.Obj(("user_raid_boss_id", NextId("user_raid_boss_id")), ("raid_group_id", group.I("raid_group_id")), ("raid_boss_id", b.I("raid_boss_id")), ("raid_team_id", b.I("raid_team_id")),
+			("level", b.I("level")), ("max_hp", b.I("max_hp")), ("hp", b.I("max_hp")), ("raid_point", 0), ("expires", (int)Math.Min(group.I("end_at"), now + b.I("escape_seconds"))), ("raid_status", 1));
+		RaidBosses(rec).Add(boss);
+		if (RaidResult(rec, group.I("raid_group_id")) == null)
+			RaidResults(rec).Add(Json.Obj(("raid_group_id", group.I("raid_group_id")), ("raid_level", b.I("level")), ("total_raid_point", 0)));
+		return RaidBossOut(boss);
+	}
+
+	/// <summary>The raid's match point cost as the client counts it: RAID_MATCH_POINT_BASE_VALUE plus RAID_MATCH_POINT_RATE percent of the rarities of the players sent.</summary>
+	int RaidCost(JsonObject rec, List<int> userPlayerIds)
+	{
+		int rarity = userPlayerIds.Select(id => rec["user_players"].Objs().FirstOrDefault(p => p.I("user_player_id") == id)).Where(p => p != null)
+			.Sum(p => Cell(Row("rarities", "rarity_id", p.I("rarity_id")), "rarity"));
+		return Constant("RAID_MATCH_POINT_BASE_VALUE") + rarity * Constant("RAID_MATCH_POINT_RATE") / 100;
+	}
+
 	// ---- championship ----
 
 	JsonObject Schedule => (JsonObject)World["championship"];
@@ -345,13 +404,31 @@ public partial class Server
 			return data;
 		});
 
-		// ---- special matches and raids: the operation data opens none of them ----
-		On("special_match/get", c => Json.Obj(("raid_groups", new JsonArray()), ("special_match_groups", new JsonArray()), ("user_special_match_groups", new JsonArray()),
-			("user_special_matches", new JsonArray()), ("gachas", GachaList(c.U)), ("user_item_stacks", Copy(c.U["user_item_stacks"])),
-			("user_raid_group_results", new JsonArray()), ("user_raid_bosses", new JsonArray()), ("previous_user_raid_group_result", null)));
+		// ---- special matches and raids: the world's groups (special_match_groups, raid_groups) and each user's matches, bosses and raid points ----
+		On("special_match/get", c =>
+		{
+			var rec = c.U;
+			var groups = World["special_match_groups"].Objs().Where(g => SpecialMatchGroupUnlocked(rec, g)).ToList();
+			return Json.Obj(("raid_groups", new JsonArray(World["raid_groups"].Objs().Select(g => (JsonNode)Json.Obj(("raid_group_id", g.I("raid_group_id")), ("poster", (string)g["poster"]),
+					("gacha_group_id1", g.I("gacha_group_id1")), ("gacha_group_id2", g.I("gacha_group_id2")), ("start_at", g.I("start_at")), ("end_at", g.I("end_at")))).ToArray())),
+				("special_match_groups", Copy(World["special_match_groups"])),
+				("user_special_match_groups", new JsonArray(groups.Select(g => (JsonNode)Json.Obj(("special_match_group_id", g.I("special_match_group_id")),
+					("complete_flg", SpecialMatchGroupDone(rec, g.I("special_match_group_id")) ? 1 : 0))).ToArray())),
+				("user_special_matches", new JsonArray(Table("special_matches").Where(m => groups.Any(g => g.I("special_match_group_id") == Cell(m, "special_match_group_id")) && SpecialMatchUnlocked(rec, m))
+					.Select(m => (JsonNode)Json.Obj(("special_match_group_id", Cell(m, "special_match_group_id")), ("special_match_id", Cell(m, "special_match_id")),
+						("complete_flg", SpecialMatchDone(rec, Cell(m, "special_match_id")) ? 1 : 0))).ToArray())),
+				("gachas", GachaList(rec)), ("user_item_stacks", Copy(rec["user_item_stacks"])),
+				("user_raid_group_results", new JsonArray(RaidResults(rec).Objs().Select(r => (JsonNode)RaidGroupResult(rec, r)).ToArray())),
+				("user_raid_bosses", new JsonArray(RaidBosses(rec).Objs().Where(b => b.I("expires") > c.Now).Select(b => (JsonNode)RaidBossOut(b)).ToArray())),
+				("previous_user_raid_group_result", null));
+		});
 		On("special_match/begin_match", c =>
 		{
 			var match = Row("special_matches", "special_match_id", c.Int("special_match_id")) ?? throw new Refuse(1702);
+			var group = SpecialMatchGroup(Cell(match, "special_match_group_id"));
+			if (!PeriodOpen(group, c.Now)) throw new Refuse(1713);
+			if (!SpecialMatchGroupUnlocked(c.U, group)) throw new Refuse(1704);
+			if (!SpecialMatchUnlocked(c.U, match)) throw new Refuse(1705);
 			string id = BeginMatch(c, "special_match", Cell(match, "match_point_cost"), Json.Obj(("special_match_id", c.Int("special_match_id"))));
 			return Json.Obj(("user", UserOut(c.U, c.Now)), ("transaction_id", id));
 		});
@@ -363,12 +440,70 @@ public partial class Server
 			bool win = c.Int("user_score") > c.Int("opponent_score");
 			var players = SaveMatchPlayers(c, rec, Cell(match, win ? "win_player_exp" : "lose_player_exp"));
 			AddUserExp(UserData(rec), Cell(match, win ? "win_user_exp" : "lose_user_exp"));
-			if (win) UserData(rec).Inc("team_point", Cell(match, "win_team_point"));
-			return Json.Obj(("user", UserOut(rec, c.Now)), ("user_players", players), ("special_match_awards", new JsonArray()), ("user_raid_boss", null));
+			if (win)
+			{
+				UserData(rec).Inc("team_point", Cell(match, "win_team_point"));
+				if (!SpecialMatchDone(rec, t.I("special_match_id")))
+					SpecialMatchStates(rec).Add(Json.Obj(("special_match_group_id", Cell(match, "special_match_group_id")), ("special_match_id", t.I("special_match_id")), ("complete_flg", 1)));
+			}
+			return Json.Obj(("user", UserOut(rec, c.Now)), ("user_players", players), ("special_match_awards", new JsonArray()), ("user_raid_boss", RaidBossAppears(rec, c.Now)));
 		});
-		On("raid/begin_match", c => throw new Refuse(1904));
-		On("raid/save_match", c => throw new Refuse(1001));
-		On("raid/get_ranking", c => Json.Obj(("max_page", 1), ("current_page", 1), ("count_per_page", 20), ("ranking", new JsonArray()), ("my_rank", Json.Obj(("rank", 0), ("raid_point", 0)))));
+		On("raid/begin_match", c =>
+		{
+			var rec = c.U;
+			var boss = RaidBosses(rec).Objs().FirstOrDefault(b => b.I("user_raid_boss_id") == c.Int("user_raid_boss_id")) ?? throw new Refuse(1904);
+			if (!PeriodOpen(RaidGroup(boss.I("raid_group_id")), c.Now)) throw new Refuse(1904);
+			if (boss.I("expires") <= c.Now) throw new Refuse(1905);
+			int cost = boss.I("raid_status") == 1 ? 0 : RaidCost(rec, c.Ints("user_player_ids"));
+			string id = BeginMatch(c, "raid", cost, Json.Obj(("user_raid_boss_id", boss.I("user_raid_boss_id")), ("team_power", c.Int("team_power"))));
+			boss["raid_status"] = 0;
+			return Json.Obj(("user", UserOut(rec, c.Now)), ("transaction_id", id));
+		});
+		On("raid/save_match", c =>
+		{
+			var rec = c.U;
+			var t = TakeTransaction(c.Str("transaction_id"), "raid", c.UserId);
+			var boss = RaidBosses(rec).Objs().FirstOrDefault(b => b.I("user_raid_boss_id") == t.I("user_raid_boss_id")) ?? throw new Refuse(1904);
+			int mine = c.Int("user_score"), theirs = c.Int("opponent_score");
+			bool win = mine > theirs;
+			// The damage is what the result screen adds up: the team power at the win or lose rate, the players' stats and the clutch time bonus.
+			var stats = Json.Obj(("my_score", mine), ("opponent_score", theirs), ("team_power", t.I("team_power")), ("clutch_time_cnt", c.Int("clutch_time_cnt")));
+			foreach (string k in new[] { "point", "rebound", "assist", "steal", "block" }) stats[k] = c.Arr("match_players").OfType<JsonObject>().Sum(p => p.I(k));
+			int damage = t.I("team_power") * Constant(win ? "RAID_DAMAGE_MATCH_WIN_RATE" : "RAID_DAMAGE_MATCH_LOSE_RATE") / 100
+				+ new[] { "point", "rebound", "assist", "steal", "block" }.Sum(k => stats.I(k)) + c.Int("clutch_time_cnt") * Constant("RAID_DAMAGE_CLUTCHTIME_RATE") / 100;
+			stats["add_damage"] = damage;
+			var result = RaidBossOut(boss);
+			result["save_match_hp"] = Math.Max(0, boss.I("hp") - damage);
+			result["stats_list"] = new JsonArray(stats);
+			result["raid_point"] = damage;
+			boss["hp"] = result.I("save_match_hp");
+			boss.Inc("raid_point", damage);
+			// A boss brought down is gone; the next finished special match brings another.
+			if (boss.I("hp") == 0) RaidBosses(rec).Remove(boss);
+			var total = RaidResult(rec, boss.I("raid_group_id"));
+			int before = total.I("total_raid_point");
+			total.Inc("total_raid_point", damage);
+			var pointAwards = Award(c, rec, Table("raid_point_awards").Where(a => Cell(a, "raid_group_id") == boss.I("raid_group_id")
+				&& Cell(a, "raid_point") > before && Cell(a, "raid_point") <= total.I("total_raid_point")), 5);
+			int exp = Rules.I(win ? "raid_win_exp" : "raid_lose_exp");
+			var players = SaveMatchPlayers(c, rec, exp);
+			AddUserExp(UserData(rec), exp);
+			return Json.Obj(("user", UserOut(rec, c.Now)), ("user_players", players), ("user_raid_group_result", RaidGroupResult(rec, total)), ("user_raid_boss_result", result),
+				("next_user_raid_boss", null), ("raid_awards", new JsonArray()), ("raid_point_awards", pointAwards), ("user_item_stacks", Copy(rec["user_item_stacks"])));
+		});
+		On("raid/get_ranking", c =>
+		{
+			var ranking = RaidRanking(c.Int("raid_group_id"));
+			const int perPage = 20;
+			int mine = ranking.IndexOf(c.U);
+			int maxPage = (ranking.Count + perPage - 1) / perPage;
+			int page = c.Int("my_ranking_flg") == 1 && mine >= 0 ? mine / perPage + 1 : Math.Clamp(c.Int("page"), Math.Min(1, maxPage), maxPage);
+			var rows = ranking.Select((u, i) => (u, i)).Skip((page - 1) * perPage).Take(perPage).Select(x => (JsonNode)Json.Obj(("user_id", x.u.I("user_id")),
+				("nickname", (string)UserData(x.u)["nickname"]), ("original_team_id", UserData(x.u).I("original_team_id")), ("rank", x.i + 1), ("level", UserData(x.u).I("level")),
+				("raid_point", RaidResult(x.u, c.Int("raid_group_id")).I("total_raid_point"))));
+			return Json.Obj(("max_page", maxPage), ("current_page", page), ("count_per_page", perPage), ("ranking", new JsonArray(rows.ToArray())),
+				("my_rank", Json.Obj(("rank", mine + 1), ("raid_point", mine >= 0 ? RaidResult(c.U, c.Int("raid_group_id")).I("total_raid_point") : 0))));
+		});
 
 		// ---- championship ----
 		On("championship/get_list", c => Json.Obj(("championships", new JsonArray(Json.Obj(("open_number", Schedule.I("open_number")), ("entry_status", EntryStatus(c.U)), ("user_result", UserResult(c.U)))))));
