@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Quests and matches: choosing an opponent, the match the game's own decision code plays, and the result the server keeps (user 3 plays quests, user 2 only reads, user 9 has no match points left).</summary>
+	/// <summary>Quests and matches: choosing an opponent, the match the game's own decision code plays, and the result the server keeps (user 3 plays quests, user 2 only reads, user 11 has no match points left).</summary>
 	public class MatchTests : System.IDisposable
 	{
 		/// <summary>A match left unfinished is dropped, and the next start logs in anew.</summary>
@@ -119,7 +119,7 @@ namespace Game.Tests
 		[Fact]
 		public void AQuestBegunWithTooFewMatchPointsOffersTheItemsThatRecoverThem()
 		{
-			AtTop(9);
+			AtTop(11);
 			Play.Tap("GrandMenuManager", "OnClickQuestButton");
 			Frames(60);
 			Choose("Match 1 vs Mountain Bears");
