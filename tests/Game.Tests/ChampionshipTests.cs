@@ -12,13 +12,6 @@ namespace Game.Tests
 
 		static GameStateManager Game { get { return Singleton<GameStateManager>.Instance; } }
 
-		static string Frames(int n)
-		{
-			for (int i = 0; i < n; i++) PlayerLoop.Step();
-			Player.Settle();
-			return Player.Screen();
-		}
-
 		/// <summary>What the championship's scene file holds: a ChampionshipScene over the PlayOffScene. Its view switching stays off, as its views are only in the scene file.</summary>
 		static PlayOffScene PlayOff()
 		{
@@ -50,14 +43,14 @@ namespace Game.Tests
 
 			// The opponent comes with their team; the match starts from the team screen and is skipped to its end.
 			playOff.GetMatchOpponent();
-			Frames(60);
+			Play.Frames(60);
 			Assert.Equal("Coach", Game.OpponentUser.nickname);
 			Assert.Equal(8, Game.OpponentPlayers.Count); // Coach's starters and bench
 			playOff.OnClickMatchStart();
-			Frames(60);
+			Play.Frames(60);
 			Assert.Equal("TeamScene", Application.loadedLevelName);
 			Play.Tap("SceneState", "OnAllSkip");
-			Frames(60);
+			Play.Frames(60);
 			Assert.Equal("PlayOffScene", Application.loadedLevelName);
 			Assert.NotEqual(Game.UserScore, Game.OpponentScore);
 

@@ -46,16 +46,6 @@ namespace Game.Tests
 			Play.Tap("SceneState", "OnDecision");
 		}
 
-		/// <summary>Sends a message as its screen does and runs frames; the status it was refused with, or null.</summary>
-		static StatusCode? Send(Message message)
-		{
-			StatusCode? refused = null;
-			message.OnError = (m, e, s) => { refused = s; return true; };
-			message.Send();
-			Player.Settle();
-			return refused;
-		}
-
 		[Fact]
 		public void ADraftFromTheTopScreenPaysTeamPointsForAPlayerOfTheDraft()
 		{
@@ -65,7 +55,7 @@ namespace Game.Tests
 			Assert.Contains("m_TopTitle: DRAFT_TITLE_TOP", screen);
 			int points = Game.User.Value.team_point;
 			var draft = new MessageDraftPlay(m => true) { DraftGroupId = 1, PaymentType = 2, Price = 300, PlayCnt = 1 };
-			Assert.Null(Send(draft));
+			Assert.Null(Play.Send(draft));
 			Assert.Equal(points - 300, draft.User.team_point);
 			Assert.Contains(draft.LeveledPlayers.Single().player_id, new[] { 1009, 1010, 1011, 1012, 1014, 1015 });
 			Assert.Contains(draft.UserPlayers, p => p.player_id == draft.LeveledPlayers[0].player_id);
@@ -75,9 +65,9 @@ namespace Game.Tests
 		public void ADrawIsRefusedWhenThePriceIsWrongOrThePlayerCannotPay()
 		{
 			AtTop(4);
-			Assert.Equal(StatusCode.INVALID_REQUEST_PRICE, Send(new MessageDraftPlay(m => true) { DraftGroupId = 1, PaymentType = 2, Price = 1, PlayCnt = 1 }));
+			Assert.Equal(StatusCode.INVALID_REQUEST_PRICE, Play.Send(new MessageDraftPlay(m => true) { DraftGroupId = 1, PaymentType = 2, Price = 1, PlayCnt = 1 }));
 			// Draft 2 takes an entry ticket (item 4), which the player does not have.
-			Assert.Equal(StatusCode.NOT_ENOUGH_POINT, Send(new MessageDraftPlay(m => true) { DraftGroupId = 2, PaymentType = 3, UseItemId = 4, Price = 1, PlayCnt = 1 }));
+			Assert.Equal(StatusCode.NOT_ENOUGH_POINT, Play.Send(new MessageDraftPlay(m => true) { DraftGroupId = 2, PaymentType = 3, UseItemId = 4, Price = 1, PlayCnt = 1 }));
 		}
 
 		[Fact]
@@ -86,7 +76,7 @@ namespace Game.Tests
 			AtTop(4);
 			int points = Game.User.Value.team_point;
 			var gacha = new MessageGachaPlay(m => true) { GachaGroupId = 1, PaymentType = 2, Price = 200, PlayCnt = 2 };
-			Assert.Null(Send(gacha));
+			Assert.Null(Play.Send(gacha));
 			Assert.Equal(points - 200, gacha.User.team_point);
 			Assert.Equal(2, gacha.GetTargets.Count);
 			Assert.All(gacha.GetTargets, t => Assert.True(t.player_id == 1016 || new[] { 1, 2, 3, 5 }.Contains(t.item_id)));
@@ -127,7 +117,7 @@ namespace Game.Tests
 			Assert.False(Game.IsFinishTutorial);
 			// The opening saves the draft step as it ends; a start in that step goes on with the tutorial draft.
 			int user = NetworkManager.Instance.UserId;
-			Assert.Null(Send(new MessageUserSetTutorialState(m => true) { TutorialState = (int)Tutorial.STATE.DRAFT }));
+			Assert.Null(Play.Send(new MessageUserSetTutorialState(m => true) { TutorialState = (int)Tutorial.STATE.DRAFT }));
 			string screen = StartAs(user);
 			Assert.Equal("DraftScene", Application.loadedLevelName);
 			Assert.Contains("PlayerNameLabel: ", screen);
@@ -139,7 +129,7 @@ namespace Game.Tests
 			Assert.Equal((int)Tutorial.STATE.TRAINING, Game.User.Value.tutorial_state);
 			Assert.Equal("TrainingScene", Application.loadedLevelName);
 			// Once the tutorial is complete, the next start goes to the top screen.
-			Assert.Null(Send(new MessageUserSetTutorialState(m => true) { Complete = true }));
+			Assert.Null(Play.Send(new MessageUserSetTutorialState(m => true) { Complete = true }));
 			AtTop(user);
 			Assert.True(Game.IsFinishTutorial);
 		}
@@ -150,7 +140,7 @@ namespace Game.Tests
 			SignUp("Newcomer");
 			Assert.True(Game.BeginnerLoginBonusId > 0);
 			var counts = new MessageGetCounts(m => true);
-			Assert.Null(Send(counts));
+			Assert.Null(Play.Send(counts));
 			Assert.True(counts.user_delivery_box_item_cnt + counts.user_delivery_box_player_cnt > 0);
 			// User 6 is past the beginner's days: the daily bonus, into the delivery box the top screen counts.
 			StartAs(6);

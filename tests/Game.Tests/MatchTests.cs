@@ -14,21 +14,13 @@ namespace Game.Tests
 
 		static GameStateManager Game { get { return Singleton<GameStateManager>.Instance; } }
 
-		/// <summary>Lets tweens run out (they are not "pending"), then settles.</summary>
-		static string Frames(int n)
-		{
-			for (int i = 0; i < n; i++) PlayerLoop.Step();
-			Player.Settle();
-			return Player.Screen();
-		}
-
 		/// <summary>Runs frames until the team screen is back for the next quarter (the match scene steps its plays in the frame loop).</summary>
 		static string NextQuarter(int quarter)
 		{
-			for (int i = 0; i < 20 && !(Application.loadedLevelName == "TeamScene" && Game.CurrentQuaterNumber == quarter); i++) Frames(30);
+			for (int i = 0; i < 20 && !(Application.loadedLevelName == "TeamScene" && Game.CurrentQuaterNumber == quarter); i++) Play.Frames(30);
 			Assert.Equal("TeamScene", Application.loadedLevelName);
 			Assert.Equal(quarter, Game.CurrentQuaterNumber);
-			return Frames(2);
+			return Play.Frames(2);
 		}
 
 		static void AtTop(int userId)
@@ -54,11 +46,11 @@ namespace Game.Tests
 		static string Choose(string quest)
 		{
 			Group("Rookie League");
-			Frames(60);
+			Play.Frames(60);
 			Object.FindObjectsOfType<QuestListItem>().First(i => i.m_QuestName.text == quest).SendMessage("OnListButton");
-			Frames(60);
+			Play.Frames(60);
 			Play.Tap("m_SelectInfo", "OnClickYesButton");
-			return Frames(90);
+			return Play.Frames(90);
 		}
 
 		/// <summary>From the quest top to the team screen of the first quest; returns exp, team points, weekly score and whether quest 1 was done before.</summary>
@@ -66,12 +58,12 @@ namespace Game.Tests
 		{
 			AtTop(3);
 			Play.Tap("GrandMenuManager", "OnClickQuestButton");
-			Frames(60);
+			Play.Frames(60);
 			var q = Quest.m_QuestData;
 			int[] before = { Game.User.Value.exp_total, Game.User.Value.team_point, q.UserQuestResult.weekly_score, q.UserQuests.Any(u => u.quest_id == 1 && u.complete_flg == 1) ? 1 : 0 };
 			Choose("Match 1 vs Mountain Bears");
 			Play.Tap("m_MatchInfo", "OnClickTeamScene");
-			Frames(30);
+			Play.Frames(30);
 			Assert.Equal("TeamScene", Application.loadedLevelName);
 			return before;
 		}
@@ -108,7 +100,7 @@ namespace Game.Tests
 			Assert.Equal(1, Game.QuestId);
 
 			Play.Tap("m_MatchInfo", "OnClickTeamScene");
-			Frames(30);
+			Play.Frames(30);
 			Assert.Equal("TeamScene", Application.loadedLevelName);
 			Assert.Equal(MatchType.Quest, TeamUtility._MatchType);
 			Assert.Equal(5, Game.OpponentPlayers.Count);
@@ -121,7 +113,7 @@ namespace Game.Tests
 		{
 			AtTop(11);
 			Play.Tap("GrandMenuManager", "OnClickQuestButton");
-			Frames(60);
+			Play.Frames(60);
 			Choose("Match 1 vs Mountain Bears");
 			string screen = Play.Tap("m_MatchInfo", "OnClickTeamScene");
 			Assert.Equal("QuestScene", Application.loadedLevelName);
@@ -134,13 +126,13 @@ namespace Game.Tests
 		{
 			int[] before = ToTeam();
 			Play.Tap("SceneState", "OnAllSkip");
-			bool won = Saved(before, Frames(60));
+			bool won = Saved(before, Play.Frames(60));
 
 			// Back closes the effect, then the result; the match is cleared and the next quest opens once the first is won.
 			for (int i = 0; i < 5 && Quest.m_Result.m_isResult; i++) Play.Tap("GrandMenuManager", "OnClickBackButton");
 			Assert.False(Quest.m_Result.m_isResult);
 			Assert.False(GameDecision.EndGameCheck());
-			Frames(60);
+			Play.Frames(60);
 			string screen = Group("Rookie League");
 			Assert.Contains("m_QuestName: Match 1 vs Mountain Bears", screen);
 			Assert.Equal(before[3] == 1 || won, screen.Contains("m_QuestName: Match 2 vs River Sharks"));
@@ -166,13 +158,13 @@ namespace Game.Tests
 			Assert.InRange(Game.MatchDatas.Count, 4, 5);
 			Assert.NotEqual(Game.UserScore, Game.OpponentScore);
 			Play.Tap("SceneState/RightButtonParent/RightButton", "OnClick");
-			for (int i = 0; i < 10 && Application.loadedLevelName != "PlayByPlayScene"; i++) Frames(30);
+			for (int i = 0; i < 10 && Application.loadedLevelName != "PlayByPlayScene"; i++) Play.Frames(30);
 			Assert.Equal("PlayByPlayScene", Application.loadedLevelName);
 			Assert.Equal(Game.MatchDatas.Count - 1, Game.CurrentQuaterNumber);
 
 			// Its skip button ends the timeline; the result is saved and the quest top shows it.
 			Play.Tap("SceneState", "OnSkip");
-			Saved(before, Frames(60));
+			Saved(before, Play.Frames(60));
 			Play.NoPartMissing();
 		}
 
@@ -181,7 +173,7 @@ namespace Game.Tests
 		{
 			AtTop(2);
 			Game.GotoScene(GameScene.TutorialMatch);
-			string screen = Frames(30);
+			string screen = Play.Frames(30);
 			Assert.Equal("TutorialMatchScene", Application.loadedLevelName);
 			Assert.Contains("MatchInfo/m_UserNameParent/m_UserName: Bears Boss", screen);
 			Assert.Contains("MatchInfo/m_OpponentNameParent/m_OpponentName: Mountain Bears", screen);

@@ -36,6 +36,24 @@ namespace Game.Tests
 			s_thrown.Clear();
 		}
 
+		/// <summary>Lets tweens run out (they are not "pending"), then settles; returns the screen.</summary>
+		public static string Frames(int n = 60)
+		{
+			for (int i = 0; i < n; i++) PlayerLoop.Step();
+			Player.Settle();
+			return Player.Screen();
+		}
+
+		/// <summary>Sends a message as its screen does and runs frames; the status it was refused with, or null.</summary>
+		public static Network.StatusCode? Send(Network.Message message)
+		{
+			Network.StatusCode? refused = null;
+			message.OnError = (m, e, s) => { refused = s; return true; };
+			message.Send();
+			Player.Settle();
+			return refused;
+		}
+
 		/// <summary>Fails if the game reached a part that the scene holds and found none.</summary>
 		public static void NoPartMissing()
 		{

@@ -18,19 +18,13 @@ namespace Game.Tests
 		}
 
 		// Fades and dialog animations run in Update and keep nothing pending: let them play out.
-		static string Frames(int n = 60)
-		{
-			for (int i = 0; i < n; i++) PlayerLoop.Step();
-			Player.Settle();
-			return Player.Screen();
-		}
 
 		// Confirms a two-button dialog once it has opened, and returns the screen with the result dialog.
 		static string Confirm()
 		{
-			Frames();
+			Play.Frames();
 			Play.Tap("SimpleDialogManager(Clone)", "OnClickRight");
-			return Frames();
+			return Play.Frames();
 		}
 
 		[Fact]
@@ -43,7 +37,7 @@ namespace Game.Tests
 			Play.Tap("OwnerDetailPrefab(Clone)", "OnCenterClick");
 			Assert.Contains("m_SimpleText: You are now friends.", Confirm());
 			Play.Tap("SimpleDialogManager(Clone)", "OnClickRight");
-			Assert.Contains("FriendCountLabel: Friends : 2/", Frames());
+			Assert.Contains("FriendCountLabel: Friends : 2/", Play.Frames());
 			Assert.Equal(2, State.FriendCnt);
 		}
 
@@ -56,14 +50,14 @@ namespace Game.Tests
 			Play.Tap("OwnerDetailPrefab(Clone)", "OnLeftClick");
 			Assert.Contains("m_SimpleText: Friend request sent.", Confirm());
 			Play.Tap("SimpleDialogManager(Clone)", "OnClickRight");
-			Frames();
+			Play.Frames();
 			Assert.Contains("NameLabel: Fox Den", Play.Tap("SceneState", "OnChangeListData", "2"));
 
 			Play.Tap("SceneState", "OnClickListItem", "4");
 			Play.Tap("OwnerDetailPrefab(Clone)", "OnLeftClick");
 			Assert.Contains("m_SimpleText: Friend request withdrawn.", Confirm());
 			Play.Tap("SimpleDialogManager(Clone)", "OnClickRight");
-			Assert.DoesNotContain("Fox Den", Frames());
+			Assert.DoesNotContain("Fox Den", Play.Frames());
 
 			Assert.Contains("m_SimpleText: FRIEND_SEARCH_MESSAGE_USER_ID_UNKNOWN", Play.Tap("SceneState", "OnClickListItem", "99"));
 			Confirm();
@@ -77,9 +71,9 @@ namespace Game.Tests
 			Play.Tap("SceneState", "OnClickListItem", "2");
 			Assert.Contains("PopupListLabel: Nice to meet you!", Play.Tap("OwnerDetailPrefab(Clone)", "OnRightClick"));
 			Play.Tap("GreetingPatternPrefab(Clone)", "OnGreetingSend");
-			Assert.Contains("m_SimpleText: Greeting sent.", Frames());
+			Assert.Contains("m_SimpleText: Greeting sent.", Play.Frames());
 			Play.Tap("SimpleDialogManager(Clone)", "OnClickRight");
-			Assert.DoesNotContain("Greeting sent.", Frames());
+			Assert.DoesNotContain("Greeting sent.", Play.Frames());
 		}
 
 		[Fact]
@@ -87,9 +81,9 @@ namespace Game.Tests
 		{
 			Top();
 			Play.Tap("GrandMenuManager", "OnMenusButton", "2");
-			Frames();
+			Play.Frames();
 			Play.Tap("SceneState", "OnMatchPreparation", "0");
-			Frames();
+			Play.Frames();
 			Assert.Equal("TeamScene", Application.loadedLevelName);
 			Assert.Equal(GameDecisions.StateTypes.MatchType.FriendlyMatch, TeamUtility._MatchType);
 			Assert.Contains(State.OpponentUser.nickname, new[] { "Bears Boss", "Shark Tank" });
@@ -101,9 +95,9 @@ namespace Game.Tests
 		{
 			Top();
 			Play.Tap("GrandMenuManager", "OnMenusButton", "3");
-			Assert.Contains("MatchCountLabel: Matches left: 5", Frames());
+			Assert.Contains("MatchCountLabel: Matches left: 5", Play.Frames());
 			Play.Tap("SceneState", "OnMatchPreparation", "0");
-			Frames();
+			Play.Frames();
 			Assert.Equal("TeamScene", Application.loadedLevelName);
 			Assert.DoesNotContain(State.OpponentUser.nickname, new[] { "Coach", "Bears Boss" });
 			Assert.NotEmpty(State.OpponentPlayers);
@@ -117,7 +111,7 @@ namespace Game.Tests
 			for (int i = 0; i < 5; i++)
 			{
 				Play.Tap("missionItemLayout", "OnClickClose");
-				seen += Frames();
+				seen += Play.Frames();
 			}
 			Assert.Contains("titleLabel: Have 5 players", seen);
 			Assert.Contains("countLabel: Missions cleared: ", seen);

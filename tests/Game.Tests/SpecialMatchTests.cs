@@ -20,22 +20,6 @@ namespace Game.Tests
 
 		static SpecialMatchScene Scene { get { return Object.FindObjectOfType<SpecialMatchScene>(); } }
 
-		static string Frames(int n)
-		{
-			for (int i = 0; i < n; i++) PlayerLoop.Step();
-			Player.Settle();
-			return Player.Screen();
-		}
-
-		/// <summary>Sends a message as its screen does and runs frames; the status it was refused with, or null.</summary>
-		static StatusCode? Send(Message message)
-		{
-			StatusCode? refused = null;
-			message.OnError = (m, e, s) => { refused = s; return true; };
-			message.Send();
-			Player.Settle();
-			return refused;
-		}
 
 		/// <summary>From the top screen to the special match scene, which fetches its groups; then the detail view of the group of that kind, as its row opens it.</summary>
 		static MatchDetailView Detail<T>(int userId) where T : MatchGroupData
@@ -45,13 +29,13 @@ namespace Game.Tests
 			Play.Tap("SceneState", "OnClick");
 			Play.Tap("SceneState", "GameStart");
 			Game.GotoScene(GameScene.SpecialMatch);
-			Frames(60);
+			Play.Frames(60);
 			Assert.Equal("SpecialMatchScene", Application.loadedLevelName);
 			var view = new GameObject("MatchDetailView").AddComponent<MatchDetailView>();
 			view.scene = Scene;
 			Scene.SelectGroup = Scene.Groups.OfType<T>().First();
 			view.StartCoroutine(view.Setup());
-			string screen = Frames(60);
+			string screen = Play.Frames(60);
 			Assert.DoesNotContain("m_SimpleText", screen);
 			return view;
 		}
@@ -78,12 +62,12 @@ namespace Game.Tests
 
 			// The match row, then the team screen's skip plays the match to its end.
 			Object.FindObjectsOfType<MatchItem>().Single().OnSelectItem();
-			Frames(30);
+			Play.Frames(30);
 			Assert.Equal("TeamScene", Application.loadedLevelName);
 			Assert.Equal(MatchType.SpecialMatch, TeamUtility._MatchType);
 			Assert.Equal("Desert Foxes", Game.OpponentUser.nickname);
 			Play.Tap("SceneState", "OnAllSkip");
-			Frames(90);
+			Play.Frames(90);
 			Saved(before[2], 1);
 
 			bool won = Game.UserScore > Game.OpponentScore;
@@ -98,7 +82,7 @@ namespace Game.Tests
 
 			// The list fetched anew, as closing the result does, holds what the server kept.
 			var list = new MessageSpecialMatchGet(m => true);
-			Assert.Null(Send(list));
+			Assert.Null(Play.Send(list));
 			Assert.Equal(won, list.UserMatches.Single(m => m.special_match_id == 1).complete_flg == 1);
 			Assert.Contains(list.UserRaidBosses, b => b.user_raid_boss_id == boss.user_raid_boss_id);
 		}
@@ -118,11 +102,11 @@ namespace Game.Tests
 
 			// The raid's start button goes straight to the match; after its first quarter the team screen's skip plays it to its end.
 			view.OnClickRaidStart();
-			for (int i = 0; i < 20 && Application.loadedLevelName != "TeamScene"; i++) Frames(30);
+			for (int i = 0; i < 20 && Application.loadedLevelName != "TeamScene"; i++) Play.Frames(30);
 			Assert.Equal(MatchType.Raid, TeamUtility._MatchType);
 			Assert.Equal(1, Game.CurrentQuaterNumber);
 			Play.Tap("SceneState", "OnAllSkip");
-			Frames(90);
+			Play.Frames(90);
 			Saved(recoversAt, 6);
 
 			var result = Scene.UserRaidBossResult;
@@ -135,7 +119,7 @@ namespace Game.Tests
 
 			// The ranking, on the page that holds the user, orders the group's users by their raid points.
 			var ranking = new MessageRaidGetRanking(m => true) { RaidGroupId = 1, Page = 1, MyRankingFlag = 1 };
-			Assert.Null(Send(ranking));
+			Assert.Null(Play.Send(ranking));
 			Assert.Equal(total + damage, ranking.MyRank.raid_point);
 			Assert.Equal(ranking.Ranking.Single(r => r.nickname == "Raider").rank, ranking.MyRank.rank);
 			Assert.Equal(Scene.UserRaidGroupResult.rank, ranking.MyRank.rank);
@@ -153,9 +137,9 @@ namespace Game.Tests
 			int[] team = TeamUtility.GetTeamMemberArray(Game.UserTeams.Value[0], UserTeamCategory.All).Where(id => id != 0).ToArray();
 			System.Func<int, MessageRaidBeginMatch> begin = id => new MessageRaidBeginMatch(m => true) { UserRaidBossId = id, MatchPoint = Game.RaidCost, UserPlayerIds = team };
 
-			Assert.Equal(StatusCode.INSUFFICIENT_POINT, Send(begin(boss.user_raid_boss_id)));
+			Assert.Equal(StatusCode.INSUFFICIENT_POINT, Play.Send(begin(boss.user_raid_boss_id)));
 			// Boss 1 is user 10's.
-			Assert.Equal(StatusCode.RAID_GROUP_NOT_OPEN, Send(begin(1)));
+			Assert.Equal(StatusCode.RAID_GROUP_NOT_OPEN, Play.Send(begin(1)));
 		}
 	}
 }
