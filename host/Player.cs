@@ -52,7 +52,8 @@ public static class Player
 		if (int.TryParse(text, out int i)) return i;
 		if (float.TryParse(text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f)) return f;
 		if (bool.TryParse(text, out bool b)) return b;
-		return (object)Find(text) ?? text;
+		// "\b" types a backspace, as the keyboard's key does.
+		return (object)Find(text) ?? text.Replace("\\b", "\b");
 	}
 
 	/// <summary>The named object; "name#N" is the N-th active object of that name, in the order the screen prints them.</summary>

@@ -157,8 +157,12 @@ namespace UnityEngine
 		internal Component Auto(Type type)
 		{
 			var c = Raw(type);
-			if (c == null && m_placeholder && !m_destroyed && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(Transform))
+			if (c == null && m_placeholder && !m_destroyed && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(Transform) && !World.IsScene(type))
+			{
 				c = AddComponent(type);
+				// Blank content has carried it since loading, so it woke then, even if its part is off since.
+				if (c is MonoBehaviour mb && !mb.m_awoken && !mb.m_destroyed && !IsAsset) { mb.m_awoken = true; World.Call(mb, "Awake"); }
+			}
 			return c;
 		}
 		public T GetComponent<T>() { return (T)(object)Auto(typeof(T)); }

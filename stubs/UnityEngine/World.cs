@@ -312,7 +312,8 @@ namespace UnityEngine
 				// A Transform field names another part of the scene, like a GameObject field.
 				if (ft != typeof(GameObject) && ft != typeof(Transform))
 					for (var tr = go.m_tr; tr != null && v == null; tr = tr.m_parent) v = tr.m_go.Raw(ft);
-				if (v == null && !ft.IsAbstract)
+				// A reference in a scene points only into that scene: another scene's behaviour is not there.
+				if (v == null && !ft.IsAbstract && !IsScene(ft))
 				{
 					// The part sits in a blank group of its own, so switching off its parent leaves the owner on.
 					var group = Child(go, f.Name + "Parent");
@@ -542,6 +543,15 @@ namespace UnityEngine
 		}
 
 		// ---- scenes ----
+		// The build's scene list: the scenes the game loads by name. A scene's behaviour stands only on its scene's object.
+		static readonly HashSet<string> s_scenes = new HashSet<string> {
+			"TitleScene", "TopScene", "TeamScene", "DraftScene", "TrainingScene", "ItemScene", "MatchScene", "PlayOffScene",
+			"DeliveryBoxScene", "FriendScene", "FriendlyMatchScene", "QuestScene", "BreakthroughScene", "TransferScene",
+			"PictorialBookScene", "ShopScene", "OptionScene", "OwnerScene", "PlayByPlayScene", "TutorialScene", "SignUpScene",
+			"OtherScene", "MissionScene", "TutorialMatchScene", "ProductionScene", "SpecialMatchScene",
+			"GameLogicTestScene", "ModelViewScene", "PvScene" };
+		internal static bool IsScene(Type t) { return s_scenes.Contains(t.Name); }
+
 		internal static string LoadedLevelName = "";
 		internal static int LoadedLevel = -1;
 		sealed class SceneLoad { public string name; public bool additive; public AsyncOperation op; }

@@ -1,5 +1,6 @@
 using GameDecisions;
 using RENLEZA.Championship;
+using RENLEZA.Championship.Views;
 using UnityEngine;
 using Xunit;
 
@@ -12,12 +13,15 @@ namespace Game.Tests
 
 		static GameStateManager Game { get { return Singleton<GameStateManager>.Instance; } }
 
-		/// <summary>What the championship's scene file holds: a ChampionshipScene over the PlayOffScene. Its view switching stays off, as its views are only in the scene file.</summary>
-		static PlayOffScene PlayOff()
+		/// <summary>What the championship's scene file holds: a ChampionshipScene over the loaded PlayOffScene, with the competition top view inside it. Its view switching stays off, as its views are only in the scene file.</summary>
+		static CompetitionTop Top()
 		{
 			var scene = new GameObject("Championship").AddComponent<ChampionshipScene>();
 			scene.enabled = false;
-			return scene.GetComponentInChildren<PlayOffScene>(true);
+			Object.FindObjectOfType<PlayOffScene>().transform.parent = scene.transform;
+			var view = new GameObject("CompetitionTop");
+			view.transform.parent = Object.FindObjectOfType<PlayOffScene>().transform;
+			return view.AddComponent<CompetitionTop>();
 		}
 
 		[Fact]
@@ -31,7 +35,7 @@ namespace Game.Tests
 			Assert.Equal("PlayOffScene", Application.loadedLevelName);
 
 			// The competition top: the list, then the detail of the open one; entry with the first team.
-			var playOff = PlayOff();
+			var playOff = Top().SceneState;
 			playOff.Scene.CommunicateToGetList(playOff.Scene.CallbackGetListSucceeded);
 			Player.Settle();
 			playOff.Scene.CommunicateToGetDetail(playOff.Scene.Competitions[0].OpenNumber);
@@ -54,14 +58,17 @@ namespace Game.Tests
 			Assert.Equal("PlayOffScene", Application.loadedLevelName);
 			Assert.NotEqual(Game.UserScore, Game.OpponentScore);
 
-			// Back at the championship the scene saves the match, and the detail shows the result the server keeps.
+			// Back at the championship its top view sets the scene up, which saves the match; the detail shows the result the server keeps.
 			bool won = Game.UserScore > Game.OpponentScore;
-			playOff = PlayOff();
-			playOff.Scene.CommunicateToGetDetail(Game.CurrentChampionship.open_number);
-			Player.Settle();
+			int diff = Game.UserScore - Game.OpponentScore;
+			var top = Top();
+			top.Initialize();
+			Play.Frames(60);
+			Assert.True(top.HasInitialized);
 			var result = Game.CurrentPhase.user_result;
-			Assert.Equal(new[] { won ? 1 : 0, won ? 0 : 1, Game.UserScore - Game.OpponentScore }, new[] { result.win, result.lose, result.goal_diff });
+			Assert.Equal(new[] { won ? 1 : 0, won ? 0 : 1, diff }, new[] { result.win, result.lose, result.goal_diff });
 			Assert.Equal(won ? 1 : 0, Game.UserResult.win);
+			Play.NoPartMissing();
 		}
 	}
 }

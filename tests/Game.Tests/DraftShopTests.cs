@@ -99,6 +99,11 @@ namespace Game.Tests
 			Assert.Equal(points - 200, Game.User.Value.team_point);
 			Assert.Equal(had + 1, Game.UserItemStacks.Value.Where(i => i.item_id == 1).Sum(i => i.cnt));
 
+			// The store lists the server's offer, as the shop's point tab asks for it; buying it with real money ends unpaid.
+			MessageShopGetInfoIap offers = null;
+			shop.GetShopIapInfo(m => offers = m);
+			Player.Settle();
+			Assert.Equal("points_100", offers.ShopIapPoints.Single().product_id);
 			int iap = Game.IapPoint;
 			bool paid = false;
 			shop.PurchaseIapPoint("100 points", "points_100", "0.99", 100, "", (p, payload) => paid = true);

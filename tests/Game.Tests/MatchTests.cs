@@ -109,7 +109,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AQuestBegunWithTooFewMatchPointsOffersTheItemsThatRecoverThem()
+		public void AQuestBegunWithTooFewMatchPointsOffersTheItemsThatRecoverThemAndBeginsOnceOneIsUsed()
 		{
 			AtTop(11);
 			Play.Tap("GrandMenuManager", "OnClickQuestButton");
@@ -119,6 +119,17 @@ namespace Game.Tests
 			Assert.Equal("QuestScene", Application.loadedLevelName);
 			Assert.Contains("m_selectItemPopup/m_messageLabelParent/m_messageLabel: CHAMPIONSHIP_MATCHCOST_LACK_MESSAGE_USE_ITEM", screen);
 			Play.NoPartMissing();
+
+			// The drink's row (the list's rows are scene content) chooses it, as its tap does; decided, it brings match points back.
+			var drink = ItemUtility.ExtractByEffectId(Game.UserItemStacks.Value, ItemEffectId.IncreaseMatchPoint).First();
+			Object.FindObjectOfType<Popups.SelectItemToUse.Popup>().SelectItem(new Popups.SelectItemToUse.ListAdapter.ListData { Item = drink });
+			Play.Tap("m_selectItemPopup", "OnClickDecide");
+			Assert.Contains("m_SimpleText: ITEM_USE_RESULT_MESSAGE\n\n0 >> " + Game.User.Value.match_point, Player.Screen());
+			Assert.True(Game.User.Value.match_point > 0);
+			Play.Tap("SimpleDialogManager(Clone)", "OnClickRight");
+			Play.Tap("m_MatchInfo", "OnClickTeamScene");
+			Play.Frames(30);
+			Assert.Equal("TeamScene", Application.loadedLevelName);
 		}
 
 		[Fact]

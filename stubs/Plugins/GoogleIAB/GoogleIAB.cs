@@ -1,5 +1,5 @@
 // Stand-in for the Google Play in-app billing plug-in (GoogleIAB, GoogleIABManager, GooglePurchase, GoogleSkuInfo, Prime31.Utils).
-// The stand-in store answers unpaid: it lists no product and no purchase goes through, unless a test's own call sets TestProducts / TestPaid.
+// The stand-in store answers unpaid: it lists every product the game asks about, with no price text, and no purchase goes through, unless a test's own call sets TestPaid.
 using System;
 using System.Collections.Generic;
 
@@ -8,11 +8,6 @@ using System.Collections.Generic;
 /// </summary>
 public static class GoogleIAB
 {
-	/// <summary>
-	/// Stand-in only, for a test's own call: the products the store lists. Empty unless a test adds some.
-	/// </summary>
-	public static readonly List<GoogleSkuInfo> TestProducts = new List<GoogleSkuInfo>();
-
 	/// <summary>
 	/// Stand-in only, for a test's own call: true lets purchases be paid. False unless a test sets it,
 	/// so every purchase fails.
@@ -38,7 +33,7 @@ public static class GoogleIAB
 	}
 
 	/// <summary>
-	/// Answers with the unconsumed purchases of the given products and the listed products among them.
+	/// Answers with the unconsumed purchases of the given products and every product asked about.
 	/// </summary>
 	public static void queryInventory(string[] skus)
 	{
@@ -46,11 +41,8 @@ public static class GoogleIAB
 		List<GoogleSkuInfo> products = new List<GoogleSkuInfo>();
 		foreach (string sku in skus)
 		{
-			GoogleSkuInfo product = TestProducts.Find(p => p.productId == sku);
-			if (product != null)
-			{
-				products.Add(product);
-			}
+			// The stand-in store keeps no prices, so it gives no price text.
+			products.Add(new GoogleSkuInfo { productId = sku, price = string.Empty });
 		}
 		GoogleIABManager.RaiseQueryInventorySucceeded(purchases, products);
 	}
@@ -60,11 +52,6 @@ public static class GoogleIAB
 		if (owned.Exists(p => p.productId == sku))
 		{
 			GoogleIABManager.RaisePurchaseFailed("Unable to buy item: " + sku + " is owned and not consumed", 7);
-			return;
-		}
-		if (TestProducts.Exists(p => p.productId == sku) == false)
-		{
-			GoogleIABManager.RaisePurchaseFailed("Item unavailable: " + sku, 4);
 			return;
 		}
 		if (TestPaid == false)

@@ -45,10 +45,17 @@ public class UIInput : MonoBehaviour
 		if (enabled) Run(onSubmit);
 	}
 
-	// Typed text reaches the selected input as this message.
+	// Typed text reaches the selected input as this message; a backspace ('\b') deletes the character before it.
 	void OnInput(string text)
 	{
-		if (enabled) value = mValue + text;
+		if (!enabled) return;
+		var sb = new StringBuilder(mValue);
+		foreach (char c in text)
+		{
+			if (c != '\b') sb.Append(c);
+			else if (sb.Length > 0) sb.Length--;
+		}
+		value = sb.ToString();
 	}
 
 	public void SaveValue()

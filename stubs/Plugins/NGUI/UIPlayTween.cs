@@ -23,6 +23,7 @@ public class UIPlayTween : MonoBehaviour
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
 
 	int mActive = 0;
+	int mFinishAfter = -1;
 	Direction mLastDirection = Direction.Forward;
 
 	void OnClick()
@@ -57,8 +58,15 @@ public class UIPlayTween : MonoBehaviour
 			else tw.Play(dir == Direction.Forward);
 			EventDelegate.Add(tw.onFinished, OnTweenFinished, true);
 		}
-		// With nothing in the group to play, the run has ended at once.
-		if (mActive == 0) Finished();
+		// With nothing in the group to play, the run ends in the next frame, never within Play.
+		mFinishAfter = mActive == 0 ? Time.frameCount : -1;
+	}
+
+	void Update()
+	{
+		if (mFinishAfter < 0 || Time.frameCount <= mFinishAfter) return;
+		mFinishAfter = -1;
+		Finished();
 	}
 
 	void OnTweenFinished()
