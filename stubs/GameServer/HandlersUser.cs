@@ -399,8 +399,7 @@ public partial class Server
 			var u = UserData(rec);
 			if (u.I(kind + "_recovers_at") <= c.Now) throw new Refuse(205);
 			var stack = AddItem(rec, c.Int("item_id"), -1);
-			int recovery = Math.Max(1, Constant(effect == 20 ? "RECOVERY_TIME_MATCH_POINT" : "RECOVERY_TIME_TRAINING_POINT"));
-			u[kind + "_recovers_at"] = (int)Math.Max(c.Now, u.I(kind + "_recovers_at") - (long)Cell(item, "effect_value") * recovery);
+			u[kind + "_recovers_at"] = (int)Math.Max(c.Now, FullAt(u, kind, c.Now) - (long)Cell(item, "effect_value") * Recovery(kind));
 			return Json.Obj(("user", UserOut(rec, c.Now)), ("user_item_stack", Copy(stack)), ("user_item_stacks", Copy(rec["user_item_stacks"])));
 		});
 		On("user_item_stack/add_exp_by_item", c =>

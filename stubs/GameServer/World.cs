@@ -111,6 +111,8 @@ public partial class Server
 		}
 		if (stack.I("cnt") + cnt < 0) throw new Refuse(803);
 		stack.Inc("cnt", cnt);
+		// A used-up stack leaves the list, as the client drops it itself (ItemUtility.UpdateToList).
+		if (stack.I("cnt") == 0) stacks.Remove(stack);
 		return stack;
 	}
 
@@ -118,17 +120,21 @@ public partial class Server
 	public int PointNow(JsonObject u, string kind, long now)
 	{
 		int max = Cell(Row("team_levels", "level", u.I("level")), "max_" + kind);
-		int recovery = Math.Max(1, Constant(kind == "match_point" ? "RECOVERY_TIME_MATCH_POINT" : "RECOVERY_TIME_TRAINING_POINT"));
+		int recovery = Recovery(kind);
 		long missingSeconds = Math.Max(0, u.I(kind + "_recovers_at") - now);
 		return Math.Max(0, max - (int)((missingSeconds + recovery - 1) / recovery));
 	}
+
+	public int Recovery(string kind) => Math.Max(1, Constant(kind == "match_point" ? "RECOVERY_TIME_MATCH_POINT" : "RECOVERY_TIME_TRAINING_POINT"));
+
+	/// <summary>The time at which the points are full again, never later than now + max points x recovery time: points never count below zero.</summary>
+	public long FullAt(JsonObject u, string kind, long now) => Math.Min(u.I(kind + "_recovers_at"), now + (long)Cell(Row("team_levels", "level", u.I("level")), "max_" + kind) * Recovery(kind));
 
 	public void SpendPoint(JsonObject u, string kind, int cost, long now)
 	{
 		if (cost <= 0) return;
 		if (PointNow(u, kind, now) < cost) throw new Refuse(204);
-		int recovery = Math.Max(1, Constant(kind == "match_point" ? "RECOVERY_TIME_MATCH_POINT" : "RECOVERY_TIME_TRAINING_POINT"));
-		u[kind + "_recovers_at"] = (int)(Math.Max(now, u.I(kind + "_recovers_at")) + (long)cost * recovery);
+		u[kind + "_recovers_at"] = (int)(Math.Max(now, FullAt(u, kind, now)) + (long)cost * Recovery(kind));
 	}
 
 	/// <summary>Adds user exp: exp counts within the level, and each team_levels row names the exp that level needs for the next.</summary>
