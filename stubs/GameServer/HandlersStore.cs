@@ -186,7 +186,8 @@ public partial class Server
 		{
 			var rec = c.U;
 			var item = World["shop_items"].Objs().FirstOrDefault(s => s.I("shop_item_id") == c.Int("shop_item_id")) ?? throw new Refuse(701);
-			if (item["shop_item_contents"].Objs().Count() == 0) throw new Refuse(704);
+			// A roster slot's content (item 501) only names it to the client; it is bought through purchase_player_count.
+			if (item["shop_item_contents"].Objs().Count() == 0 || item.I("add_player_cnt") > 0) throw new Refuse(704);
 			int price = item.I("campaign_status") != 0 ? item.I("campaign_price") : item.I("price");
 			if (c.Int("price") != price) throw new Refuse(705);
 			Pay(rec, item.I("payment_type"), 0, price);
