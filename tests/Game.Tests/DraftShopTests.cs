@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Drafting, the shop, the new player's tutorial, login bonuses and asset bundles (user 4 spends, user 6 is past the beginner's days, new players sign up).</summary>
+	/// <summary>Drafting, the shop, the new player's tutorial, login bonuses and asset bundles (user 4 spends, user 1 draws the gacha with its tickets, user 6 is past the beginner's days, new players sign up).</summary>
 	public class DraftShopTests : System.IDisposable
 	{
 		/// <summary>Each test leaves the game as back at the title, so the next start logs in anew.</summary>
@@ -71,16 +71,25 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AGachaDrawOfTwoPaysForBothAndGivesTwoOfItsTargets()
+		public void TheGachaScreenDrawsWithTheTicketsItCountsAndGivesItsTargets()
 		{
-			AtTop(4);
-			int points = Game.User.Value.team_point;
-			var gacha = new MessageGachaPlay(m => true) { GachaGroupId = 1, PaymentType = 2, Price = 200, PlayCnt = 2 };
-			Assert.Null(Play.Send(gacha));
-			Assert.Equal(points - 200, gacha.User.team_point);
-			Assert.Equal(2, gacha.GetTargets.Count);
-			Assert.All(gacha.GetTargets, t => Assert.True(t.player_id == 1016 || new[] { 1, 2, 3, 5 }.Contains(t.item_id)));
-			Assert.Contains(gacha.Gachas, g => g.gacha_group_id == 1);
+			AtTop(1);
+			Game.GotoScene(GameScene.SpecialMatch);
+			Play.Frames(60);
+			// The gacha view is scene content: it is made here and handed the scene, as the detail view's gacha button opens it.
+			var scene = Object.FindObjectOfType<SpecialMatchScene>();
+			var view = new GameObject("GachaView").AddComponent<GachaView>();
+			view.scene = scene;
+			scene.SelectGroup = scene.Groups.First(g => g.gacha_group_id1 == 1);
+			scene.Gacha1 = scene.Gachas.Single(g => g.gacha_group_id == 1);
+			view.StartCoroutine(view.Setup());
+			int tickets = scene.ItemStack.Single(i => i.item_id == 7).cnt;
+			Assert.Contains("multiGachaCnt: " + tickets + "COMMON_TRIAL_NUMBER", Play.Frames(60));
+			view.PlayMultiGacha();
+			Player.Settle();
+			Assert.Equal(0, scene.ItemStack.Where(i => i.item_id == 7).Sum(i => i.cnt));
+			Assert.Equal(tickets, scene.UserGetTargets.Count);
+			Assert.All(scene.UserGetTargets, t => Assert.True(t.player_id == 1016 || new[] { 1, 2, 3, 5 }.Contains(t.item_id)));
 		}
 
 		[Fact]
