@@ -384,6 +384,10 @@ public partial class Server
 			if (Cell(Row("players", "player_id", p.I("player_id")), "same_player_id") != Cell(Row("players", "player_id", material.I("player_id")), "same_player_id")) throw new Refuse(316);
 			if (InAnyTeam(rec, material.I("user_player_id"))) throw new Refuse(319);
 			RaiseRarity(rec, p, BreakthroughCost(rec, p));
+			// As the client shows it (GenerateBrokenUserPlayer): level 1 with both players' exp_total, replayed up to the new rarity's max level.
+			p["level"] = 1;
+			p["exp"] = p.I("exp_total");
+			AddPlayerExp(p, material.I("exp_total"));
 			((JsonArray)rec["user_players"]).Remove(material);
 			return Json.Obj(("user", UserOut(rec, c.Now)), ("user_player", Copy(p)));
 		});

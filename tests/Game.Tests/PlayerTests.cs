@@ -142,7 +142,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ABreakthroughWithTheSamePlayerRaisesRarityForTeamPointsAndUsesTheMaterial()
+		public void ABreakthroughWithTheSamePlayerRaisesRarityForTeamPointsUsesTheMaterialAndKeepsBothPlayersExp()
 		{
 			var model = Scene<RENLEZA.Breakthrough.BreakthroughScene>("OnTeamMenusButton", "1").Model;
 			model.BaseUserPlayer = Find(24);
@@ -150,11 +150,14 @@ namespace Game.Tests
 			model.ExecutionForm = RENLEZA.Breakthrough.ExecutionForm.WithPlayer;
 			model.SetMaterialPlayer(Find(32));
 			int rarity = Find(24).rarity_id, points = State.User.Value.team_point - model.GetNeedTeamPoints(Find(24));
+			// What the screen shows before the player confirms: level 1 with both players' exp, replayed at the new rarity.
+			var shown = RENLEZA.Breakthrough.Model.GenerateBrokenUserPlayer(Find(24), Find(32));
 			model.Done();
 			Player.Settle();
 			Assert.True(model.IsSucceeded);
 			Assert.Equal(rarity + 1, Find(24).rarity_id);
 			Assert.Equal(points, State.User.Value.team_point);
+			Assert.Equal(new[] { shown.level, shown.exp, shown.exp_total }, new[] { Find(24).level, Find(24).exp, Find(24).exp_total });
 			Assert.Null(Find(32));
 		}
 
