@@ -384,6 +384,10 @@ public partial class Server
 			if (Cell(Row("players", "player_id", p.I("player_id")), "same_player_id") != Cell(Row("players", "player_id", material.I("player_id")), "same_player_id")) throw new Refuse(316);
 			if (InAnyTeam(rec, material.I("user_player_id"))) throw new Refuse(319);
 			RaiseRarity(rec, p, BreakthroughCost(rec, p));
+			// As the client shows it (GenerateBrokenUserPlayer): level 1 with both players' exp_total, replayed up to the new rarity's max level.
+			p["level"] = 1;
+			p["exp"] = p.I("exp_total");
+			AddPlayerExp(p, material.I("exp_total"));
 			((JsonArray)rec["user_players"]).Remove(material);
 			return Json.Obj(("user", UserOut(rec, c.Now)), ("user_player", Copy(p)));
 		});
@@ -399,8 +403,7 @@ public partial class Server
 			var u = UserData(rec);
 			if (u.I(kind + "_recovers_at") <= c.Now) throw new Refuse(205);
 			var stack = AddItem(rec, c.Int("item_id"), -1);
-			int recovery = Math.Max(1, Constant(effect == 20 ? "RECOVERY_TIME_MATCH_POINT" : "RECOVERY_TIME_TRAINING_POINT"));
-			u[kind + "_recovers_at"] = (int)Math.Max(c.Now, u.I(kind + "_recovers_at") - (long)Cell(item, "effect_value") * recovery);
+			u[kind + "_recovers_at"] = (int)Math.Max(c.Now, FullAt(u, kind, c.Now) - (long)Cell(item, "effect_value") * Recovery(kind));
 			return Json.Obj(("user", UserOut(rec, c.Now)), ("user_item_stack", Copy(stack)), ("user_item_stacks", Copy(rec["user_item_stacks"])));
 		});
 		On("user_item_stack/add_exp_by_item", c =>
