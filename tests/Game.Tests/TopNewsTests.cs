@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>What the top screen announces from the operation data: the marquee, a banner and the special login bonus (user 8 logs in for the first time).</summary>
+	/// <summary>What the top screen announces from the operation data: the marquee, a banner and the login bonus popup (user 8 logs in for the first time).</summary>
 	public class TopNewsTests : System.IDisposable
 	{
 		public void Dispose() { Game.ExitGame(); }
@@ -20,11 +20,12 @@ namespace Game.Tests
 			Assert.Equal("TopScene", Application.loadedLevelName);
 			Assert.Contains("m_MainText: Welcome to the league! Draft new players from the top screen.", screen);
 
-			// The login names the special bonus, whose contents the top screen reads from the list; it waits in the delivery box with the daily one.
-			Assert.Equal(1, Game.SpecialLoginBonusId);
-			var bonus = Object.FindObjectOfType<TopScene>().GetSpecialLoginBonusData()[0];
-			Assert.Equal(new[] { 5, 0, 1 }, new[] { bonus.itemId, bonus.playeId, bonus.count });
+			// The login bonus popup opens; once its opening tween ends (wired in the scene) it shows the special bonus and the daily one, which wait in the delivery box.
 			Assert.Contains("SceneState/deliveryCountParent/deliveryCount: 2", screen);
+			screen = Play.Tap("loginBonusView", "OnTweenCompleted");
+			Assert.Contains("specialLoginBonus/titleParent/title: Season Opening Bonus", screen);
+			Assert.Contains("specialLoginBonus/itemNameParent/itemName: [ff9900]Training Manual×1[-]", screen);
+			Assert.Contains("loginBonusView/dailyTitleParent/dailyTitle: Login day 10", screen);
 
 			// The banner is named after the scene it jumps to, and carries its draft.
 			Play.Tap("SceneState", "OnClickBanner", "DraftScene");
