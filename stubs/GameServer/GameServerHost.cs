@@ -92,11 +92,24 @@ public partial class Server
 	{
 		this.dataDir = dataDir;
 		World = JsonNode.Parse(File.ReadAllText(Path.Combine(dataDir, "world.json"))).AsObject();
+		SeedTimes(World, DateTimeOffset.UtcNow.ToUnixTimeSeconds());
 		MasterZip = ZipFolder(Path.Combine(dataDir, "MasterData"));
 		OperationZip = ZipFolder(Path.Combine(dataDir, "OperationData"));
 		MasterHash = Md5(MasterZip);
 		OperationHash = Md5(OperationZip);
 		Register();
+	}
+
+	/// <summary>world.json writes seeded times (*_at) below zero as seconds before the server starts, so that they lie shortly before now.</summary>
+	static void SeedTimes(JsonNode node, long start)
+	{
+		if (node is JsonArray array) foreach (var item in array) SeedTimes(item, start);
+		if (node is not JsonObject o) return;
+		foreach (var (key, value) in o.ToList())
+		{
+			if (key.EndsWith("_at") && Json.ToInt(value) < 0) o[key] = start + Json.ToInt(value);
+			else SeedTimes(value, start);
+		}
 	}
 
 	void On(string path, Func<Ctx, JsonObject> handler)
