@@ -647,7 +647,7 @@ public partial class Server
 				case 2: throw new Refuse(1112);
 				case 3: throw new Refuse(1113);
 			}
-			int max = Cell(Row("team_levels", "level", UserData(c.U).I("level")), "max_friend_cnt");
+			int max = LevelMax(UserData(c.U), "friend_cnt");
 			if (Friends(c.UserId, "friends").Count() >= max) throw new Refuse(1104);
 			((JsonArray)World["friendships"]).Add(Json.Obj(("user_id", c.UserId), ("target_user_id", other.I("user_id")), ("state", "proposing")));
 			return null;
@@ -656,9 +656,9 @@ public partial class Server
 		{
 			var other = Other(c, "target_user_id");
 			var f = World["friendships"].Objs().FirstOrDefault(x => x.I("user_id") == other.I("user_id") && x.I("target_user_id") == c.UserId && (string)x["state"] == "proposing") ?? throw new Refuse(1114);
-			int max = Cell(Row("team_levels", "level", UserData(c.U).I("level")), "max_friend_cnt");
+			int max = LevelMax(UserData(c.U), "friend_cnt");
 			if (Friends(c.UserId, "friends").Count() >= max) throw new Refuse(1104);
-			if (Friends(other.I("user_id"), "friends").Count() >= Cell(Row("team_levels", "level", UserData(other).I("level")), "max_friend_cnt")) throw new Refuse(1105);
+			if (Friends(other.I("user_id"), "friends").Count() >= LevelMax(UserData(other), "friend_cnt")) throw new Refuse(1105);
 			f["state"] = "friends";
 			return null;
 		});

@@ -35,7 +35,7 @@ public partial class Server
 		catch (Refuse r) when (r.Code == 206 || r.Code == 1407 || r.Code == 801 || r.Code == 803) { throw new Refuse(404); }
 	}
 
-	int MaxPlayers(JsonObject rec) => Cell(Row("team_levels", "level", UserData(rec).I("level")), "max_player_cnt") + UserData(rec).I("add_player_cnt");
+	int MaxPlayers(JsonObject rec) => LevelMax(UserData(rec), "player_cnt") + UserData(rec).I("add_player_cnt");
 
 	JsonArray GachaList(JsonObject rec) => new JsonArray(World["gachas"].Objs().Select(g =>
 	{

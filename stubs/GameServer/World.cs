@@ -119,7 +119,7 @@ public partial class Server
 	/// <summary>Match and training points are kept as the time at which they are full again.</summary>
 	public int PointNow(JsonObject u, string kind, long now)
 	{
-		int max = Cell(Row("team_levels", "level", u.I("level")), "max_" + kind);
+		int max = LevelMax(u, kind);
 		int recovery = Recovery(kind);
 		long missingSeconds = Math.Max(0, u.I(kind + "_recovers_at") - now);
 		return Math.Max(0, max - (int)((missingSeconds + recovery - 1) / recovery));
@@ -128,7 +128,10 @@ public partial class Server
 	public int Recovery(string kind) => Math.Max(1, Constant(kind == "match_point" ? "RECOVERY_TIME_MATCH_POINT" : "RECOVERY_TIME_TRAINING_POINT"));
 
 	/// <summary>The time at which the points are full again, never later than now + max points x recovery time: points never count below zero.</summary>
-	public long FullAt(JsonObject u, string kind, long now) => Math.Min(u.I(kind + "_recovers_at"), now + (long)Cell(Row("team_levels", "level", u.I("level")), "max_" + kind) * Recovery(kind));
+	public long FullAt(JsonObject u, string kind, long now) => Math.Min(u.I(kind + "_recovers_at"), now + (long)LevelMax(u, kind) * Recovery(kind));
+
+	/// <summary>The cap that the user's team level sets: its team_levels row's column max_ + what.</summary>
+	int LevelMax(JsonObject u, string what) => Cell(Row("team_levels", "level", u.I("level")), "max_" + what);
 
 	public void SpendPoint(JsonObject u, string kind, int cost, long now)
 	{

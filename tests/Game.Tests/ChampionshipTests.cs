@@ -18,9 +18,10 @@ namespace Game.Tests
 		{
 			var scene = new GameObject("Championship").AddComponent<ChampionshipScene>();
 			scene.enabled = false;
-			Object.FindObjectOfType<PlayOffScene>().transform.parent = scene.transform;
+			var state = Object.FindObjectOfType<PlayOffScene>().transform;
+			state.parent = scene.transform;
 			var view = new GameObject("CompetitionTop");
-			view.transform.parent = Object.FindObjectOfType<PlayOffScene>().transform;
+			view.transform.parent = state;
 			return view.AddComponent<CompetitionTop>();
 		}
 
