@@ -61,6 +61,7 @@ public class AnnounceData
 		}
 
 		//報酬挿入
+		itemId = 0;
 		if (_data.ranking_awards != null &&
 		    _data.ranking_awards.Count > 0)
 		{
@@ -145,6 +146,10 @@ public class AnnounceData
 		    _data.get_awards.Length > 0)
 		{
 			itemId = 1;
+		}
+		else
+		{
+			itemId = 0;
 		}
 	}
 
