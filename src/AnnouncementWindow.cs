@@ -93,6 +93,7 @@ public class AnnouncementWindow : MonoBehaviour
 		}
 
 		m_Data.DataSet(_data);
+		m_Disp = DispType.Ranking;
 
 		callback = _callback;
 
@@ -259,6 +260,10 @@ public class AnnouncementWindow : MonoBehaviour
 		}
 
 		//順位切替(圏外・1桁・10位・２桁以上)
+		m_RankingValue.gameObject.SetActive(false);
+		m_RankingValueSingle.gameObject.SetActive(false);
+		m_RankingValueDouble.SetActive(false);
+		m_RankSubLabel.gameObject.SetActive(true);
 		if (m_Data.rank <= 0)
 		{
 			m_RankingValue.gameObject.SetActive(true);
