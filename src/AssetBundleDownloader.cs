@@ -127,6 +127,8 @@ public sealed class AssetBundleDownloader : MonoBehaviour
             LoadingManager.Instance.gameObject.SetActive(false);
         }
 
+        StopAllCoroutines();
+        Abort();
         pause = false;
         request = false;
         StartCoroutine(CheckAll());
@@ -327,7 +329,7 @@ public sealed class AssetBundleDownloader : MonoBehaviour
         while (CheckFile(name) == null)
         {
             yield return 0;
-            if (tasks.Count == 0)
+            if (tasks.Count == 0 && www == null)
             {
                 break;
             }
