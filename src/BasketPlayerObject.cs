@@ -345,7 +345,7 @@ public class BasketPlayerObject : MonoBehaviour
 			} else if (data.GestureId == 2) {
 				// プレイヤー
 				if (data.GestureTargetPlayerPositionId > 0) {
-					if (GetBasketPlayerObject(data).GetHeadObject() == null) {
+					if (GetBasketPlayerObject(data) == null || GetBasketPlayerObject(data).GetHeadObject() == null) {
 						return;
 					}
 
