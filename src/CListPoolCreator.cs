@@ -101,6 +101,11 @@ public class CListPoolCreator : MonoBehaviour {
     /// </summary>
     private List<int>           m_sectionsIndices = new List<int>();
 
+    /// <summary>
+    /// The section indexes as last passed to initTableViewImp, before shifting.
+    /// </summary>
+    private List<int>           m_rawSectionsIndices;
+
     private bool                m_isRun;   
     private bool                m_isApplicationQuit;
     private Transform           m_selectObject;
@@ -665,6 +670,7 @@ public class CListPoolCreator : MonoBehaviour {
 
         // Stored by reference and applied at the next refreshTableView.
         m_sectionsIndices = in_sectionsIndices;
+        m_rawSectionsIndices = null;
     }
 
     /// <summary>
@@ -684,7 +690,7 @@ public class CListPoolCreator : MonoBehaviour {
             }
         }
 
-        initTableView( m_originalData , m_sectionsIndices , m_startIndex );
+        initTableView( m_originalData , (m_rawSectionsIndices != null) ? new List<int>( m_rawSectionsIndices ) : m_sectionsIndices , m_startIndex );
     }
 
     /// <summary>
@@ -760,11 +766,13 @@ public class CListPoolCreator : MonoBehaviour {
         if (in_sectionsIndices != null)
         {
             m_numberOfSections = in_sectionsIndices.Count;
+            m_rawSectionsIndices = new List<int>(in_sectionsIndices);
             m_sectionsIndices = in_sectionsIndices;
         }
         else
         {
             m_numberOfSections = 0;
+            m_rawSectionsIndices = null;
             m_sectionsIndices = new List<int>();
         }
 
@@ -960,7 +968,6 @@ public class CListPoolCreator : MonoBehaviour {
         else if ( m_grid != null )
         {
             in_tsItem.parent = m_grid.transform;
-            m_isScrollBarTouch = true;
 
         }
 
@@ -1216,6 +1223,7 @@ public class CListPoolCreator : MonoBehaviour {
         in_tsItem.GetComponent<CListBaseObj>().ItemDataIndex = in_newIndex;
         in_tsItem.name                                       = "item_" + in_newIndex.ToString();
 
+        in_tsItem.GetComponent<CListBaseObj>().CheckListIndexEvent  -= checkListIndex;
         in_tsItem.GetComponent<CListBaseObj>().CheckListIndexEvent  += checkListIndex;
         listItemWithIndex(in_tsItem, in_newIndex);
 
@@ -1335,7 +1343,7 @@ public class CListPoolCreator : MonoBehaviour {
                                         }
                                         else
                                         {
-                                            prepareListItemWithIndex(itemObj, count + m_poolSize, count, itemObj.tag, count);
+                                            prepareListItemWithIndex(itemObj, count + m_poolSize, count, itemObj.tag, (int)m_dataTracker[count]);
                                         }
                                     }
                                 }
@@ -1383,7 +1391,7 @@ public class CListPoolCreator : MonoBehaviour {
                                         }
                                         else
                                         {
-                                            prepareListItemWithIndex(itemObj, count - m_poolSize, count, itemObj.tag, count);
+                                            prepareListItemWithIndex(itemObj, count - m_poolSize, count, itemObj.tag, (int)m_dataTracker[count]);
                                         }
                                     }
                                 }
@@ -1646,10 +1654,10 @@ public class CListPoolCreator : MonoBehaviour {
 
     public  void addDataList(ArrayList in_addList)
     {
-        // Rows are appended after any header placeholders already in m_dataList. m_originalData
-        // then becomes a copy of that list, placeholders included. Recycling picks up the new rows
+        // Rows are appended after any header placeholders already in m_dataList. The same rows
+        // are appended to m_originalData, which holds no placeholders. Recycling picks up the new rows
         // because itemIsInvisible reads m_dataList.Count.
         m_dataList.AddRange( in_addList.ToArray() );
-        setOriginalData( m_dataList, false );
+        m_originalData.AddRange( in_addList.ToArray() );
     }
 }
