@@ -11,7 +11,7 @@ public class CameraAspect : MonoBehaviour
 		float aspect = (float)Screen.width / Screen.height;
 		float scaleheight = aspect / BASE_ASPECT;
 
-		// mCamera is set only here, so Reset before SetAspect finds it null.
+		// mCamera is set here, and by Reset if it is still null.
 		mCamera = GetComponent<Camera>();
 		if (scaleheight < 1.0f)
 		{
@@ -36,6 +36,7 @@ public class CameraAspect : MonoBehaviour
 
 	public void Reset()
 	{
+		if (mCamera == null) mCamera = GetComponent<Camera>();
 		mCamera.rect = new Rect(0f, 0f, 1f, 1f);
 	}
 
