@@ -322,6 +322,7 @@ public class ChampionshipRankReward : MonoBehaviour
 
 		//フェーズの褒章関連の情報をRewardListData型に入れる
 		ChampionshipPhaseAwardData currentRankData = response.CurrentPhaseAward;
+		m_initialShowCategory = currentRankData.category;
 		m_FinalPhase.FinalPhaseAwards = response.FinalPhaseAwards;
 		//フェーズの褒章関連の情報をRewardListData型に入れる
 		m_RewardList.InitRewardList( GetPhaseAwardDataToRewardListData( currentRankData ) );
