@@ -149,24 +149,24 @@ public class CutSceneCameraManager : MonoBehaviour
             (AssetBundle bundle) =>
         {
             try{
-                mCameraAnimationName = string.Format( CAMERA_FILENAME_FORMAT_CONTROLL , cameraId);
-                AnimationClip clip = bundle.Load( mCameraAnimationName ) as AnimationClip;
+                string controllClipName = string.Format( CAMERA_FILENAME_FORMAT_CONTROLL , cameraId);
+                AnimationClip clip = bundle.Load( controllClipName ) as AnimationClip;
                 if( clip != null )
                 {
 					// The clip is registered under the type number, not its file name, which is
 					// the key StartControllSceneCameraAnimation looks up; earlier clips are not
 					// removed, so clips of several types coexist.
-					mCameraAnimationName = patternTypeId.ToString();
+					controllClipName = patternTypeId.ToString();
 					if( mControllSceneCameraName.ContainsKey( patternTypeId ) )
 					{
-						mControllSceneCameraName[ patternTypeId ] = mCameraAnimationName;
+						mControllSceneCameraName[ patternTypeId ] = controllClipName;
 					}
 					else
 					{
-						mControllSceneCameraName.Add( patternTypeId , mCameraAnimationName );
+						mControllSceneCameraName.Add( patternTypeId , controllClipName );
 					}
 
-					anim.AddClip( clip , mCameraAnimationName );
+					anim.AddClip( clip , controllClipName );
                     Resources.UnloadUnusedAssets();
                 }
                 else
