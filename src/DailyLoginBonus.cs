@@ -178,8 +178,8 @@ public class DailyLoginBonus : MonoBehaviour {
                     dailyData.day >= nDay)
                 {
                     mPlayerText = dailyData.text_resource;
-                    // Always returns player_id1 from the matching record, whichever slot matched.
-                    return DataBase.Players.Get(dailyData.player_id1);
+                    // Returns the player id held in the slot that matched.
+                    return DataBase.Players.Get(ids[idIndex]);
                 }
             }
         }
