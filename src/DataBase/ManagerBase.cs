@@ -472,9 +472,13 @@ namespace DataBase
 								
 							}
 							continue;
-						} else if (ANDROID_DATA_ROW_MARK == header) {
-							// 特別なデータ行マークの場合は何もしない
-							;
+						} else if (ANDROID_DATA_ROW_MARK == header ||
+						           IPHONE_DATA_ROW_MARK == header) {
+							// 実行中のプラットフォーム向けでないデータ行はスキップする
+							bool isIphone = Application.platform == RuntimePlatform.IPhonePlayer;
+							if ((IPHONE_DATA_ROW_MARK == header) != isIphone) {
+								continue;
+							}
 						} else if (DATA_ROW_MARK == header) {
 							// 特別なデータ行マークの場合は何もしない
 							;	
