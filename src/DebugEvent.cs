@@ -67,7 +67,7 @@ public class DebugEvent : MonoBehaviour
 	private int mMaxScene;
 	/// <summary>
 	/// Shared counter whose meaning depends on mPresentType: a count for ITEM, a point total for
-	/// POINT, and an index into the player table for PLAYER.
+	/// POINT, and a player id for PLAYER.
 	/// </summary>
 	private int mItemCnt;
 	private int mItemId = 1;
@@ -450,6 +450,7 @@ public class DebugEvent : MonoBehaviour
 		
 		if(mItemCnt > 0) {
 			UILabel label = mSendSet.transform.FindChild("NumLabel").GetComponent<UILabel>();
+			int index = PlayerIndexOf(mItemCnt) - 1;
 			mItemCnt -= dec;
 			if(mItemCnt < 0) {
 				mItemCnt = 0;
@@ -457,10 +458,14 @@ public class DebugEvent : MonoBehaviour
 			if(mPresentType == PRESENT_TYPE.PLAYER) {
 				UILabel labelTitle = mSendSet.transform.FindChild("Label").GetComponent<UILabel>();
 				
-					// For players the value is an array index, so the label shows the player_id at
-					// that position, not the index itself.
-					label.text = DataBase.ManagerBase<DataBase.Players, DataBase.PlayerData>.AllDataToArray[mItemCnt].player_id.ToString();
-				labelTitle.text = DataBase.ManagerBase<DataBase.Players, DataBase.PlayerData>.AllDataToArray[mItemCnt].name;
+					// For players the value is a player id, so it steps to the player_id of the
+					// previous position in the player table.
+					if(index < 0) {
+						index = 0;
+					}
+					mItemCnt = DataBase.ManagerBase<DataBase.Players, DataBase.PlayerData>.AllDataToArray[index].player_id;
+					label.text = DataBase.ManagerBase<DataBase.Players, DataBase.PlayerData>.AllDataToArray[index].player_id.ToString();
+				labelTitle.text = DataBase.ManagerBase<DataBase.Players, DataBase.PlayerData>.AllDataToArray[index].name;
 			} else {
 				label.text = mItemCnt.ToString();
 			}
@@ -484,16 +489,29 @@ public class DebugEvent : MonoBehaviour
 	{
 		int num = 1;
 		Debug.Log(DataBase.ManagerBase<DataBase.Players, DataBase.PlayerData>.AllDataToArray.Length);
-		// Stops at the last array index so AllDataToArray[mItemCnt] stays in range.
-		if(mItemCnt < DataBase.ManagerBase<DataBase.Players, DataBase.PlayerData>.AllDataToArray.Length - 1) {
+		// Stops at the last array index so AllDataToArray[index] stays in range.
+		int index = PlayerIndexOf(mItemCnt);
+		if(index < DataBase.ManagerBase<DataBase.Players, DataBase.PlayerData>.AllDataToArray.Length - 1) {
 			UILabel labelInfo = mSendSet.transform.FindChild("Label").GetComponent<UILabel>();
 			UILabel label = mSendSet.transform.FindChild("NumLabel").GetComponent<UILabel>();
 			
-			mItemCnt += num;
+			index += num;
+			mItemCnt = DataBase.ManagerBase<DataBase.Players, DataBase.PlayerData>.AllDataToArray[index].player_id;
 			Debug.Log(mItemCnt);
-			label.text = DataBase.ManagerBase<DataBase.Players, DataBase.PlayerData>.AllDataToArray[mItemCnt].player_id.ToString();
-			labelInfo.text = DataBase.ManagerBase<DataBase.Players, DataBase.PlayerData>.AllDataToArray[mItemCnt].name;
+			label.text = DataBase.ManagerBase<DataBase.Players, DataBase.PlayerData>.AllDataToArray[index].player_id.ToString();
+			labelInfo.text = DataBase.ManagerBase<DataBase.Players, DataBase.PlayerData>.AllDataToArray[index].name;
 		}
+	}
+
+	private int PlayerIndexOf(int _playerId)
+	{
+		var players = DataBase.ManagerBase<DataBase.Players, DataBase.PlayerData>.AllDataToArray;
+		for(int i = 0; i < players.Length; i++) {
+			if(players[i].player_id == _playerId) {
+				return i;
+			}
+		}
+		return -1;
 	}
 
 	public void PointButtonManage()
