@@ -337,6 +337,7 @@ public class DraftHistoryGroup : MonoBehaviour
 	//! CallBack
 	public bool CallbackMessageGachaHistory( Network.Message in_msg )
 	{
+		if ( m_pageCursol == null ) return true;
 		HistoryNotDataLabel.gameObject.SetActive(false);
 		if ( in_msg != null )
 		{
@@ -387,6 +388,7 @@ public class DraftHistoryGroup : MonoBehaviour
 
 	public bool CallbackMessageDraftHistory( Network.Message in_msg )
 	{
+		if ( m_pageCursol == null ) return true;
 		HistoryNotDataLabel.gameObject.SetActive(false);
 		if ( in_msg != null )
 		{
