@@ -373,6 +373,8 @@ public class DraftScene : MonoBehaviour
 		//データがなかったら処理スキップ
 		if( m_playerModel == null && m_nextPlayerModel == null ) {
 			m_isMoveFinish = true;
+			m_isArrowButtonPush = false;
+			m_isAimationEnd = 0;
 			yield break;
 		}
 
