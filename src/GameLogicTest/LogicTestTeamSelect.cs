@@ -175,9 +175,19 @@ namespace GameLogicTest
                     LogicTestStateManager.m_SaveData.m_Teams.RemoveAt(index);
 
                     //番号振り直し
+                    int oldUserId = LogicTestStateManager.m_TeamSetting.userTeamId;
+                    int oldOppId  = LogicTestStateManager.m_TeamSetting.oppTeamId;
                     index = 0;
                     foreach (LogicTestTeamData _data in LogicTestStateManager.m_SaveData.m_Teams)
                     {
+                        if (_data.id == oldUserId)
+                        {
+                            LogicTestStateManager.m_TeamSetting.userTeamId = index;
+                        }
+                        if (_data.id == oldOppId)
+                        {
+                            LogicTestStateManager.m_TeamSetting.oppTeamId = index;
+                        }
                         _data.id            = index;
                         _data.team.team_no  = index;
                         index++;
@@ -185,6 +195,7 @@ namespace GameLogicTest
 
                     // Saved only after renumbering, so the stored ids are already the new ones.
                     LogicTestSaveManager.EasyTeamSave();
+                    LogicTestSaveManager.TeamIdSettingSave();
 
                     //抜ける
                     EndTeamSerect();
