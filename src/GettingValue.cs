@@ -21,6 +21,10 @@ public class GettingValue : MonoBehaviour
     [SerializeField]
     private Color m_color = Color.white;
 
+    private bool m_tweenOffsetStored;
+
+    private Vector3 m_tweenOffset;
+
     #endregion
 
 
@@ -146,8 +150,12 @@ public class GettingValue : MonoBehaviour
     private void RunTween()
     {
         var tw = this.TweenPosition;
+        if ( !this.m_tweenOffsetStored ) {
+            this.m_tweenOffset = tw.to;
+            this.m_tweenOffsetStored = true;
+        }
         tw.from = transform.localPosition;
-        tw.to = tw.from + tw.to;
+        tw.to = tw.from + this.m_tweenOffset;
 
         tw.ResetToBeginning();
         tw.enabled = true;
