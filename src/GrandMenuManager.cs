@@ -591,7 +591,8 @@ public class GrandMenuManager : Singleton<GrandMenuManager>
             {
                 Log( "OnClickMenuBackButton" );
 
-                OnClickMenuBackButton(); //ショートカットで開かれていたら閉じる
+                SetShortcutMenuActive( false ); //ショートカットで開かれていたら閉じる
+                RefreshForSceneTransition();
             }
             else if( m_TeamMenu.activeSelf )
             {
