@@ -138,7 +138,7 @@ public static class ItemUtility
 				var min = sameItems[0];
 				for (int j = 0; j < sameItems.Length; j++)
 				{
-					if (sameItems[j].expires_at < min.expires_at)
+					if (expirevalue(sameItems[j]) < expirevalue(min))
 						min = sameItems[j];
 				}
 				// 数を足し合わせる。
