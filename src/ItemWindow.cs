@@ -72,6 +72,7 @@ public class ItemWindow : MonoBehaviour
         if (IconEnabled)
         {
             string icon_path = Path.Combine("2DAssets/Item", iconName);
+            m_requestedIconPath = icon_path;
             // A cached bundle is read locally, otherwise it is downloaded in a coroutine on this
             // component; both paths keep only icon.png and unload the bundle but not the texture.
             if (assetBundleLoader.CheckFile(icon_path))
@@ -90,7 +91,10 @@ public class ItemWindow : MonoBehaviour
                 StartCoroutine(assetBundleLoader.Load(icon_path, bundle => {
                     // テクスチャだけ取ってきて
                     Texture texture = bundle.Load("icon.png") as Texture;
-                    IconSprite.mainTexture = texture;
+                    if (icon_path == m_requestedIconPath)
+                    {
+                        IconSprite.mainTexture = texture;
+                    }
                     bundle.Unload(false);
                 }));
             }
@@ -98,6 +102,8 @@ public class ItemWindow : MonoBehaviour
     }
 
     private AssetBundleLoader assetBundleLoader;
+
+    private string m_requestedIconPath;
 
     //　所持数
     [SerializeField, Tooltip("アイテムの所持数を表示するラベルの設定ができます。")]
