@@ -22,6 +22,11 @@ public class ListModeSample : CListBaseObj {
     /// </summary>
     private GameObject m_playerModel;
 
+    /// <summary>
+    /// モデル生成の世代番号
+    /// </summary>
+    private int m_createId = 0;
+
     protected override void init(){
         base.init();
         // The viewport is bound to the main camera at init.
@@ -59,6 +64,7 @@ public class ListModeSample : CListBaseObj {
     /// </summary>
     public override void setUpListData(object in_listOneData) {
         base.setUpListData(in_listOneData);
+        m_createId++;
         if (m_playerModel != null) {
             Destroy(m_playerModel);
             m_playerModel = null;
@@ -87,8 +93,12 @@ public class ListModeSample : CListBaseObj {
     }
 
     IEnumerator CreatePlayer(int in_playerId, int in_jerseyNumber, int in_uniformNumber) {
+        int a_createId = m_createId;
         // Waits for model data before Generate.
         yield return StartCoroutine(CT_ModelManager.Instance.CheckModelData(in_playerId, in_uniformNumber));
+        if (a_createId != m_createId) {
+            yield break;
+        }
         var obj = CT_ModelManager.Generate(in_playerId, in_uniformNumber, in_jerseyNumber, true);
         // The model and its children are moved to the Model layer, recursively, so the row camera
         // can pick them out.
