@@ -192,6 +192,7 @@ public class LoadingManager : MonoBehaviour
 		if (instance != null)
 		{
 			IsDrawing = false;
+			mIgnoreDestroy = false;
 			Debug.Log("破棄");
 			Destroy (this.gameObject);
 		}
