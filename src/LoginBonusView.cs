@@ -117,7 +117,10 @@ public class LoginBonusView : MonoBehaviour
 				// なかったら一番初めの「PICKED UP」まで戻ってから再検索
 				special = DataBase.DailyLoginBonuses.AllDataToArray.FirstOrDefault(n => n.special_flg == 1);
 				// 「スペシャルボーナスまであと 15日」
-				dayValue += ((int)DataBase.DailyLoginBonuses.Count - data.day) + special.day;
+				if (special != null)
+				{
+					dayValue += ((int)DataBase.DailyLoginBonuses.Count - data.day) + special.day;
+				}
 			}
 			else
 			{
