@@ -89,20 +89,23 @@ public class MatchGroup : MonoBehaviour
 		// count down afterwards.
 		TimeSpan time = _group.end_at_time - DateTime.Now;
 		matchLimitLabel.text = MatchUtility.GetTimeCount(time);
-		// The first gacha takes priority and the second is only used when the first is null.
-		var gacha = _gacha1 ?? _gacha2;
-		if (gacha == null)
-			return;
-
-		time = gacha.end_at_time - DateTime.Now;
-		gachaLimitLabel.text = MatchUtility.GetTimeCount(time);
-
 		// Sprite names and the dark grey limit colour mark a special match row, against the raid
 		// style in SetupRaid.
 		background.spriteName = "Box04_bg";
 		logo.spriteName = "bg2";
 		limitArea.color = new Color32(47, 47, 47, 255);
 		raidBossLabel.gameObject.SetActive(false);
+
+		// The first gacha takes priority and the second is only used when the first is null.
+		var gacha = _gacha1 ?? _gacha2;
+		if (gacha == null)
+		{
+			gachaLimitLabel.text = string.Empty;
+			return;
+		}
+
+		time = gacha.end_at_time - DateTime.Now;
+		gachaLimitLabel.text = MatchUtility.GetTimeCount(time);
 	}
 
 	/// <summary>
@@ -120,19 +123,22 @@ public class MatchGroup : MonoBehaviour
 		
 		TimeSpan time = _group.end_at_time - DateTime.Now;
 		matchLimitLabel.text = MatchUtility.GetTimeCount(time);
-		var gacha = _gacha1 ?? _gacha2;
-		if (gacha == null)
-			return;
-
-		time = gacha.end_at_time - DateTime.Now;
-		gachaLimitLabel.text = MatchUtility.GetTimeCount(time);
-
 		// Sprite names and the dark red limit colour mark a raid row, and the raid boss label is
 		// shown only here.
 		background.spriteName = "Box03_bg";
 		logo.spriteName = "bg1";
 		limitArea.color = new Color32(84, 0, 0, 255);
 		raidBossLabel.gameObject.SetActive(true);
+
+		var gacha = _gacha1 ?? _gacha2;
+		if (gacha == null)
+		{
+			gachaLimitLabel.text = string.Empty;
+			return;
+		}
+
+		time = gacha.end_at_time - DateTime.Now;
+		gachaLimitLabel.text = MatchUtility.GetTimeCount(time);
 	}
 	
 	/// <summary>
