@@ -502,6 +502,7 @@ public class MatchScene : MonoBehaviour
         else
         {
             ++mCurrentMatchDataIndex;
+            mCurrentFreeThrowIndex = 0;
             if (mCurrentMatchDataIndex < Singleton<GameStateManager>.Instance.SceneMatchData.Count)
             {
                 ChangeState(STATE.STATE_SELECT_CUT_SCENE_TYPE);
