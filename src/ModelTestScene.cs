@@ -8,7 +8,7 @@ using UnityEngine;
 public class ModelTestScene : MonoBehaviour
 {
 	/// <summary>
-	/// Static, so the index into playerId keeps counting across scene reloads and would run past
+	/// Static index into playerId; reset at the start of each load so it stays within
 	/// the ten entries on a second load.
 	/// </summary>
 	private static int mNum;
@@ -34,6 +34,8 @@ public class ModelTestScene : MonoBehaviour
 		// Models can only be generated once GameStateManager reports it is in game, so bundle
 		// loading waits for that first.
 		yield return StartCoroutine(WaitingForData());
+
+		mNum = 0;
 		
 		for (int i = 0; i < 10; i++)
 		{
