@@ -414,6 +414,8 @@ public class ModelViewScene : MonoBehaviour
             }
 
             yield return StartCoroutine(RefreshModel());
+            playerAnimator.speed = 0;
+            AnimtionPlay();
             yield return StartCoroutine(CheckAllCamera());
 
             m_idx++;
