@@ -80,6 +80,7 @@ namespace Network
             sell_flg = src.sell_flg;
             sell_price = src.sell_price;
             draft_group_id = src.draft_group_id;
+            expires_at = src.expires_at;
             cnt = src.cnt;
         }
 
