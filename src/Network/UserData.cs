@@ -51,8 +51,7 @@ namespace Network
 		/// </summary>
 		public void CopyFrom(UserData src)
 		{
-			// daily_login_bonus_day and sns_share_at are not copied, so a clone keeps their
-			// default values.
+			// daily_login_bonus_day and sns_share_at are copied along with the other fields.
 			this.nickname = src.nickname;
 			this.original_team_id = src.original_team_id;
 			this.level = src.level;
@@ -66,9 +65,11 @@ namespace Network
 			this.max_training_point = src.max_training_point;
 			this.training_point_recovers_at = src.training_point_recovers_at;
 			this.login_days = src.login_days;
+			this.daily_login_bonus_day = src.daily_login_bonus_day;
 			this.add_player_cnt = src.add_player_cnt;
 			this.friendly_match_cnt = src.friendly_match_cnt;
 			this.max_friendly_match_cnt = src.max_friendly_match_cnt;
+			this.sns_share_at = src.sns_share_at;
 
 			this.tutorial_state = src.tutorial_state;
 		}
