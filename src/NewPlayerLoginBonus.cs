@@ -213,9 +213,10 @@ public class NewPlayerLoginBonus : MonoBehaviour
             {
                 if (id != 0)
                 {
-                    // The colour always comes from slot 1's player, even when the loop matched a
-                    // later slot.
-                    string playerRarityColor = PlayerDataUtility.GetPlayerRarityColorString(Players.Get(bonusData.player_id1).player_id);
+                    // The colour, star and name come from the player in the slot the loop matched.
+                    string playerRarityColor = PlayerDataUtility.GetPlayerRarityColorString(Players.Get(id).player_id);
+                    starString = "★" + Rarities.Get(Players.Get(id).rarity_id).rarity.ToString();
+                    bonusName = PlayerNames.ChangeFromPlayerId(id);
 
                     //選手を取得
                     if (bonusData.item_id2 == 0 && bonusData.player_id2 == 0)
