@@ -186,13 +186,12 @@ public sealed class ParameterIntLabel
                 string format2 = null;
                 if ( shouldComma )
                 {
-                    // The pattern "#,0" keeps a single 0 for zero, whereas the plain "#" pattern
-                    // gives an empty string for zero.
+                    // The pattern "#,0" keeps a single 0 for zero, as does the plain "0" pattern.
                     format2 = "#,0";
                 }
                 else
                 {
-                    format2 = "#";
+                    format2 = "0";
                 }
                 // A three-section pattern positive;negative;zero. Without NegativeSign the
                 // negative section has no minus, so -1234 shows as 1,234; the zero section always
