@@ -35,14 +35,13 @@ public class ParticleObject : MonoBehaviour {
 	/// Update
 	/// </summary>
 	void Update () {
+		// Every system in the loop gets the same elapsed time since the last simulation.
+		float deltaTime = Time.realtimeSinceStartup - (float)mLastTime;
+		mLastTime = Time.realtimeSinceStartup;
 		for (int i = 0; i < mParticleSystems.Length; ++i) {
-			// Only the first system gets the real elapsed time; later systems in the same loop see
-			// near zero because mLastTime is updated inside the loop.
-			float deltaTime = Time.realtimeSinceStartup - (float)mLastTime;
 			// Simulate with restart false advances from the current state rather than replaying
 			// from the start.
 			mParticleSystems[i].Simulate(deltaTime, true, false);
-			mLastTime = Time.realtimeSinceStartup;
 		}
 	}
 
@@ -51,6 +50,7 @@ public class ParticleObject : MonoBehaviour {
 	/// </summary>
 	public void Play() {
 		gameObject.SetActive( true );
+		mLastTime = Time.realtimeSinceStartup;
 
 		for (int i = 0; i < mParticleSystems.Length; ++i) {
 			// Rewinds to 0 so each Play starts fresh, unlike PlayForLoop, which keeps going.
