@@ -18,6 +18,7 @@ public class PasswordInput : MonoBehaviour {
     private UIInput _input;
 	// Use this for initialization
     void Awake() {
+        this.bakcupCallback = Singleton<GameStateManager>.Instance.CallBackAndroidKey;
 	}
 
     private void Start()
@@ -104,8 +105,7 @@ public class PasswordInput : MonoBehaviour {
         // 番号引き継ぎに戻る時
         else if (Singleton<GameStateManager>.Instance.isHK_BackKeyStatus == GameStateManager.HK_BackKeyStatus.YearMenu_Char)
         {
-            // Puts back bakcupCallback as the Android back handler; nothing in this class assigns
-            // that field, so the value written is null.
+            // Puts back bakcupCallback, the Android back handler captured in Awake.
             Singleton<GameStateManager>.Instance.CallBackAndroidKey = this.bakcupCallback;
         }
 
