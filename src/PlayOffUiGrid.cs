@@ -96,11 +96,11 @@ public class PlayOffUiGrid : MonoBehaviour
 			float setPosY = nowPos.y - ( parentHalfSize + childHalfSize );
 
 			// Each row sits directly below the previous one with an extra gap of m_OffsetY. The
-			// gap is not added to size, so the scroll check can underestimate the total height.
+			// gap is added to size as well, so the scroll check covers the total height.
 			child2.transform.localPosition = new Vector3( nowPos.x, setPosY - m_OffsetY, nowPos.z);
 
 			//全体のサイズに追加
-			size += childCol.size.y;
+			size += childCol.size.y + m_OffsetY;
 		}
 
 		if(m_View != null)
