@@ -148,7 +148,7 @@ public class PlayerDetailNameGroup : MonoBehaviour
             // Despite the names, expMaxNum holds current exp and expNowNum the exp the level
             // needs; a zero requirement makes the ratio infinite or NaN.
             expMaxNum = in_userPlayerData.exp;
-            expNowNum = DataBase.PlayerLevels.Get(in_userPlayerData.level, in_playerData.rarity_id).exp;
+            expNowNum = DataBase.PlayerLevels.Get(in_userPlayerData.level, in_userPlayerData.rarity_id <= 0 ? in_playerData.rarity_id : in_userPlayerData.rarity_id).exp;
             expPercentage = (float)expMaxNum / (float)expNowNum;
         }
 
