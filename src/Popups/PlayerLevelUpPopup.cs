@@ -474,9 +474,9 @@ namespace Popups
 			obj.transform.localEulerAngles = new Vector3(0f, -160f, 0f);
 			obj.transform.localScale = new Vector3(200f, 200f, 200f);
 
-			// FindChild returns null for a missing path, so .gameObject throws before the null
-			// check below is reached.
-			GameObject shadow = obj.transform.FindChild("PlayerBaseRoot(Clone)(Clone)/shadow(Clone)").gameObject;
+			// FindChild returns null for a missing path, in which case there is no shadow to hide.
+			Transform shadowTransform = obj.transform.FindChild("PlayerBaseRoot(Clone)(Clone)/shadow(Clone)");
+			GameObject shadow = shadowTransform != null ? shadowTransform.gameObject : null;
 			if (shadow != null)
 			{
 				shadow.SetActive(false);
