@@ -106,9 +106,9 @@ public abstract class ProductionBaseLayer : MonoBehaviour
 		// ボール
 		if (mBasketBall != null)
 		{
-			// The ball is a component, so only that component is destroyed here; the players and
-			// the stadium destroy their whole GameObject.
-			Destroy(mBasketBall);
+			// The ball's whole GameObject is destroyed here, as with the players and the
+			// stadium.
+			Destroy(mBasketBall.gameObject);
 			mBasketBall = null;
 		}
 
