@@ -90,10 +90,11 @@ public class QuestAwardInfo : MonoBehaviour
 			// A player reward wins over an item reward; when both ids are 0 the slot keeps
 			// whatever image and icon it already had.
 			if( data.player_id != 0 ){
+				m_BonusImages[num].gameObject.SetActive(true);
 				m_BonusImages[num].mainTexture = TextureManager.GetFaceTexture( data.player_id, GameStateManager.Instance.User.Value.original_team_id, true, false, false, true, 256, 256, null, TextureManager.TextureType.Face );
 			}else if( data.item_id != 0 ){
 				// The face image is hidden for item rewards so the item icon behind it shows, and
-				// nothing here turns it back on for a later player reward.
+				// a later player reward turns it back on.
 				m_BonusImages[num].gameObject.SetActive(false);
 				ItemUtility.UpdateItemIcon(m_BonusIcons[num], Items.Get( data.item_id ).icon );
 			}
