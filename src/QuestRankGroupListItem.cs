@@ -101,6 +101,7 @@ public class QuestRankGroupListItem : CListBaseObj
 			m_Lv.text = DataBase.TextResources.Change( "COMMON_LV" ) + data.lv;
 			m_Point.text = data.point.ToString();
 			m_TeamLogo.spriteName = DataBase.OriginalTeams.Get( data.teamId ).team_logo_id;
+			SetDrowActive(true);
 			SetRankingDraw( data );
 		}
 		else
@@ -218,6 +219,7 @@ public class QuestRankGroupListItem : CListBaseObj
 		else
 		{
 			m_RankSprite.gameObject.SetActive(false);
+			m_RankLabelValue.gameObject.SetActive(true);
 
 			// A rank of 0 or below counts as out of ranking. Upside and Downside rows show their
 			// border value and an empty look instead.
