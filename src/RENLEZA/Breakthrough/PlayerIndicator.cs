@@ -226,7 +226,7 @@ namespace RENLEZA.Breakthrough
 		{
 			// Only closing hides the group, and it resets the skill widget alpha to 1 for the next
 			// open.
-			if(SkillsAnimation.playDirection == AnimationOrTween.Direction.Reverse)
+			if(!m_skillsVisible)
 			{
 				m_playerSkillsGroup.SetActive(false);
 				m_skillsWidget.alpha = 1.0f;
