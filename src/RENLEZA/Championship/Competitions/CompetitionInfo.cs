@@ -116,8 +116,8 @@ namespace RENLEZA.Championship.Competitions
         public ValueRange<int> RarityLimitRange
         {
             // The first call caches the first RarityLimited rule from Rules into
-            // m_rarityLimitedRule; later calls reuse that cached rule even if Rules has been
-            // replaced since.
+            // m_rarityLimitedRule; later calls reuse that cached rule until a new schedule
+            // clears it.
             get
             {
                 //  参加条件のキャッシュを初期化
@@ -289,6 +289,8 @@ namespace RENLEZA.Championship.Competitions
 
             //  参加制限
             var rules = new System.Collections.Generic.List<Rule>();
+            this.m_teamLevelLimitedRule = null;
+            this.m_rarityLimitedRule = null;
             //  チームレベル制限
             if (schedule.min_level != 0 || schedule.max_level != 0)
             {
