@@ -70,6 +70,7 @@ namespace RENLEZA.Championship.FinalResult
             // A fresh Awards on every setup keeps totals from an earlier setup from being counted
             // twice.
             m_awards = new Awards();
+            ClearAwards();
         }
 
         public void SetupForMvp(Network.StatsAwardData statsAwards)
@@ -184,6 +185,7 @@ namespace RENLEZA.Championship.FinalResult
             var indicators = m_itemsGrid.GetComponentsInChildren<AwardItemIndicator>();
             foreach (var indicator in indicators)
             {
+                indicator.transform.SetParent(null);
                 Destroy(indicator.gameObject);
             }
         }
