@@ -232,6 +232,8 @@ namespace RENLEZA.DeliveryBox
 			Debug.Log(string.Format("<color=gray>通信開始 選手移籍( {0} )</color>", idString));
 
 			message.Send();
+
+			Model.IsCommunicating = true;
 		}
 
 
