@@ -346,10 +346,9 @@ namespace RENLEZA.UserMatch
         /// <returns></returns>
         private static string GetDrawDateTimeHours(DateTime in_dateTime, bool in_isLocalTime = true)
         {
-            // TimeSpan.Hours is only the hours part (0 to 23), so 26 hours shows as 2; whole days
-            // are dropped.
+            // TotalHours includes whole days, so 26 hours shows as 26.
             var checkDateTime = in_isLocalTime ? DateTime.UtcNow.ToLocalTime() - in_dateTime.ToLocalTime() : DateTime.UtcNow - in_dateTime;
-            return TextRecouceCheckKey.CheckTextResourcesKey("FRIENDLYMATCH_CHALLENGE_TIME", "{0}時間前/", checkDateTime.Hours);
+            return TextRecouceCheckKey.CheckTextResourcesKey("FRIENDLYMATCH_CHALLENGE_TIME", "{0}時間前/", (int)checkDateTime.TotalHours);
         }
 
         /// <summary>
