@@ -1198,7 +1198,8 @@ namespace RENLEZA.UserMatch
 
         /// <summary>
         /// Closes the detail view. It returns to the previous view, slides that view's list back
-        /// in, and destroys the detail object only when its slide-out tween finishes. The null
+        /// in, and destroys the detail object when its slide-out tween finishes, or at once when
+        /// that tween does not exist yet. The null
         /// check keeps a second Back press from running this twice.
         /// </summary>
         public void OnOwnerDetailCallbackEnd(bool in_islistUpdate = false)
@@ -1213,7 +1214,10 @@ namespace RENLEZA.UserMatch
                 DownLight.gameObject.SetActive(false);
                 UpLight.gameObject.SetActive(true);
                 InfomationGroup.SetActive(true);
-                m_twOwnerObject.PlayReverse();
+                if (m_twOwnerObject != null)
+                {
+                    m_twOwnerObject.PlayReverse();
+                }
                 if (FriendlyMatchType == ViewType.Main)
                 {
                     TweenPositionAccess(true);
@@ -1223,6 +1227,12 @@ namespace RENLEZA.UserMatch
                     TweenResultPositionAccess(false, true);
                 }
 
+                if (m_twOwnerObject == null)
+                {
+                    Destroy(OwnerDatailObject);
+                    OwnerDatailObject = null;
+                    return;
+                }
                 EventDelegate.Add(m_twOwnerObject.onFinished, () =>
                     {
                         if (m_twOwnerObject != null)
