@@ -55,6 +55,12 @@ public class RaidAppearView : MatchViewBase
 
 	private UITweener[] mTweens;
 
+	// ストライプの元の色
+	private Color mStripeColor1;
+	private Color mStripeColor2;
+	private Color mStripeLightColor1;
+	private Color mStripeLightColor2;
+
 	// チームバナー移動関連
 	private readonly Vector3 START_POSITION = new Vector3(1368, 0, 0);
 	private readonly Vector3 SHOW_POSITION = new Vector3(0, 0, 0);
@@ -246,6 +252,10 @@ public class RaidAppearView : MatchViewBase
 		if (mTweens == null) 
 		{
 			mTweens = GetComponentsInChildren<UITweener>(true);
+			mStripeColor1 = mStripeSprite1.color;
+			mStripeColor2 = mStripeSprite2.color;
+			mStripeLightColor1 = mStripeLightBackGround1.color;
+			mStripeLightColor2 = mStripeLightBackGround2.color;
 		}
 		
 		for (int index = 0; index < mTweens.Length; ++index)
@@ -288,6 +298,11 @@ public class RaidAppearView : MatchViewBase
 		else 
 		{
 			mRaidTextFailed.gameObject.SetActive(false);
+
+			mStripeSprite1.color = new Color(mStripeColor1.r, mStripeColor1.g, mStripeColor1.b, mStripeSprite1.color.a);
+			mStripeSprite2.color = new Color(mStripeColor2.r, mStripeColor2.g, mStripeColor2.b, mStripeSprite2.color.a);
+			mStripeLightBackGround1.color = new Color(mStripeLightColor1.r, mStripeLightColor1.g, mStripeLightColor1.b, mStripeLightBackGround1.color.a);
+			mStripeLightBackGround2.color = new Color(mStripeLightColor2.r, mStripeLightColor2.g, mStripeLightColor2.b, mStripeLightBackGround2.color.a);
 
 			mTeamNameLabel.text = RaidTeamNames.Change(scene.UserRaidBossNext.raid_group_id);
 			mTeamLevelLabel.text = TextResources.Change("COMMON_LV") + scene.UserRaidBossNext.level;
