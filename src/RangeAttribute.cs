@@ -23,14 +23,14 @@ public sealed class RangeAttribute : PropertyAttribute {
         get {
             // Clamps to the int range, mapping NaN to int.MinValue so a cast never overflows.
             if (float.IsNaN(min) || min < int.MinValue) return int.MinValue;
-            if (int.MaxValue < min) return int.MaxValue;
+            if (int.MaxValue <= min) return int.MaxValue;
             return (int)min;
         }
     }
     public int integralMax {
         get {
             // NaN maps to int.MaxValue, so a NaN range is as wide as possible.
-            if (float.IsNaN(max) || int.MaxValue < max) return int.MaxValue;
+            if (float.IsNaN(max) || int.MaxValue <= max) return int.MaxValue;
             if (max < int.MinValue) return int.MinValue;
             return (int)max;
         }
