@@ -70,6 +70,10 @@ public class RankingInfoSet : MonoBehaviour
 		//元チームIDが0ならば情報がないものとし空欄を書く
 		if( _data.originalTeamId != 0 )
 		{
+			m_NickName.gameObject.SetActive( true );
+			m_Level.gameObject.SetActive( true );
+			m_History.gameObject.SetActive( true );
+			m_Logo.gameObject.SetActive( true );
 			m_NickName.text = _data.nickName;
 			
 			m_Level.text = DataBase.TextDataManagerBase< DataBase.TextResources >.Change("COMMON_LV") + _data.level;
@@ -91,6 +95,7 @@ public class RankingInfoSet : MonoBehaviour
 			else //ランク下限上限以外ならば
 			{
 				m_RankSprite.gameObject.SetActive( false );
+				m_RankLabel.gameObject.SetActive( true );
 				if( _data.ranking <= 0 ) //ランク外ならば
 				{
 					//ボーダーラインはスペースで
