@@ -71,7 +71,7 @@ public class ScheduleMatchListItem : CListBaseObj {
 		m_Point.gameObject.SetActive(true);
 
 		m_OwnerName.text = data.nickname;
-		m_baseLabel.text = TextDataManagerBase<TextResources>.Change("COMMON_LV") + data.level.ToString();
+		m_OwnerLv.text = TextDataManagerBase<TextResources>.Change("COMMON_LV") + data.level.ToString();
 		m_Logo.spriteName = ManagerBase<OriginalTeams, OriginalTeamData>.Get(data.original_team_id).team_logo_id;
 		// A category of 0 or less and a rank of 0 mean there is nothing to show, so the label is
 		// hidden.
