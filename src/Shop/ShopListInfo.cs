@@ -79,6 +79,8 @@ namespace Shop
 			ItemIndicator.Setup(data);
 			UpdateItemCnt();
 
+			m_PriceIcon.gameObject.SetActive(true);
+			m_Count.gameObject.SetActive(true);
 			switch (data.payment_type)
 			{
 				case PaymentType.RealMoney:
