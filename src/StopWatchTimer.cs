@@ -4,10 +4,15 @@ using System;
 public class StopWatchTimer
 {
 	private TimeSpan startTime = new TimeSpan(0);
+	private TimeSpan? stoppedElapsed = null;
 	
 	// 取得：経過時間を返す
 	public TimeSpan GetElapsed()
 	{
+		if (stoppedElapsed.HasValue)
+		{
+			return stoppedElapsed.Value;
+		}
 		// Only day of month, hour, minute and second are used, so the elapsed time is wrong across
 		// a month boundary and has a resolution of one second.
 		var nowTime = new TimeSpan(DateTime.Now.Day, DateTime.Now.Hour, DateTime.Now.Minute, DateTime.Now.Second);
@@ -17,6 +22,7 @@ public class StopWatchTimer
 	//開始
 	public void Start()
 	{
+		stoppedElapsed = null;
 		startTime = new TimeSpan(DateTime.Now.Day, DateTime.Now.Hour, DateTime.Now.Minute, DateTime.Now.Second);
 	}
 
@@ -29,6 +35,7 @@ public class StopWatchTimer
 	//停止
 	public void Stop()
 	{
+		stoppedElapsed = GetElapsed();
 		startTime = new TimeSpan(0);
 	}
 }
