@@ -39,6 +39,11 @@ public class TeamLogoCache : MonoBehaviour
 
 		m_block = true;
 
+		yield return StartCoroutine(LoadLogoCore(teamId, logoSize, callback));
+	}
+
+	private IEnumerator LoadLogoCore(int teamId, int logoSize, System.Action<Texture2D> callback)
+	{
 		string key = MakeKey(teamId, logoSize);
 		CacheData cacheData = null;
 		if (m_cacheLogo.TryGetValue(key, out cacheData))
