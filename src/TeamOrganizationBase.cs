@@ -776,6 +776,7 @@ public abstract class TeamOrganizationBase : MonoBehaviour
     {
         if (PopUpGroup.IsCheckActive())
         {
+            m_isModelDrag = false;
             return;
         }
 
@@ -820,6 +821,7 @@ public abstract class TeamOrganizationBase : MonoBehaviour
         if (upd == null)
         {
             Debug.LogError("Missing Null Data : UserPlayerData = " + upInex);
+            m_isModelDrag = false;
             return;
         }
 
@@ -937,6 +939,7 @@ public abstract class TeamOrganizationBase : MonoBehaviour
         // have opened while the model was loading.
         DragModelCreate(in_ItemDataIndex, () =>
         {
+            m_isModelDrag = false;
             if (PopUpGroup.IsCheckActive()) {
                 return;
             }
@@ -965,7 +968,7 @@ public abstract class TeamOrganizationBase : MonoBehaviour
             m_checkUser = int.Parse(m_hitObject.name.Split('_')[2]);
 
             // The model is only picked up when a finger is still down as creation ends. Otherwise
-            // m_isModelDrag stays set with no drag running.
+            // m_isModelDrag stays cleared with no drag running.
             if (Input.touchCount > 0)
             {
                 Touch touch = Input.GetTouch(0);
@@ -975,6 +978,7 @@ public abstract class TeamOrganizationBase : MonoBehaviour
                 m_defaultPos = m_hitObject.transform.localPosition;
                 m_playerIndex = int.Parse(m_hitObject.name.Split('_')[1]);
                 m_isDragModeOn = true;
+                m_isModelDrag = true;
                 m_isListDrag = true;
 
                 m_hitObject.transform.localPosition = m_screenPoint;
@@ -1356,9 +1360,8 @@ public abstract class TeamOrganizationBase : MonoBehaviour
                     {
                         TutorialMakerDraw(false);
                     }
-                    // Scrolling is disabled again here. MouseUp re-enables it only when a model
-                    // was being held.
-                    ListPoolEnableAccess(false);
+                    // Scrolling is enabled again here, whether or not a model was being held.
+                    ListPoolEnableAccess(true);
                     m_pressCount = 0;
 
                     CircleSpriteMove.gameObject.SetActive(false);
