@@ -1081,9 +1081,9 @@ public class TeamPlayerSetting : MonoBehaviour
 		AnimationChangeOnec( in_userPlayerId, ( in_playerMember == 0 ) );
 
 		// 正常に処理が完了したのでコールバック実行
-		if( CallbackModelCreateEnd != null )
+		if( in_callBack != null )
 		{
-			CallbackModelCreateEnd();
+			in_callBack();
 		}
 	}
 	
