@@ -305,6 +305,7 @@ public class TextFieldParser
 		// Where this field starts. An opening quote is accepted only at this position.
 		int initial = index;
 		newLine = false;
+		bool delimited = false;
 		while( index < text.Length )
 		{
 			// 直前データで改行されているなら、クオーテーション終了か継続チェック.
@@ -337,6 +338,7 @@ public class TextFieldParser
 						// throws.
 						if( CheckStartsWithArray( text, ref index, Delimiters ) )
 						{
+							delimited = true;
 							break;
 						}
 						else
@@ -358,7 +360,10 @@ public class TextFieldParser
 			{
 				// 区切り文字チェック.
 				if( CheckStartsWithArray( text, ref index, Delimiters ) )
+				{
+					delimited = true;
 					break;
+				}
 
 				char c = text[ index ++ ];
 
@@ -387,7 +392,7 @@ public class TextFieldParser
 		}
 
 		// 改行チェック.
-		newLine = ( index >= text.Length );
+		newLine = ( !delimited && index >= text.Length );
 
 		// クオーテーション記号で囲んでいる時の改行は\nに直しておく.
 		if( newLine )
