@@ -179,8 +179,9 @@ public class TitleScene : MonoBehaviour
 		Singleton<GameStateManager>.Instance.StartTimer();
 
 		bool loadData = false;
+		bool loadingElsewhere = MasterDataManager.Instance.IsLoading;
 
-		if (!MasterDataManager.Instance.IsLoading) {
+		if (!loadingElsewhere) {
 			// Logo sprites are paired by index with teams sorted by sequence, so there must be at
 			// least as many teams as sprites.
 			MasterDataManager.Instance.LoadLocalAll((bool success) => {
@@ -195,7 +196,7 @@ public class TitleScene : MonoBehaviour
 		yield return this.StartCoroutine(NetworkManager.Instance.CheckAppVer());
 		yield return new WaitForSeconds(waitTimeFirstScreen);
 
-		while (!loadData) {
+		while (!loadData && !(loadingElsewhere && !MasterDataManager.Instance.IsLoading)) {
 			yield return 0;
 		}
 
