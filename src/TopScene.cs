@@ -167,6 +167,8 @@ public class TopScene : MonoBehaviour
 							var msg = ret as MessageUserGetSpecialLoginBonuses;
 							mSpecialBonusData = msg.SpecialLoginBonuses.FirstOrDefault(n => n.special_login_bonus_id == Singleton<GameStateManager>.Instance.SpecialLoginBonusId);
 							this.loginBonusView.GetComponent<LoginBonusView>().spBonusData = msg.SpecialLoginBonuses.FirstOrDefault(n => n.special_login_bonus_id == Singleton<GameStateManager>.Instance.SpecialLoginBonusId);
+							// A bonus the login named that the list no longer holds is treated as none, so Init does not wait for it.
+							if (mSpecialBonusData == null) Singleton<GameStateManager>.Instance.SpecialLoginBonusId = 0;
 							StartCoroutine(this.Init());
 
 							return true;
