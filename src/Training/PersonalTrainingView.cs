@@ -187,9 +187,11 @@ namespace Training {
 				return;
 			}
 
-			var myTransform = this.transform;
+			var myTransform = m_listGrid.transform;
 			var childTransforms = m_listGrid.GetComponentsInChildren<Transform>();
-			for(int i = 0; 0 > childTransforms.Length; ++i) {
+			m_hasListCreated = false;
+			m_listButtons = null;
+			for(int i = 0; i < childTransforms.Length; ++i) {
 				if(myTransform == childTransforms[i]) {
 					continue;
 				}
