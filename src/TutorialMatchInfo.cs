@@ -70,27 +70,26 @@ public class TutorialMatchInfo : MatchInfoBase
         oppTeam.user_player_id3 = oppPlayers[2].user_player_id;
         oppTeam.user_player_id4 = oppPlayers[3].user_player_id;
         oppTeam.user_player_id5 = oppPlayers[4].user_player_id;
-        // Bench indexes 5 to 9 hold only when every earlier bench slot is filled. A zero in an
-        // earlier slot shifts later players down, so a fixed index can point at the wrong player
-        // or past the end.
+        // Bench slots use the fixed user player ids 6 to 10 given by SetOppUserPlayers, because a
+        // zero in an earlier slot shifts later players down in the list.
         if (team.player_id_bench1 != 0)
-            oppTeam.user_player_id_bench1 = oppPlayers[5].user_player_id;
+            oppTeam.user_player_id_bench1 = 6;
         else
             oppTeam.user_player_id_bench1 = 0;
         if (team.player_id_bench2 != 0)
-            oppTeam.user_player_id_bench2 = oppPlayers[6].user_player_id;
+            oppTeam.user_player_id_bench2 = 7;
         else
             oppTeam.user_player_id_bench2 = 0;
         if (team.player_id_bench3 != 0)
-            oppTeam.user_player_id_bench3 = oppPlayers[7].user_player_id;
+            oppTeam.user_player_id_bench3 = 8;
         else
             oppTeam.user_player_id_bench3 = 0;
         if (team.player_id_bench4 != 0)
-            oppTeam.user_player_id_bench4 = oppPlayers[8].user_player_id;
+            oppTeam.user_player_id_bench4 = 9;
         else
             oppTeam.user_player_id_bench4 = 0;
         if (team.player_id_bench5 != 0)
-            oppTeam.user_player_id_bench5 = oppPlayers[9].user_player_id;
+            oppTeam.user_player_id_bench5 = 10;
         else
             oppTeam.user_player_id_bench5 = 0;
 
