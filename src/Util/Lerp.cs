@@ -158,7 +158,7 @@ namespace Util
 		public static float EaseOutQuart (float r, float pS, float pE) {
 			r--;
 			pE -= pS;
-			return -pE * (r * r * r * r - 2) + pS;
+			return -pE * (r * r * r * r - 1) + pS;
 		}
 		// 変化率の算出を、
 		// 緩やかになるまでを指示して、残りは一直線になるようにする。
