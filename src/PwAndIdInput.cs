@@ -34,6 +34,7 @@ public class PwAndIdInput : MonoBehaviour
     // Use this for initialization
     void Awake()
     {
+        this.bakcupCallback = Singleton<GameStateManager>.Instance.CallBackAndroidKey;
         // Starts with only the disabled button shown until both fields pass validation.
         decisionButton.gameObject.SetActive(false);
         disabledButton.gameObject.SetActive(true);
