@@ -1196,7 +1196,7 @@ public class TutorialManager : Singleton<TutorialManager>
             op_team.user_player_id5 = op_players[4].user_player_id;
             if (QuestTeamData.player_id_bench1 != 0)
             {
-                op_team.user_player_id_bench1 = op_players[5].user_player_id;
+                op_team.user_player_id_bench1 = 6;
             }
             else
             {
@@ -1204,7 +1204,7 @@ public class TutorialManager : Singleton<TutorialManager>
             }
             if (QuestTeamData.player_id_bench2 != 0)
             {
-                op_team.user_player_id_bench2 = op_players[6].user_player_id;
+                op_team.user_player_id_bench2 = 7;
             }
             else
             {
@@ -1212,7 +1212,7 @@ public class TutorialManager : Singleton<TutorialManager>
             }
             if (QuestTeamData.player_id_bench3 != 0)
             {
-                op_team.user_player_id_bench3 = op_players[7].user_player_id;
+                op_team.user_player_id_bench3 = 8;
             }
             else
             {
@@ -1220,7 +1220,7 @@ public class TutorialManager : Singleton<TutorialManager>
             }
             if (QuestTeamData.player_id_bench4 != 0)
             {
-                op_team.user_player_id_bench4 = op_players[8].user_player_id;
+                op_team.user_player_id_bench4 = 9;
             }
             else
             {
@@ -1228,7 +1228,7 @@ public class TutorialManager : Singleton<TutorialManager>
             }
             if (QuestTeamData.player_id_bench5 != 0)
             {
-                op_team.user_player_id_bench5 = op_players[9].user_player_id;
+                op_team.user_player_id_bench5 = 10;
             }
             else
             {
