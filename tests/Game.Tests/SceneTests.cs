@@ -35,6 +35,21 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheBackButtonClosesTheShortcutMenuAndStaysOnTheScreen()
+		{
+			Play.Start(1);
+			Play.Tap("SceneState", "OnClick");
+			Play.Tap("SceneState", "GameStart");
+			// Blank parts start shown, where the scene starts with the menus hidden.
+			Play.Tap("GrandMenuManager", "HideAllMenu");
+			Play.Tap("GrandMenuManager", "OnClickMenuButton");
+			Assert.True(GrandMenuManager.Instance.IsShortcutMenuActive);
+			Play.Tap("GrandMenuManager", "OnClickBackButton");
+			Assert.False(GrandMenuManager.Instance.IsShortcutMenuActive);
+			Assert.Equal("TopScene", Application.loadedLevelName);
+		}
+
+		[Fact]
 		public void ANewPlayerAgreesSignsUpAndIsLoggedIn()
 		{
 			Play.Start(-1);
