@@ -1,109 +1,65 @@
 using UnityEngine;
+using System.Collections.Generic;
+using DataBase;
 
-public class QuestListData
-{
-	public int groupId;
-	public int questId;
-	public string logoId;
-	public int questTeamId;
-	public string name;
-	public int buttleLv;
-	public int time;
-	public int first;
-	public int complete;
-	public bool special;
-}
+public class QuestList : MonoBehaviour {
 
-public class QuestListItem : MonoBehaviour
-{
+	/// <summary>
+	/// リストアイテムのオリジナル
+	/// </summary>
+	[Header ( "---------------リストアイテムのオリジナル---------------" )]
+	public GameObject m_ItemOrigin;
+	/// <summary>
+	/// リストを整列させるグリッド
+	/// </summary>
+	[Header ( "---------------リストを整列させるグリッド---------------" )]
+	public PlayOffUiGrid m_Grid;
 
-	[Header ("--- クエスト名 ---")]
-	public UILabel m_QuestName;
-
-	[Header ("--- チームロゴ ---")]
-	public UISprite m_TeamLogo;
-
-	[Header("--- Newアイコン ---")]
-	public UISprite m_NewIcon;
-
-	[Header("--- クリアラベル ---")]
-	public UILabel m_ClearLabel;
-
-	[Header ("--- バトルレベル ---")]
-	public UILabel m_BattleLv;
-
-	[Header ("--- コストラベル ---")]
-	public UILabel m_Cost;
-
-	[Header ("--- 残り時間 ---")]
-	public UILabel m_Time;
-
-	[Header ("--- BG ---")]
-	public UISprite m_Bg;
-
-	public delegate void ButtonCallBack( int _index );
-
-	int m_Index;
-	public ButtonCallBack callBack;
-
-	void Start ()
-	{}
-
-	void Update ()
-	{}
-
-	public void setUpListData( QuestListData _data, int _index )
-	{
-		m_Index = _index;
-		if( _data.special )
-		{
-			m_QuestName.text = DataBase.SpecialQuestNames.Change( _data.questId );
-			m_Cost.text = DataBase.TextResources.Change("QUEST_CONSUME_GAME_COST") + DataBase.SpecialQuests.Get(_data.questId).match_point_cost.ToString();
-		}
-		else	
-		{
-			m_QuestName.text = DataBase.QuestNames.Change( _data.questId );
-			m_Cost.text = DataBase.TextResources.Change("QUEST_CONSUME_GAME_COST") + DataBase.Quests.Get(_data.questId).match_point_cost.ToString();
-		}
-		m_BattleLv.text = _data.buttleLv.ToString();
-		// A time of 0 leaves the time label blank, and any other value is shown in hours.
-		if( _data.time != 0 ){
-			m_Time.text = string.Format( DataBase.TextResources.Change( "DELIVERYBOX_COUNT_HOURS" ), _data.time );
-		}else{
-			m_Time.text = " ";
-		}
-		m_TeamLogo.spriteName = _data.logoId;
-
-		// The New icon and clear label are only ever turned on, never off, so they depend on a
-		// freshly created item.
-		if( _data.first == 1 )
-		{
-			m_NewIcon.gameObject.SetActive( true );
-		}
-
-		//重複ギフトProject用
-		if( _data.complete == 1 )
-		{
-			m_ClearLabel.gameObject.SetActive( true );
-		}
-
-		if( m_Index % 2 == 0 )
-		{
-			m_Bg.spriteName = "Table_bg01";
-			GetComponent<UIButton>().normalSprite = "Table_bg01";
-		}
-		else
-		{
-			m_Bg.spriteName = "Table_bg02";
-			GetComponent<UIButton>().normalSprite = "Table_bg02";
-		}
+	void Start () {
 	}
 
-	public void OnListButton()
+	void Update () {
+
+	}
+
+	/// <summary>
+	/// リストを初期化して描写する
+	/// </summary>
+	public void InitList( List<QuestListData> _list , QuestListItem.ButtonCallBack _callback )
 	{
-		if( callBack != null )
+		//リストを消去
+		if( m_Grid.transform.childCount > 0 )
 		{
-			callBack( m_Index );
+			m_Grid.ClearChild();
 		}
+		//リストを生成
+		int index = 0;
+		foreach( var tmp in _list )
+		{
+			CreateListItem( tmp, index, _callback );
+			++index;
+		}
+		//ここまで
+
+		//リストを整列
+		m_Grid.SetChildPisition();
+		//ここまで
+	}
+
+	/// <summary>
+	/// リストアイテムを作成
+	/// </summary>
+	void CreateListItem( QuestListData _data, int _index, QuestListItem.ButtonCallBack _callback )
+	{
+		GameObject _object = Instantiate( m_ItemOrigin ) as GameObject;
+		// Setting the parent, then a zero position and unit scale, makes each new row start at the
+		// grid origin before the grid lays the rows out.
+		_object.transform.parent = m_Grid.gameObject.transform;
+		_object.transform.localPosition = Vector3.zero;
+		_object.transform.localScale = Vector3.one;
+		// The item gets its data before its callback is set, so nothing can be sent back while the
+		// row is being set up.
+		_object.GetComponent<QuestListItem>().setUpListData( _data, _index );
+		_object.GetComponent<QuestListItem>().callBack = _callback;
 	}
 }
