@@ -207,7 +207,7 @@ namespace UnityEngine
 			if (data == null) return false;
 			if (data.Length >= 24 && data[0] == 0x89 && data[1] == 0x50 && data[2] == 0x4E && data[3] == 0x47)
 			{
-				Resize(BE(data, 16), BE(data, 20));
+				Resize(ReadInt32BigEndian(data, 16), ReadInt32BigEndian(data, 20));
 				return true;
 			}
 			for (int i = 2; i + 9 < data.Length && data.Length > 3 && data[0] == 0xFF && data[1] == 0xD8; )
@@ -220,7 +220,7 @@ namespace UnityEngine
 			Resize(8, 8);
 			return false;
 		}
-		static int BE(byte[] d, int o) { return (d[o] << 24) | (d[o + 1] << 16) | (d[o + 2] << 8) | d[o + 3]; }
+		static int ReadInt32BigEndian(byte[] data, int offset) { return (data[offset] << 24) | (data[offset + 1] << 16) | (data[offset + 2] << 8) | data[offset + 3]; }
 		public byte[] EncodeToPNG() { return new byte[0]; }
 		public byte[] EncodeToJPG() { return new byte[0]; }
 		public byte[] EncodeToJPG(int quality) { return new byte[0]; }
@@ -234,7 +234,6 @@ namespace UnityEngine
 		public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth) { this.format = format; }
 		public int depth { get; set; }
 		public RenderTextureFormat format { get; set; }
-		public bool antiAliasing2 { get; set; }
 		public int antiAliasing { get; set; } = 1;
 		public static RenderTexture active { get; set; }
 		public bool Create() { return true; }

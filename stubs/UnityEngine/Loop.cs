@@ -126,16 +126,16 @@ namespace UnityEngine
 
 	public sealed class WaitUntil : CustomYieldInstruction
 	{
-		readonly Func<bool> m_p;
-		public WaitUntil(Func<bool> predicate) { m_p = predicate; }
-		public override bool keepWaiting { get { return !m_p(); } }
+		readonly Func<bool> m_predicate;
+		public WaitUntil(Func<bool> predicate) { m_predicate = predicate; }
+		public override bool keepWaiting { get { return !m_predicate(); } }
 	}
 
 	public sealed class WaitWhile : CustomYieldInstruction
 	{
-		readonly Func<bool> m_p;
-		public WaitWhile(Func<bool> predicate) { m_p = predicate; }
-		public override bool keepWaiting { get { return m_p(); } }
+		readonly Func<bool> m_predicate;
+		public WaitWhile(Func<bool> predicate) { m_predicate = predicate; }
+		public override bool keepWaiting { get { return m_predicate(); } }
 	}
 
 	public sealed class Coroutine : YieldInstruction

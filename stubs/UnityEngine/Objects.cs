@@ -129,7 +129,7 @@ namespace UnityEngine
 		public bool activeInHierarchy { get { return !m_destroyed && ActiveChain; } }
 		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 		internal bool ActiveChain { get { return m_active && (m_tr.m_parent == null || m_tr.m_parent.m_go.ActiveChain); } }
-		internal bool IsAsset { get { var r = m_tr.root.m_go; return r.m_asset; } }
+		internal bool IsAsset { get { return m_tr.root.m_go.m_asset; } }
 		internal bool Live { get { return !m_destroyed && ActiveChain && !IsAsset; } }
 
 		public void SetActive(bool value)

@@ -44,16 +44,16 @@ namespace UnityEngine
 					return Encoding.UTF8.GetBytes(sb.ToString());
 				}
 				var ms = new MemoryStream();
-				void W(string s) { var b = Encoding.UTF8.GetBytes(s); ms.Write(b, 0, b.Length); }
+				void Write(string s) { var b = Encoding.UTF8.GetBytes(s); ms.Write(b, 0, b.Length); }
 				foreach (var kv in m_fields)
-					W("--" + m_boundary + "\r\nContent-Disposition: form-data; name=\"" + kv.Key + "\"\r\nContent-Type: text/plain; charset=\"utf-8\"\r\n\r\n" + kv.Value + "\r\n");
+					Write("--" + m_boundary + "\r\nContent-Disposition: form-data; name=\"" + kv.Key + "\"\r\nContent-Type: text/plain; charset=\"utf-8\"\r\n\r\n" + kv.Value + "\r\n");
 				foreach (var f in m_files)
 				{
-					W("--" + m_boundary + "\r\nContent-Disposition: form-data; name=\"" + f.Item1 + "\"; filename=\"" + f.Item3 + "\"\r\nContent-Type: " + f.Item4 + "\r\n\r\n");
+					Write("--" + m_boundary + "\r\nContent-Disposition: form-data; name=\"" + f.Item1 + "\"; filename=\"" + f.Item3 + "\"\r\nContent-Type: " + f.Item4 + "\r\n\r\n");
 					ms.Write(f.Item2, 0, f.Item2.Length);
-					W("\r\n");
+					Write("\r\n");
 				}
-				W("--" + m_boundary + "--\r\n");
+				Write("--" + m_boundary + "--\r\n");
 				return ms.ToArray();
 			}
 		}
