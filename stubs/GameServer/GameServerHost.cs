@@ -67,7 +67,7 @@ public class Ctx
 	public string BaseUrl;
 
 	/// <summary>The asking user's record (user_id from the query); refuses with USER_NOT_FOUND.</summary>
-	public JsonObject U => Server.FindUser(UserId) ?? throw new Refuse(201);
+	public JsonObject Record => Server.FindUser(UserId) ?? throw new Refuse(201);
 
 	public int Int(string key, int def = 0) => Body?[key] is JsonValue v ? Json.ToInt(v, def) : def;
 	public string Str(string key) => Body?[key] is JsonValue v ? v.ToString() : null;

@@ -95,7 +95,7 @@ public partial class Server
 
 	string BeginMatch(Ctx c, string kind, int cost, JsonObject extra)
 	{
-		SpendPoint(UserData(c.U), "match_point", cost, c.Now);
+		SpendPoint(UserData(c.Record), "match_point", cost, c.Now);
 		extra["kind"] = kind;
 		extra["user_id"] = c.UserId;
 		return Transaction(extra);
@@ -311,7 +311,7 @@ public partial class Server
 		{
 			var other = Other(c, "opponent_user_id");
 			if ((FriendshipState(c.UserId, other.I("user_id")) == 3) != friends) throw new Refuse(1202);
-			var u = UserData(c.U);
+			var u = UserData(c.Record);
 			// friendly_match_cnt is what is left of the day's matches against non-friends; friendly matches have no count.
 			if (!friends && u.I("friendly_match_cnt") <= 0) throw new Refuse(1201);
 			SpendPoint(u, "training_point", Constant("FRIENDLY_MATCH_TRAINING_POINT"), c.Now);
@@ -319,7 +319,7 @@ public partial class Server
 		});
 		On(prefix + "/save_match", c =>
 		{
-			var rec = c.U;
+			var rec = c.Record;
 			var t = TakeTransaction(c.Str("transaction_id"), prefix, c.UserId);
 			int mine = c.Int("user_score"), theirs = c.Int("opponent_score");
 			bool win = mine > theirs;
@@ -333,7 +333,7 @@ public partial class Server
 				("state", mine > theirs ? 1 : mine < theirs ? 2 : 3), ("user_score", mine), ("opponent_score", theirs), ("created_at", c.Now)));
 			return Json.Obj(("exp", exp), ("user", UserOut(rec, c.Now)), ("user_players", players));
 		});
-		On(prefix + "/get_results", c => Json.Obj(("friendly_match_results", new JsonArray(c.U["friendly_match_results"].Objs()
+		On(prefix + "/get_results", c => Json.Obj(("friendly_match_results", new JsonArray(c.Record["friendly_match_results"].Objs()
 			.Where(r => (bool?)r["friendly"] == friends && FindUser(r.I("opponent_user_id")) != null).OrderByDescending(r => r.I("created_at"))
 			.Select(r => (JsonNode)Json.Obj(("user", FriendData(FindUser(r.I("opponent_user_id")))), ("state", r.I("state")), ("user_score", r.I("user_score")),
 				("opponent_score", r.I("opponent_score")), ("created_at", r.I("created_at")))).ToArray()))));
@@ -344,30 +344,30 @@ public partial class Server
 		// ---- quests ----
 		On("quest/get", c =>
 		{
-			var rec = c.U;
-			var (ws, we) = Week(c.Now);
-			var (ms, me) = Month(c.Now);
+			var rec = c.Record;
+			var (weekStart, weekEnd) = Week(c.Now);
+			var (monthStart, monthEnd) = Month(c.Now);
 			var ranking = QuestRanking(c.Now);
 			return Json.Obj(("special_quest_groups", new JsonArray()),
-				("quest_weekly_schedule", Json.Obj(("quest_weekly_schedule_id", (int)(ws / 604800)), ("start_at", ws), ("end_at", we))),
-				("quest_monthly_schedule", Json.Obj(("quest_monthly_schedule_id", (int)(ms / 86400)), ("start_at", ms), ("end_at", me))),
+				("quest_weekly_schedule", Json.Obj(("quest_weekly_schedule_id", (int)(weekStart / 604800)), ("start_at", weekStart), ("end_at", weekEnd))),
+				("quest_monthly_schedule", Json.Obj(("quest_monthly_schedule_id", (int)(monthStart / 86400)), ("start_at", monthStart), ("end_at", monthEnd))),
 				("user_quest_groups", UserQuestGroups(rec, false)), ("user_quests", UserQuests(rec, false)),
 				("user_special_quest_groups", new JsonArray()), ("user_special_quests", new JsonArray()),
 				("user_quest_result", Json.Obj(("league_id", 1), ("weekly_score", WeeklyScore(rec, c.Now)), ("monthly_score", MonthlyScore(rec, c.Now)), ("rank", ranking.IndexOf(rec) + 1), ("total", ranking.Count))),
 				("quest_status", 0));
 		});
-		On("quest/get_complete", c => Json.Obj(("user_quest_groups", UserQuestGroups(c.U, true)), ("user_quests", UserQuests(c.U, true))));
+		On("quest/get_complete", c => Json.Obj(("user_quest_groups", UserQuestGroups(c.Record, true)), ("user_quests", UserQuests(c.Record, true))));
 		On("quest/begin_match", c =>
 		{
 			if (c.Int("special_quest_id") != 0) throw new Refuse(1313);
 			var quest = Row("quests", "quest_id", c.Int("quest_id")) ?? throw new Refuse(1302);
-			if (!QuestOpen(c.U, quest)) throw new Refuse(1305);
+			if (!QuestOpen(c.Record, quest)) throw new Refuse(1305);
 			string id = BeginMatch(c, "quest", Cell(quest, "match_point_cost"), Json.Obj(("quest_id", c.Int("quest_id"))));
-			return Json.Obj(("user", UserOut(c.U, c.Now)), ("transaction_id", id));
+			return Json.Obj(("user", UserOut(c.Record, c.Now)), ("transaction_id", id));
 		});
 		On("quest/save_match", c =>
 		{
-			var rec = c.U;
+			var rec = c.Record;
 			var t = TakeTransaction(c.Str("transaction_id"), "quest", c.UserId);
 			var quest = Row("quests", "quest_id", t.I("quest_id"));
 			bool win = c.Int("user_score") > c.Int("opponent_score");
@@ -409,7 +409,7 @@ public partial class Server
 		// ---- special matches and raids: the world's groups (special_match_groups, raid_groups) and each user's matches, bosses and raid points ----
 		On("special_match/get", c =>
 		{
-			var rec = c.U;
+			var rec = c.Record;
 			var groups = World["special_match_groups"].Objs().Where(g => SpecialMatchGroupUnlocked(rec, g)).ToList();
 			return Json.Obj(("raid_groups", new JsonArray(World["raid_groups"].Objs().Select(g => (JsonNode)Json.Obj(("raid_group_id", g.I("raid_group_id")), ("poster", (string)g["poster"]),
 					("gacha_group_id1", g.I("gacha_group_id1")), ("gacha_group_id2", g.I("gacha_group_id2")), ("start_at", g.I("start_at")), ("end_at", g.I("end_at")))).ToArray())),
@@ -429,14 +429,14 @@ public partial class Server
 			var match = Row("special_matches", "special_match_id", c.Int("special_match_id")) ?? throw new Refuse(1702);
 			var group = SpecialMatchGroup(Cell(match, "special_match_group_id"));
 			if (!PeriodOpen(group, c.Now)) throw new Refuse(1713);
-			if (!SpecialMatchGroupUnlocked(c.U, group)) throw new Refuse(1704);
-			if (!SpecialMatchUnlocked(c.U, match)) throw new Refuse(1705);
+			if (!SpecialMatchGroupUnlocked(c.Record, group)) throw new Refuse(1704);
+			if (!SpecialMatchUnlocked(c.Record, match)) throw new Refuse(1705);
 			string id = BeginMatch(c, "special_match", Cell(match, "match_point_cost"), Json.Obj(("special_match_id", c.Int("special_match_id"))));
-			return Json.Obj(("user", UserOut(c.U, c.Now)), ("transaction_id", id));
+			return Json.Obj(("user", UserOut(c.Record, c.Now)), ("transaction_id", id));
 		});
 		On("special_match/save_match", c =>
 		{
-			var rec = c.U;
+			var rec = c.Record;
 			var t = TakeTransaction(c.Str("transaction_id"), "special_match", c.UserId);
 			var match = Row("special_matches", "special_match_id", t.I("special_match_id"));
 			bool win = c.Int("user_score") > c.Int("opponent_score");
@@ -452,7 +452,7 @@ public partial class Server
 		});
 		On("raid/begin_match", c =>
 		{
-			var rec = c.U;
+			var rec = c.Record;
 			var boss = RaidBosses(rec).Objs().FirstOrDefault(b => b.I("user_raid_boss_id") == c.Int("user_raid_boss_id")) ?? throw new Refuse(1904);
 			if (!PeriodOpen(RaidGroup(boss.I("raid_group_id")), c.Now)) throw new Refuse(1904);
 			if (boss.I("expires") <= c.Now) throw new Refuse(1905);
@@ -463,7 +463,7 @@ public partial class Server
 		});
 		On("raid/save_match", c =>
 		{
-			var rec = c.U;
+			var rec = c.Record;
 			var t = TakeTransaction(c.Str("transaction_id"), "raid", c.UserId);
 			var boss = RaidBosses(rec).Objs().FirstOrDefault(b => b.I("user_raid_boss_id") == t.I("user_raid_boss_id")) ?? throw new Refuse(1904);
 			int mine = c.Int("user_score"), theirs = c.Int("opponent_score");
@@ -497,32 +497,32 @@ public partial class Server
 		{
 			var ranking = RaidRanking(c.Int("raid_group_id"));
 			const int perPage = 20;
-			int mine = ranking.IndexOf(c.U);
+			int mine = ranking.IndexOf(c.Record);
 			int maxPage = (ranking.Count + perPage - 1) / perPage;
 			int page = c.Int("my_ranking_flg") == 1 && mine >= 0 ? mine / perPage + 1 : Math.Clamp(c.Int("page"), Math.Min(1, maxPage), maxPage);
 			var rows = ranking.Select((u, i) => (u, i)).Skip((page - 1) * perPage).Take(perPage).Select(x => (JsonNode)Json.Obj(("user_id", x.u.I("user_id")),
 				("nickname", (string)UserData(x.u)["nickname"]), ("original_team_id", UserData(x.u).I("original_team_id")), ("rank", x.i + 1), ("level", UserData(x.u).I("level")),
 				("raid_point", RaidResult(x.u, c.Int("raid_group_id")).I("total_raid_point"))));
 			return Json.Obj(("max_page", maxPage), ("current_page", page), ("count_per_page", perPage), ("ranking", new JsonArray(rows.ToArray())),
-				("my_rank", Json.Obj(("rank", mine + 1), ("raid_point", mine >= 0 ? RaidResult(c.U, c.Int("raid_group_id")).I("total_raid_point") : 0))));
+				("my_rank", Json.Obj(("rank", mine + 1), ("raid_point", mine >= 0 ? RaidResult(c.Record, c.Int("raid_group_id")).I("total_raid_point") : 0))));
 		});
 
 		// ---- championship ----
-		On("championship/get_list", c => Json.Obj(("championships", new JsonArray(Json.Obj(("open_number", Schedule.I("open_number")), ("entry_status", EntryStatus(c.U)), ("user_result", UserResult(c.U)))))));
+		On("championship/get_list", c => Json.Obj(("championships", new JsonArray(Json.Obj(("open_number", Schedule.I("open_number")), ("entry_status", EntryStatus(c.Record)), ("user_result", UserResult(c.Record)))))));
 		On("championship/get_detail", c =>
 		{
 			if (c.Int("open_number") != Schedule.I("open_number")) throw new Refuse(501);
-			return Json.Obj(("current_schedule", CurrentSchedule(c.U, c.Now)), ("previous_result", null));
+			return Json.Obj(("current_schedule", CurrentSchedule(c.Record, c.Now)), ("previous_result", null));
 		});
 		On("championship/get_rank", c =>
 		{
-			var rank = ChampionshipRank(c.U, c.Now);
+			var rank = ChampionshipRank(c.Record, c.Now);
 			return Json.Obj(("entry_status", rank.I("entry_status")), ("rank", rank.I("rank")), ("phase_number", rank.I("phase_number")), ("start_at", rank.I("start_at")), ("end_at", rank.I("end_at")));
 		});
 		On("championship/entry", c =>
 		{
 			CheckSchedule(c);
-			var rec = c.U;
+			var rec = c.Record;
 			int status = EntryStatus(rec);
 			if (status == 0) throw new Refuse(508);
 			var team = TeamFromBody(c, rec);
@@ -544,9 +544,9 @@ public partial class Server
 		On("championship/get_entry_teams", c =>
 		{
 			var teams = new JsonArray();
-			if (c.U["championship"] is JsonObject e)
+			if (c.Record["championship"] is JsonObject e)
 			{
-				var team = TeamOf(c.U, e);
+				var team = TeamOf(c.Record, e);
 				team["open_number"] = Schedule.I("open_number");
 				teams.Add(team);
 			}
@@ -555,7 +555,7 @@ public partial class Server
 		On("championship/get_match_opponent", c =>
 		{
 			CheckSchedule(c);
-			var rec = c.U;
+			var rec = c.Record;
 			if (rec["championship"] is not JsonObject entry) throw new Refuse(502);
 			var others = Users.Objs().Where(u => u.I("user_id") != c.UserId).OrderBy(u => u.I("user_id")).ToList();
 			if (others.Count == 0) throw new Refuse(503);
@@ -566,7 +566,7 @@ public partial class Server
 		On("championship/begin_match", c =>
 		{
 			CheckSchedule(c);
-			var rec = c.U;
+			var rec = c.Record;
 			if (rec["championship"] is not JsonObject entry) throw new Refuse(502);
 			if (EntryStatus(rec) == 3) throw new Refuse(506);
 			var team = TeamFromBody(c, rec);
@@ -576,7 +576,7 @@ public partial class Server
 		On("championship/save_match", c =>
 		{
 			CheckSchedule(c);
-			var rec = c.U;
+			var rec = c.Record;
 			TakeTransaction(c.Str("transaction_id"), "championship", c.UserId);
 			var entry = rec["championship"] as JsonObject ?? throw new Refuse(502);
 			var other = Other(c, "opponent_id");
@@ -596,7 +596,7 @@ public partial class Server
 		On("championship/get_match_schedule", c =>
 		{
 			CheckSchedule(c);
-			return Json.Obj(("matche_schedules", new JsonArray(c.U["championship_matches"].Objs().Where(m => FindUser(m.I("user_id")) != null).Select(m =>
+			return Json.Obj(("matche_schedules", new JsonArray(c.Record["championship_matches"].Objs().Where(m => FindUser(m.I("user_id")) != null).Select(m =>
 			{
 				var o = FindUser(m.I("user_id"));
 				return (JsonNode)Json.Obj(("user_id", o.I("user_id")), ("nickname", (string)UserData(o)["nickname"]), ("original_team_id", UserData(o).I("original_team_id")), ("category", 1),
@@ -647,7 +647,7 @@ public partial class Server
 				case 2: throw new Refuse(1112);
 				case 3: throw new Refuse(1113);
 			}
-			int max = LevelMax(UserData(c.U), "friend_cnt");
+			int max = LevelMax(UserData(c.Record), "friend_cnt");
 			if (Friends(c.UserId, "friends").Count() >= max) throw new Refuse(1104);
 			((JsonArray)World["friendships"]).Add(Json.Obj(("user_id", c.UserId), ("target_user_id", other.I("user_id")), ("state", "proposing")));
 			return null;
@@ -656,7 +656,7 @@ public partial class Server
 		{
 			var other = Other(c, "target_user_id");
 			var f = World["friendships"].Objs().FirstOrDefault(x => x.I("user_id") == other.I("user_id") && x.I("target_user_id") == c.UserId && (string)x["state"] == "proposing") ?? throw new Refuse(1114);
-			int max = LevelMax(UserData(c.U), "friend_cnt");
+			int max = LevelMax(UserData(c.Record), "friend_cnt");
 			if (Friends(c.UserId, "friends").Count() >= max) throw new Refuse(1104);
 			if (Friends(other.I("user_id"), "friends").Count() >= LevelMax(UserData(other), "friend_cnt")) throw new Refuse(1105);
 			f["state"] = "friends";

@@ -87,7 +87,7 @@ public partial class Server
 	List<JsonObject> BoxEntries(Ctx c, string list, string idKey, string requestKey)
 	{
 		var ids = c.Ints(requestKey);
-		var found = ids.Select(id => c.U[list].Objs().FirstOrDefault(i => i.I(idKey) == id) ?? throw new Refuse(list.EndsWith("items") ? 905 : 906)).ToList();
+		var found = ids.Select(id => c.Record[list].Objs().FirstOrDefault(i => i.I(idKey) == id) ?? throw new Refuse(list.EndsWith("items") ? 905 : 906)).ToList();
 		if (found.Any(i => i.I("state") != 0)) throw new Refuse(902);
 		return found;
 	}
@@ -118,10 +118,10 @@ public partial class Server
 	void RegisterStore()
 	{
 		// ---- draft and gacha ----
-		On("draft/get", c => Json.Obj(("drafts", DraftList(c.U)), ("user", UserOut(c.U, c.Now)), ("user_item_stacks", Copy(c.U["user_item_stacks"])), ("iap_point", c.U.I("iap_point"))));
+		On("draft/get", c => Json.Obj(("drafts", DraftList(c.Record)), ("user", UserOut(c.Record, c.Now)), ("user_item_stacks", Copy(c.Record["user_item_stacks"])), ("iap_point", c.Record.I("iap_point"))));
 		On("draft/play", c =>
 		{
-			var rec = c.U;
+			var rec = c.Record;
 			var draft = World["drafts"].Objs().FirstOrDefault(d => d.I("draft_group_id") == c.Int("draft_group_id")) ?? throw new Refuse(401);
 			int count = Math.Max(1, c.Int("play_cnt", 1));
 			if (count > Math.Max(1, Constant("MAX_CONTINUATION_GACHA"))) throw new Refuse(405);
@@ -149,10 +149,10 @@ public partial class Server
 			return Json.Obj(("draft_result", toBox ? 1 : 0), ("get_players", got), ("user_players", Copy(rec["user_players"])), ("drafts", DraftList(rec)),
 				("user", UserOut(rec, c.Now)), ("user_item_stacks", Copy(rec["user_item_stacks"])), ("iap_point", rec.I("iap_point")), ("add_bonuses", new JsonArray()));
 		});
-		On("draft/get_histories", c => Page(c.U["draft_histories"].Objs().Reverse(), c.Int("page", 1), 20, "draft_histories"));
+		On("draft/get_histories", c => Page(c.Record["draft_histories"].Objs().Reverse(), c.Int("page", 1), 20, "draft_histories"));
 		On("gacha/play", c =>
 		{
-			var rec = c.U;
+			var rec = c.Record;
 			var gacha = World["gachas"].Objs().FirstOrDefault(g => g.I("gacha_group_id") == c.Int("gacha_group_id")) ?? throw new Refuse(1801);
 			if (gacha.I("end_at") != 0 && (c.Now < gacha.I("start_at") || c.Now >= gacha.I("end_at"))) throw new Refuse(1801);
 			int count = Math.Max(1, c.Int("play_cnt", 1));
@@ -176,15 +176,15 @@ public partial class Server
 			return Json.Obj(("user_get_targets", got), ("user_players", Copy(rec["user_players"])), ("gachas", GachaList(rec)), ("user", UserOut(rec, c.Now)),
 				("user_item_stacks", Copy(rec["user_item_stacks"])), ("iap_point", rec.I("iap_point")));
 		});
-		On("gacha/get_histories", c => Page(c.U["gacha_histories"].Objs().Where(h => c.Body["gacha_type"] == null || h.I("gacha_type") == c.Int("gacha_type")).Reverse(),
+		On("gacha/get_histories", c => Page(c.Record["gacha_histories"].Objs().Where(h => c.Body["gacha_type"] == null || h.I("gacha_type") == c.Int("gacha_type")).Reverse(),
 			c.Int("page", 1), 20, "gacha_histories"));
 
 		// ---- shop ----
 		On("shop/get_info", c => Json.Obj(("shop_items", new JsonArray(World["shop_items"].Objs().Where(s => c.Int("category_id") == 0 || s.I("category_id") == c.Int("category_id")).Select(s => Copy(s)).ToArray())),
-			("user", UserOut(c.U, c.Now)), ("iap_point", c.U.I("iap_point"))));
+			("user", UserOut(c.Record, c.Now)), ("iap_point", c.Record.I("iap_point"))));
 		On("shop/purchase_item", c =>
 		{
-			var rec = c.U;
+			var rec = c.Record;
 			var item = World["shop_items"].Objs().FirstOrDefault(s => s.I("shop_item_id") == c.Int("shop_item_id")) ?? throw new Refuse(701);
 			// A roster slot's content (item 501) only names it to the client; it is bought through purchase_player_count.
 			if (item["shop_item_contents"].Objs().Count() == 0 || item.I("add_player_cnt") > 0) throw new Refuse(704);
@@ -198,7 +198,7 @@ public partial class Server
 		});
 		On("shop/purchase_player_count", c =>
 		{
-			var rec = c.U;
+			var rec = c.Record;
 			var item = World["shop_items"].Objs().FirstOrDefault(s => s.I("shop_item_id") == c.Int("shop_item_id")) ?? throw new Refuse(701);
 			if (item.I("add_player_cnt") <= 0) throw new Refuse(704);
 			if (UserData(rec).I("add_player_cnt") + item.I("add_player_cnt") > Constant("MAX_BUY_PLAYER_CNT")) throw new Refuse(209);
@@ -213,38 +213,38 @@ public partial class Server
 		On("shop/get_purchase_history", c =>
 		{
 			var types = c.Ints("payment_types");
-			var all = c.U["purchases"].Objs().Where(p => types.Count == 0 || types.Contains(p.I("payment_type"))).Reverse().ToList();
+			var all = c.Record["purchases"].Objs().Where(p => types.Count == 0 || types.Contains(p.I("payment_type"))).Reverse().ToList();
 			var page = Page(all, c.Int("page", 1), 20, "user_log_purchases");
 			return Json.Obj(("cnt", all.Count), ("page_cnt", page.I("max_page")), ("user_log_purchases", page["user_log_purchases"].DeepClone()));
 		});
 		// Purchase points are bought with real money through a store that is not here: the offers can be listed, but no purchase is ever paid.
 		foreach (string store in new[] { "ios", "android", "mycard" })
-			On("shop/get_info_iap_" + store, c => Json.Obj(("shop_iap_points", Copy(World["shop_iap_points"])), ("iap_point", c.U.I("iap_point")), ("developer_payload", "")));
+			On("shop/get_info_iap_" + store, c => Json.Obj(("shop_iap_points", Copy(World["shop_iap_points"])), ("iap_point", c.Record.I("iap_point")), ("developer_payload", "")));
 		On("shop/add_iap_point_ios", c => throw new Refuse(1422));
 		On("shop/add_iap_point_android", c => throw new Refuse(1442));
 		On("shop/prepare_iap_point_softworld", c => throw new Refuse(1401));
 		On("shop/check_iap_point_status_softworld", c => Json.Obj(("purchase_state", 0)));
 		On("shop/get_iap_history", c => Json.Obj(("cnt", 0), ("page_cnt", 1), ("user_iap_point_additions", new JsonArray())));
-		On("shop/get_iap_point_balance", c => Json.Obj(("iap_point", c.U.I("iap_point")), ("additional_iap_point", 0)));
+		On("shop/get_iap_point_balance", c => Json.Obj(("iap_point", c.Record.I("iap_point")), ("additional_iap_point", 0)));
 
 		// ---- delivery box ----
 		On("delivery_box/get_item_list", c =>
 		{
-			var data = BoxItems(c.U, c, false);
-			data["user_delivery_box_player_cnt"] = c.U["delivery_box_players"].Objs().Count(p => p.I("state") == 0);
+			var data = BoxItems(c.Record, c, false);
+			data["user_delivery_box_player_cnt"] = c.Record["delivery_box_players"].Objs().Count(p => p.I("state") == 0);
 			return data;
 		});
-		On("delivery_box/get_item_history", c => BoxItems(c.U, c, true));
+		On("delivery_box/get_item_history", c => BoxItems(c.Record, c, true));
 		On("delivery_box/get_player_list", c =>
 		{
-			var data = BoxPlayers(c.U, c, false);
-			data["user_delivery_box_item_cnt"] = c.U["delivery_box_items"].Objs().Count(p => p.I("state") == 0);
+			var data = BoxPlayers(c.Record, c, false);
+			data["user_delivery_box_item_cnt"] = c.Record["delivery_box_items"].Objs().Count(p => p.I("state") == 0);
 			return data;
 		});
-		On("delivery_box/get_player_history", c => BoxPlayers(c.U, c, true));
+		On("delivery_box/get_player_history", c => BoxPlayers(c.Record, c, true));
 		On("delivery_box/receive_item", c =>
 		{
-			var rec = c.U;
+			var rec = c.Record;
 			var items = BoxEntries(c, "delivery_box_items", "user_delivery_box_item_id", "user_delivery_box_item_ids");
 			foreach (var i in items)
 			{
@@ -257,7 +257,7 @@ public partial class Server
 		});
 		On("delivery_box/receive_player", c =>
 		{
-			var rec = c.U;
+			var rec = c.Record;
 			var players = BoxEntries(c, "delivery_box_players", "user_delivery_box_player_id", "user_delivery_box_player_ids");
 			if (rec["user_players"].Objs().Count() + players.Count > MaxPlayers(rec)) throw new Refuse(303);
 			var added = players.Select(p =>
@@ -276,7 +276,7 @@ public partial class Server
 		});
 		On("delivery_box/sell_player", c =>
 		{
-			var rec = c.U;
+			var rec = c.Record;
 			var players = BoxEntries(c, "delivery_box_players", "user_delivery_box_player_id", "user_delivery_box_player_ids");
 			if (players.Any(p => Cell(Row("players", "player_id", p.I("player_id")), "sell_flg") != 0)) throw new Refuse(304);
 			int gained = players.Sum(p => Cell(Row("players", "player_id", p.I("player_id")), "sell_price"));
@@ -290,10 +290,10 @@ public partial class Server
 		});
 
 		// ---- missions ----
-		On("mission/get", c => Json.Obj(("mission_ids", Copy(c.U["mission_ids"]))));
+		On("mission/get", c => Json.Obj(("mission_ids", Copy(c.Record["mission_ids"]))));
 		On("mission/achieve", c =>
 		{
-			var rec = c.U;
+			var rec = c.Record;
 			var done = (JsonArray)rec["mission_ids"];
 			var delivered = new JsonArray();
 			foreach (int id in c.Ints("mission_ids"))
@@ -314,14 +314,14 @@ public partial class Server
 		// ---- debug tools: destination 0 gives directly, 1 into the delivery box. No purchase points: those are only bought. ----
 		On("debug/add_team_point", c =>
 		{
-			UserData(c.U).Inc("team_point", c.Int("team_point"));
-			return Json.Obj(("destination", c.Int("destination")), ("team_point", UserData(c.U).I("team_point")));
+			UserData(c.Record).Inc("team_point", c.Int("team_point"));
+			return Json.Obj(("destination", c.Int("destination")), ("team_point", UserData(c.Record).I("team_point")));
 		});
 		On("debug/add_item", c =>
 		{
 			if (Row("items", "item_id", c.Int("item_id")) == null) throw new Refuse(804);
-			if (c.Int("destination") == 1) Deliver(c.U, 0, c.Int("item_id"), c.Int("cnt"), c.Int("reason_id"), c.Now);
-			else AddItem(c.U, c.Int("item_id"), c.Int("cnt"));
+			if (c.Int("destination") == 1) Deliver(c.Record, 0, c.Int("item_id"), c.Int("cnt"), c.Int("reason_id"), c.Now);
+			else AddItem(c.Record, c.Int("item_id"), c.Int("cnt"));
 			return Json.Obj(("destination", c.Int("destination")), ("item_id", c.Int("item_id")), ("cnt", c.Int("cnt")));
 		});
 		On("debug/add_player", c =>
@@ -329,9 +329,9 @@ public partial class Server
 			if (c.Int("destination") == 1)
 			{
 				if (Row("players", "player_id", c.Int("player_id")) == null) throw new Refuse(302);
-				Deliver(c.U, c.Int("player_id"), 0, 1, c.Int("reason_id"), c.Now);
+				Deliver(c.Record, c.Int("player_id"), 0, 1, c.Int("reason_id"), c.Now);
 			}
-			else NewPlayer(c.U, c.Int("player_id"), c.Int("level", 1));
+			else NewPlayer(c.Record, c.Int("player_id"), c.Int("level", 1));
 			return Json.Obj(("destination", c.Int("destination")), ("player_id", c.Int("player_id")), ("level", Math.Max(1, c.Int("level", 1))));
 		});
 		On("debug/add_iap_point", c => throw new Refuse(8004));

@@ -176,33 +176,33 @@ public partial class Server
 		});
 		On("user/login", c =>
 		{
-			var rec = c.U;
+			var rec = c.Record;
 			string uuid = c.Str("uuid");
 			if (!string.IsNullOrEmpty(uuid) && !string.IsNullOrEmpty((string)rec["uuid"]) && (string)rec["uuid"] != uuid) throw new Refuse(203);
 			if (!string.IsNullOrEmpty(uuid) && string.IsNullOrEmpty((string)rec["uuid"])) rec["uuid"] = uuid;
 			CountLogin(rec, c.Now);
 			return LoginContent(rec, c.Now);
 		});
-		On("user/get", c => Json.Obj(("user", UserOut(c.U, c.Now)), ("user_stats", Copy(c.U["user_stats"])), ("friend_cnt", Friends(c.UserId, "friends").Count())));
+		On("user/get", c => Json.Obj(("user", UserOut(c.Record, c.Now)), ("user_stats", Copy(c.Record["user_stats"])), ("friend_cnt", Friends(c.UserId, "friends").Count())));
 		On("user/get_other", c => Json.Obj(("user", OtherUser(FindUser(c.Int("user_id")) ?? throw new Refuse(201), c.UserId))));
 		On("user/set", c =>
 		{
-			var u = UserData(c.U);
+			var u = UserData(c.Record);
 			foreach (string key in new[] { "nickname", "original_team_id" })
 				if (c.Body[key] != null) u[key] = Copy(c.Body[key]);
-			return Json.Obj(("user", UserOut(c.U, c.Now)));
+			return Json.Obj(("user", UserOut(c.Record, c.Now)));
 		});
 		On("user/get_points", c =>
 		{
-			var u = UserData(c.U);
+			var u = UserData(c.Record);
 			return Json.Obj(("match_point", PointNow(u, "match_point", c.Now)), ("match_point_recovers_at", u.I("match_point_recovers_at")),
 				("training_point", PointNow(u, "training_point", c.Now)), ("training_point_recovers_at", u.I("training_point_recovers_at")));
 		});
 		On("user/set_tutorial_state", c =>
 		{
 			// "complete" ends the tutorial: state 6 (Tutorial.STATE.COMPLETE).
-			UserData(c.U)["tutorial_state"] = c.Body["complete"] is JsonValue done && done.TryGetValue(out bool complete) && complete ? 6 : c.Int("tutorial_state");
-			return Json.Obj(("user", UserOut(c.U, c.Now)));
+			UserData(c.Record)["tutorial_state"] = c.Body["complete"] is JsonValue done && done.TryGetValue(out bool complete) && complete ? 6 : c.Int("tutorial_state");
+			return Json.Obj(("user", UserOut(c.Record, c.Now)));
 		});
 		On("user/get_special_login_bonuses", c => Json.Obj(("special_login_bonuses", new JsonArray(SpecialLoginBonuses(c.Now).Select(b =>
 		{
@@ -212,17 +212,16 @@ public partial class Server
 		}).ToArray()))));
 		On("user/get_counts", c =>
 		{
-			var rank = ChampionshipRank(c.U, c.Now);
+			var rank = ChampionshipRank(c.Record, c.Now);
 			return Json.Obj(("user_championship_rank", rank), ("user_championship_ranks", new JsonArray(Copy(rank))),
-				("user_delivery_box_item_cnt", c.U["delivery_box_items"].Objs().Count(i => i.I("state") == 0)),
-				("user_delivery_box_player_cnt", c.U["delivery_box_players"].Objs().Count(i => i.I("state") == 0)),
+				("user_delivery_box_item_cnt", c.Record["delivery_box_items"].Objs().Count(i => i.I("state") == 0)),
+				("user_delivery_box_player_cnt", c.Record["delivery_box_players"].Objs().Count(i => i.I("state") == 0)),
 				("proposed_cnt", Friends(c.UserId, "proposed").Count()));
 		});
 		On("user/save_sns_connection", c =>
 		{
-			var u = UserData(c.U);
-			u["sns_share_at"] = c.Now;
-			return Json.Obj(("user", UserOut(c.U, c.Now)));
+			UserData(c.Record)["sns_share_at"] = c.Now;
+			return Json.Obj(("user", UserOut(c.Record, c.Now)));
 		});
 		// The identity provider (MISP) and its tokens are not here: nothing can be verified, so these refuse.
 		On("user/save_misp_connection", c => throw new Refuse(1603));
@@ -233,7 +232,7 @@ public partial class Server
 		{
 			string password = c.Str("change_device_password");
 			if (string.IsNullOrEmpty(password)) throw new Refuse(251);
-			var rec = c.U;
+			var rec = c.Record;
 			// The client takes ids of exactly ten characters (PwAndIdInput.TRANSFER_ID_SIZE).
 			if (string.IsNullOrEmpty((string)rec["change_device_id"])) rec["change_device_id"] = (1000000000 + rec.I("user_id")).ToString();
 			rec["change_device_password"] = password;
@@ -251,10 +250,10 @@ public partial class Server
 			return Json.Obj(("user_id", byId.I("user_id")), ("nickname", (string)UserData(byId)["nickname"]));
 		});
 
-		On("team/get_user_teams", c => Json.Obj(("user_teams", Copy(c.U["user_teams"])), ("user_players", Copy(c.U["user_players"]))));
+		On("team/get_user_teams", c => Json.Obj(("user_teams", Copy(c.Record["user_teams"])), ("user_players", Copy(c.Record["user_players"]))));
 		On("team/save_user_team", c =>
 		{
-			var rec = c.U;
+			var rec = c.Record;
 			int no = c.Int("team_no");
 			if (no < 1 || no > Math.Max(1, Constant("MAX_TEAM_NUM"))) throw new Refuse(306);
 			var team = TeamFromBody(c, rec);
@@ -268,7 +267,7 @@ public partial class Server
 		});
 		On("team/delete_user_team", c =>
 		{
-			var rec = c.U;
+			var rec = c.Record;
 			int no = c.Int("team_no");
 			var teams = (JsonArray)rec["user_teams"];
 			var team = teams.Objs().FirstOrDefault(t => t.I("team_no") == no);
@@ -279,13 +278,13 @@ public partial class Server
 
 		On("player/update_parameters", c =>
 		{
-			var p = UserPlayer(c.U, c.Int("user_player_id"));
+			var p = UserPlayer(c.Record, c.Int("user_player_id"));
 			foreach (string key in Params) if (c.Body[key] != null) p[key] = c.Int(key);
 			return Json.Obj(("user_player", Copy(p)));
 		});
 		On("player/sell", c =>
 		{
-			var rec = c.U;
+			var rec = c.Record;
 			var ids = c.Ints("user_player_ids");
 			var sold = ids.Select(id => UserPlayer(rec, id)).ToList();
 			if (sold.Any(p => InAnyTeam(rec, p.I("user_player_id")))) throw new Refuse(319);
@@ -296,7 +295,7 @@ public partial class Server
 		});
 		On("player/recovery_tiredness", c =>
 		{
-			var rec = c.U;
+			var rec = c.Record;
 			var p = UserPlayer(rec, c.Int("user_player_id"));
 			var item = Row("items", "item_id", c.Int("item_id")) ?? throw new Refuse(804);
 			if (Cell(item, "effect_id") != 22) throw new Refuse(806);
@@ -308,7 +307,7 @@ public partial class Server
 
 		On("training/save_all_training", c =>
 		{
-			var rec = c.U;
+			var rec = c.Record;
 			var team = rec["user_teams"].Objs().FirstOrDefault(t => t.I("team_no") == c.Int("team_no")) ?? throw new Refuse(306);
 			var auto = Table("personal_training_autos").FirstOrDefault();
 			SpendPoint(UserData(rec), "training_point", Cell(auto, "training_point_cost"), c.Now);
@@ -320,7 +319,7 @@ public partial class Server
 		});
 		On("training/begin_personal_training", c =>
 		{
-			var rec = c.U;
+			var rec = c.Record;
 			var training = Row("personal_trainings", "personal_training_id", c.Int("personal_training_id")) ?? throw new Refuse(602);
 			var scale = Row("personal_training_scales", "personal_training_scale_id", c.Int("personal_training_scale_id"));
 			var u = UserData(rec);
@@ -334,7 +333,7 @@ public partial class Server
 		});
 		On("training/save_personal_training", c =>
 		{
-			var rec = c.U;
+			var rec = c.Record;
 			var t = TakeTransaction(c.Str("transaction_id"), "personal_training", c.UserId);
 			int score = c.Int("score");
 			var training = Row("personal_trainings", "personal_training_id", t.I("personal_training_id"));
@@ -347,7 +346,7 @@ public partial class Server
 		});
 		On("training/save_personal_training_auto", c =>
 		{
-			var rec = c.U;
+			var rec = c.Record;
 			var scale = Row("personal_training_scale_autos", "personal_training_scale_auto_id", c.Int("personal_training_scale_auto_id")) ?? throw new Refuse(601);
 			var u = UserData(rec);
 			if (u.I("level") < Cell(scale, "unlock_level")) throw new Refuse(601);
@@ -368,7 +367,7 @@ public partial class Server
 
 		On("breakthrough/use_item", c =>
 		{
-			var rec = c.U;
+			var rec = c.Record;
 			var p = UserPlayer(rec, c.Int("base_user_player_id"));
 			int cost = BreakthroughCost(rec, p);
 			UseItem(rec, c.Int("item_id"), 40);
@@ -377,7 +376,7 @@ public partial class Server
 		});
 		On("breakthrough/use_player", c =>
 		{
-			var rec = c.U;
+			var rec = c.Record;
 			var p = UserPlayer(rec, c.Int("base_user_player_id"));
 			var material = UserPlayer(rec, c.Int("material_user_player_id"));
 			if (p == material) throw new Refuse(309);
@@ -392,10 +391,10 @@ public partial class Server
 			return Json.Obj(("user", UserOut(rec, c.Now)), ("user_player", Copy(p)));
 		});
 
-		On("user_item_stack/get_list", c => Json.Obj(("user_item_stacks", Copy(c.U["user_item_stacks"]))));
+		On("user_item_stack/get_list", c => Json.Obj(("user_item_stacks", Copy(c.Record["user_item_stacks"]))));
 		On("user_item_stack/recover_point_by_item", c =>
 		{
-			var rec = c.U;
+			var rec = c.Record;
 			var item = Row("items", "item_id", c.Int("item_id")) ?? throw new Refuse(804);
 			int effect = Cell(item, "effect_id");
 			if (effect != 20 && effect != 21) throw new Refuse(806);
@@ -408,7 +407,7 @@ public partial class Server
 		});
 		On("user_item_stack/add_exp_by_item", c =>
 		{
-			var rec = c.U;
+			var rec = c.Record;
 			var p = UserPlayer(rec, c.Int("user_player_id"));
 			var stack = UseItem(rec, c.Int("item_id"), 60);
 			AddPlayerExp(p, Cell(Row("items", "item_id", c.Int("item_id")), "effect_value"));
@@ -416,7 +415,7 @@ public partial class Server
 		});
 		On("user_item_stack/level_up_by_item", c =>
 		{
-			var rec = c.U;
+			var rec = c.Record;
 			var p = UserPlayer(rec, c.Int("user_player_id"));
 			int maxLevel = Cell(Row("rarities", "rarity_id", p.I("rarity_id")), "max_level");
 			if (maxLevel > 0 && p.I("level") >= maxLevel) throw new Refuse(314);
@@ -426,7 +425,7 @@ public partial class Server
 		});
 		On("user_item_stack/reset_player_params_by_item", c =>
 		{
-			var rec = c.U;
+			var rec = c.Record;
 			var p = UserPlayer(rec, c.Int("user_player_id"));
 			var stack = AddItem(rec, c.Int("item_id"), -1);
 			var master = Row("players", "player_id", p.I("player_id"));
@@ -435,7 +434,7 @@ public partial class Server
 		});
 		On("user_item_stack/sell", c =>
 		{
-			var rec = c.U;
+			var rec = c.Record;
 			// The items table names no sell price, so no item is for sale.
 			AddItem(rec, c.Int("item_id"), 0);
 			throw new Refuse(805);
