@@ -119,7 +119,7 @@ public class PvScene : MonoBehaviour
 		this.mLayerOption.SetActive(false);
 		this.mPanelCutScene.SetActive(IsScoreBoardSwitch);
 		FadeManager.Instance.gameObject.SetActive(true);
-		this.Start1();
+		this.StartCutScene();
 	}
 	
 	public void RandomPlayCutScene()
@@ -128,10 +128,10 @@ public class PvScene : MonoBehaviour
 		this.mLayerOption.SetActive(false);
 		this.mPanelCutScene.SetActive(IsScoreBoardSwitch);
 		FadeManager.Instance.gameObject.SetActive(true);
-		this.Start1();
+		this.StartCutScene();
 	}
 	
-	private void Start1()
+	private void StartCutScene()
 	{
 		// The fade runs with zero time before the scene starts.
 		FadeManager.Instance.FadeOut(0f, null, false, true);

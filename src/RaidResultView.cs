@@ -414,8 +414,8 @@ public class RaidResultView : MatchViewBase
         // NGUI colour markup needs a six-digit lowercase hex RGB; alpha is dropped. m_damaged
         // switches the current HP to the damaged colour once any ball has landed or the production
         // was skipped.
-        var c16 = ((corlor.r << 16) | (corlor.g << 8) | corlor.b).ToString("x6");
-        m_opponentHpLabel.text = string.Format("[" + c16 + "]{0:" + NumberFormat + "}[-] / {1:" + NumberFormat + "}", current, max);
+        var hexColor = ((corlor.r << 16) | (corlor.g << 8) | corlor.b).ToString("x6");
+        m_opponentHpLabel.text = string.Format("[" + hexColor + "]{0:" + NumberFormat + "}[-] / {1:" + NumberFormat + "}", current, max);
 
         // ゲージの長さを HP に比例させる
         var p = (current * 100 / max);

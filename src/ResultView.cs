@@ -572,10 +572,10 @@ public class ResultView : MonoBehaviour
 
                     m_playerLvUpPopObj.OnClose += NextCheck;
                     playerLvUpCntList.Add(after.user_player_id);
-                    // isLCD is true only for the first player popup when no team popup came before
+                    // playJingle is true only for the first player popup when no team popup came before
                     // it.
-                    var isLCD = !IsLevelUpCheck && playerLvUpCntList.Count == 1 ? true : false;
-                    m_playerLvUpPopObj.Open(before, after, isLCD);
+                    var playJingle = !IsLevelUpCheck && playerLvUpCntList.Count == 1;
+                    m_playerLvUpPopObj.Open(before, after, playJingle);
 
                     if (!create)
                     {

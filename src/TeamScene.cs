@@ -327,14 +327,14 @@ public class TeamScene : MonoBehaviour
 
 				TeamUtility._UserTeamData.tactics_id = 2;
 				
-				List<Network.UserPlayerData> Btelist = new List<Network.UserPlayerData>( GameStateManager.Instance.UserPlayers.Value.ToArray() );
+				List<Network.UserPlayerData> playersByRarity = new List<Network.UserPlayerData>( GameStateManager.Instance.UserPlayers.Value.ToArray() );
 
-				Btelist.Sort
+				playersByRarity.Sort
 				(
 				delegate(Network.UserPlayerData a, Network.UserPlayerData b) 
 				{
 				// The comparer subtracts a's rarity from b's, so the sort is descending by rarity.
-				// Btelist[0] is then the rarest player.
+				// playersByRarity[0] is then the rarest player.
 				return DataBase.Rarities.Get(b.rarity_id).rarity - DataBase.Rarities.Get(a.rarity_id).rarity;
 				}
 				);
@@ -343,10 +343,10 @@ public class TeamScene : MonoBehaviour
 				// so the recommendation cannot place them. They are then put into bench1 directly,
 				// and TutorialListSetting later leaves only that bench1 player clickable.
 				Network.UserPlayerData temp = new Network.UserPlayerData();
-				temp.CopyFrom(Btelist[0]);
-				Btelist.RemoveAt(0);
+				temp.CopyFrom(playersByRarity[0]);
+				playersByRarity.RemoveAt(0);
 				
-				TeamUtility.SetAllUserPlayerData(Btelist.ToArray());
+				TeamUtility.SetAllUserPlayerData(playersByRarity.ToArray());
 
 				RecommendWindowObject.GetComponent<RecommendMemberSetting>().RecommendClass.Recommend(true);
 
@@ -841,18 +841,18 @@ public class TeamScene : MonoBehaviour
 		if (GameStateManager.Instance.CurrentQuaterNumber == 3 && !GameStateManager.Instance.IsFinishTutorial)
 		{
 
-			foreach (Transform Temp in m_memberList.ItemPool)
+			foreach (Transform itemTransform in m_memberList.ItemPool)
 			{
 				// Pooled items that are inactive are skipped. Only the visible rows get their
 				// colliders changed.
-				if (!Temp.gameObject.activeSelf) continue;
+				if (!itemTransform.gameObject.activeSelf) continue;
 
-				MemberListItem Par = Temp.GetComponent<MemberListItem>();
+				MemberListItem memberItem = itemTransform.GetComponent<MemberListItem>();
 
-				Par.setBoxColliderEnable(false);
-				if (Par.UserPlayerID == TeamUtility._UserTeamData.user_player_id_bench1)
+				memberItem.setBoxColliderEnable(false);
+				if (memberItem.UserPlayerID == TeamUtility._UserTeamData.user_player_id_bench1)
 				{
-					Par.setBoxColliderEnable(true);
+					memberItem.setBoxColliderEnable(true);
 				}
 			}
 			// Scrolling is turned off so the one enabled bench1 row stays in view during the
@@ -1023,12 +1023,12 @@ public class TeamScene : MonoBehaviour
 		}
 
 		int[] state = TeamUtility.GetTeamMemberArray(GameStateManager.Instance.UserTeams.Value[0],UserTeamCategory.All);
-		int[] temptation = TeamUtility.GetTeamMemberArray(UserTeamCategory.All);
+		int[] currentMembers = TeamUtility.GetTeamMemberArray(UserTeamCategory.All);
 		// Members are compared by position, so a swap of two players also counts as a change. This
 		// expects both arrays to have the same length.
 		for (int i = 0; i < state.Length; i++)
 		{
-			if (state[i] != temptation[i])
+			if (state[i] != currentMembers[i])
 			{
 				return true;
 			}
@@ -1107,11 +1107,11 @@ public class TeamScene : MonoBehaviour
 
 		for (; i < count; i++)
 		{
-			Network.UserPlayerData par = temporary[i];
+			Network.UserPlayerData userPlayer = temporary[i];
 
-			DataBase.PlayerData temporaryPlayerData = DataBase.Players.Get(par.player_id);
+			DataBase.PlayerData temporaryPlayerData = DataBase.Players.Get(userPlayer.player_id);
 
-			pDD = m_teamBase.TeamPlayerSetting.GetDataObj(true, par.user_player_id).GetComponent<PlayerDrawData>();
+			pDD = m_teamBase.TeamPlayerSetting.GetDataObj(true, userPlayer.user_player_id).GetComponent<PlayerDrawData>();
 
 			TweenAlpha tA = pDD.TacticsIconAlpha;
 

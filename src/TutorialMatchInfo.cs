@@ -40,8 +40,8 @@ public class TutorialMatchInfo : MatchInfoBase
         base.Start();
 
         // チュートリアルチーム
-        DataBase.QuestsData question = DataBase.Quests.GetFirstQuestsData(1);
-        DataBase.QuestTeamsData team = DataBase.QuestTeams.Get(question.quest_team_id);
+        DataBase.QuestsData quest = DataBase.Quests.GetFirstQuestsData(1);
+        DataBase.QuestTeamsData team = DataBase.QuestTeams.Get(quest.quest_team_id);
 
 
         // 対戦者

@@ -161,40 +161,40 @@ public class UserCheat
 			// A player is flagged when the plain tiredness differs from its decoded copy; that is
 			// checked each time this runs.
 			if(user_player.tiredness != encoder.XORTransform(user_player.tiredness_crypto)) {
-				var padata = user_player.user_player_id;
+				var userPlayerId = user_player.user_player_id;
 				// Each player gets one entry; later mismatches only add a tiredness row for that
 				// quarter.
-				if(!cheat_user_players.Contains(padata)) {
+				if(!cheat_user_players.Contains(userPlayerId)) {
 					var player = new CheatPlayerData();
 					player.level = user_player.level;
 					player.level_encrypt = encoder.XORTransform(user_player.level_crypto);
-					cheat_user_players.Add(padata, player);
+					cheat_user_players.Add(userPlayerId, player);
 				}
 
 				var tiredness = new CheatTirednessData();
 				tiredness.quarter_state = ((CheatLogData.QuarterState)m_Quarter).ToString();
 				tiredness.tiredness = user_player.tiredness;
 				tiredness.tiredness_encrypt = encoder.XORTransform(user_player.tiredness_crypto);
-				((CheatPlayerData)cheat_user_players[padata]).quarter_tiredness.Add(tiredness);
+				((CheatPlayerData)cheat_user_players[userPlayerId]).quarter_tiredness.Add(tiredness);
 			}
 		}
 
 		foreach(var opponent_player in opponent_team)
 		{
 			if(opponent_player.tiredness != encoder.XORTransform(opponent_player.tiredness_crypto)) {
-				var padata = opponent_player.user_player_id;
-				if(!cheat_opponent_players.Contains(padata)) {
+				var userPlayerId = opponent_player.user_player_id;
+				if(!cheat_opponent_players.Contains(userPlayerId)) {
 					var player = new CheatPlayerData();
 					player.level = opponent_player.level;
 					player.level_encrypt = encoder.XORTransform(opponent_player.level_crypto);
-					cheat_opponent_players.Add(padata, player);
+					cheat_opponent_players.Add(userPlayerId, player);
 				}
 
 				var tiredness = new CheatTirednessData();
 				tiredness.quarter_state = ((CheatLogData.QuarterState)m_Quarter).ToString();
 				tiredness.tiredness = opponent_player.tiredness;
 				tiredness.tiredness_encrypt = encoder.XORTransform(opponent_player.tiredness_crypto);
-				((CheatPlayerData)cheat_opponent_players[padata]).quarter_tiredness.Add(tiredness);
+				((CheatPlayerData)cheat_opponent_players[userPlayerId]).quarter_tiredness.Add(tiredness);
 			}
 		}
 	}

@@ -192,14 +192,14 @@ namespace Training
             if (Scene.CheckTrainingPoint() == false) { return; }
             if (Scene.CheckPlayerLevel() == false) { return; }
 
-            // Disabling prevents a second request while one is pending; atb re-enables the button
+            // Disabling prevents a second request while one is pending; OnAutoTrainingSaved re-enables the button
             // when the response arrives.
             if (m_doneButton.isEnabled == false)
             {
                 return;
             }
             m_doneButton.isEnabled = false;
-            AutoTrainingCallback func = atb;
+            AutoTrainingCallback func = OnAutoTrainingSaved;
 
             Scene.Personal.Auto.CommunicateAutoTraining(func);
         }
@@ -242,7 +242,7 @@ namespace Training
         /// overwritten below, or level-ups and experience gain compare equal values. For example
         /// 1200 before and 1350 after shows +150.
         /// </summary>
-        private void atb(MessageTrainingSavePersonalTrainingAuto resultMessage)
+        private void OnAutoTrainingSaved(MessageTrainingSavePersonalTrainingAuto resultMessage)
         {
             var gameStateManager = Singleton<GameStateManager>.Instance;
 

@@ -20,7 +20,7 @@ namespace RENLEZA.Breakthrough
 		/// Pairs a condition (the value changes after the break) with the parameter label that
 		/// shows it, so RefreshBrokenUserPlayer can tint each changed label in one loop.
 		/// </summary>
-		private struct Das
+		private struct ChangedParameter
 		{
 			public bool condition;
 			public ParameterIntLabel parameter;
@@ -702,29 +702,29 @@ namespace RENLEZA.Breakthrough
 			}
 
 			PlayerWindow playerWindow = m_brokenPlayerIndicator.PlayerWindow;
-			Das[] das = new[] {
-				new Das() { condition = brokenPlayer.level != basePlayer.level,
+			ChangedParameter[] changedParameters = new[] {
+				new ChangedParameter() { condition = brokenPlayer.level != basePlayer.level,
 					parameter = playerWindow.CurrentLevel },
-				new Das() { condition = brokenMaxLevel != basePlayerMaxLevel,
+				new ChangedParameter() { condition = brokenMaxLevel != basePlayerMaxLevel,
 					parameter = playerWindow.MaxLevel },
-				new Das() { condition = brokenPlayer.exp_total != basePlayer.exp_total,
+				new ChangedParameter() { condition = brokenPlayer.exp_total != basePlayer.exp_total,
 					parameter = playerWindow.CurrentExp },
-				new Das() { condition = TeamUtility.TotalPower(brokenPlayer) != TeamUtility.TotalPower(basePlayer),
+				new ChangedParameter() { condition = TeamUtility.TotalPower(brokenPlayer) != TeamUtility.TotalPower(basePlayer),
 					parameter = playerWindow.TotalPower },
 			};
 
-			foreach (Das tween in das)
+			foreach (ChangedParameter entry in changedParameters)
 			{
 				// A label blinks only when the result is known, the label is not showing an
 				// unknown value, and the value differs from the base. Example: base level 50 and
 				// result level 55 makes the level label ping-pong between the two colors.
-				if (!isUnknown && !tween.parameter.IsUnknown && tween.condition)
+				if (!isUnknown && !entry.parameter.IsUnknown && entry.condition)
 				{
-					TweenUtils.TintTo(tween.parameter.Label, decisionPositive);
+					TweenUtils.TintTo(entry.parameter.Label, decisionPositive);
 				}
 				else
 				{
-					TweenUtils.TintTo(tween.parameter.Label, Color.white, PlayerWindowChangeDuration, UITweener.Method.Linear, null);
+					TweenUtils.TintTo(entry.parameter.Label, Color.white, PlayerWindowChangeDuration, UITweener.Method.Linear, null);
 				}
 			}
 		}

@@ -52,12 +52,12 @@ namespace RENLEZA.Championship.FinalResult
 		/// <param name="userResult">自分のチームの大会結果。</param>
 		public void Setup(ChampionshipUserResultData userResult)
 		{
-			var locon = m_messagePreLabel.GetComponent<CTLocalize>();
-			var message = TextResources.Change(locon.Key);
+			var localize = m_messagePreLabel.GetComponent<CTLocalize>();
+			var message = TextResources.Change(localize.Key);
 			// The category name fills the only format slot in the localized text that comes before
 			// the rank.
 			var name = CategoryUtility.GetName(userResult.entry_category, false);
-			locon.Label.text = string.Format(message, name);
+			localize.Label.text = string.Format(message, name);
 
 			// Digits from a previous Setup are destroyed before new ones are created.
 			this.DeleteDigits(m_rankNumberDigits);
