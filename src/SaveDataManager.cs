@@ -270,8 +270,7 @@ public class SaveData : ISerializable, IDataAfterSetup
 
     private void UpVersion(SerializationInfo info)
     {
-        int tmpVersion = version;
-        switch (tmpVersion)
+        switch (version)
         {
             case 1:
                 break;

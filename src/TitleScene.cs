@@ -585,9 +585,8 @@ public class TitleScene : MonoBehaviour
 	#region Debug Menu
 	public void OnClickChangeUserId()
 	{
-		bool t = true;
 		// XOR with true flips the debug panel between shown and hidden.
-		isClickChangeUserButton ^= t;
+		isClickChangeUserButton ^= true;
 
 		mChangeUserIdLayer.SetActive(isClickChangeUserButton);
 		SetupDebug();

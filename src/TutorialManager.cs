@@ -1128,8 +1128,7 @@ public class TutorialManager : Singleton<TutorialManager>
             });
             // The sprite is sized to its texture and then enlarged to 1.2 times.
             mNavigatorFaceSprite.MakePixelPerfect ();
-            float sa = 1.2f;
-            this.mNavigatorFaceSprite.transform.localScale = Vector3.one * sa;
+            this.mNavigatorFaceSprite.transform.localScale = Vector3.one * 1.2f;
 
         }
 

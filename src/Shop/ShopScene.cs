@@ -807,8 +807,7 @@ namespace Shop
 		{
 			// Fetches the page number stored in the sender's view data for the view that raised
 			// the event.
-			History.ViewData hist = sender.GetViewData( viewType ) ;
-            CommunicateToGetHistory( viewType, (uint)hist.PageNum ) ;
+            CommunicateToGetHistory( viewType, sender.GetViewData( viewType ).PageNum ) ;
 		}
 
 		/// <summary>

@@ -199,9 +199,8 @@ namespace Training
                 return;
             }
             m_doneButton.isEnabled = false;
-            AutoTrainingCallback func = OnAutoTrainingSaved;
 
-            Scene.Personal.Auto.CommunicateAutoTraining(func);
+            Scene.Personal.Auto.CommunicateAutoTraining(OnAutoTrainingSaved);
         }
         #endregion // 手動制御
 

@@ -10,8 +10,7 @@ namespace Training
 		public static bool CanTraining(this UserPlayerData userPlayer)
 		{
 			// A player at the maximum level cannot be trained.
-			var result = !PlayerDataUtility.IsLevelMax(userPlayer);
-			return result;
+			return !PlayerDataUtility.IsLevelMax(userPlayer);
 		}
 	}
 }

@@ -647,8 +647,7 @@ namespace RENLEZA.Championship
 				return processed;
 			}, (result, error, status) =>
 			{
-				var processed = CommunicationFailed(result, error, status);
-				return processed;
+				return CommunicationFailed(result, error, status);
 			});
 			LoadingManager.Instance.LoadingDraw();
 			LoadingManager.mIgnoreDestroy = true;
@@ -737,8 +736,7 @@ namespace RENLEZA.Championship
 				return processed;
 			}, (result, error, status) =>
 			{
-				var processed = CommunicationFailed(result, error, status);
-				return processed;
+				return CommunicationFailed(result, error, status);
 			});
 			LoadingManager.Instance.LoadingDraw();
 			LoadingManager.mIgnoreDestroy = true;
@@ -776,8 +774,7 @@ namespace RENLEZA.Championship
 				return processed;
 			}, (result, error, status) =>
 			{
-				var processed = CommunicationFailed(result, error, status);
-				return processed;
+				return CommunicationFailed(result, error, status);
 			});
 			message.ItemId = itemData.item_id;
 			message.ExpiresAt = itemData.expires_at;
@@ -844,8 +841,7 @@ namespace RENLEZA.Championship
 				return processed;
 			}, (result, error, status) =>
 			{
-				var processed = CommunicationFailed(result, error, status);
-				return processed;
+				return CommunicationFailed(result, error, status);
 			});
 			message.ChampionshipScheduleId = scheduleId;
 			message.Send();
