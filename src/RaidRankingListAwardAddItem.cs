@@ -90,7 +90,7 @@ public class RaidRankingListAwardAddItem : MonoBehaviour
 
 		m_item_Effect_Label[itemCount].enabled = false;
 		// Only effect ids 60 and 70 show a plus-value label; other items keep it hidden.
-		if (itemData.effect_id == 60 || itemData.effect_id == 70)//Add effect
+		if (itemData.effect_id == (int)ItemEffectId.PlayerExpUp || itemData.effect_id == (int)ItemEffectId.PlayerLevelUp)//Add effect
 		{
 			m_item_Effect_Label[itemCount].enabled = true;
 			m_item_Effect_Label[itemCount].text = string.Format(TextDataManager.Change("COMMON_COUNT_PLUS"), itemData.effect_value);

@@ -238,7 +238,7 @@ public class RaidRankingListItemAward : MonoBehaviour
 					m_cnt_Label[itemCount].text = string.Format(TextDataManager.Change ("COMMON_ITEM_NUMBER"), "", list[i].count.ToString ());//"×" + list[i].count.ToString();
 
 					m_item_Effect_Label[itemCount].enabled = false;
-					if(itemData.effect_id == 60 || itemData.effect_id == 70)//Add effect
+					if(itemData.effect_id == (int)ItemEffectId.PlayerExpUp || itemData.effect_id == (int)ItemEffectId.PlayerLevelUp)//Add effect
 					{
 						m_item_Effect_Label[itemCount].enabled = true;
 						m_item_Effect_Label[itemCount].text = string.Format(TextDataManager.Change("COMMON_COUNT_PLUS"), itemData.effect_value);//"+" + itemData.effect_value;

@@ -32,7 +32,7 @@ public class RaidRankingPopup : MonoBehaviour
 	private readonly Vector3	START_SCALE = new Vector3(0.001f, 0.001f, 0.001f);
 	private readonly Vector3	FINISH_SCALE = new Vector3(1, 1, 1);
 
-	private int					mCurrentState = 0;
+	private int					mCurrentState = STATE_NONE;
 	private int					mStep = 0;
 	private float				mRatio = 0.0f;
 

@@ -126,7 +126,7 @@ public class ResultView : MonoBehaviour
         {
             // クエストへ直接，もしくは試合へ戻った(PbPからResult)時
             // すでに試合動画を見ているため飛ばす
-            effect.tweenGroup = 10;
+            effect.tweenGroup = closeId;
             // With tweenGroup at 10, OnEffectCompleted takes its completion branch instead of
             // playing the close group.
             OnEffectCompleted();
@@ -263,7 +263,7 @@ public class ResultView : MonoBehaviour
     {
         if (effect.tweenGroup == 0)
         {
-            effect.tweenGroup = 10;
+            effect.tweenGroup = closeId;
             effect.Play(true);
 
             return;

@@ -65,7 +65,7 @@ public class SearchPopupGroup : Popups.PopupBase
             bool ret = false;
 			// Positions are checked as ids 1 to 5. Ids that have no dictionary entry count as
 			// unselected.
-			for ( int positionId = 1 ; positionId < 6 ; positionId ++ )
+			for ( int positionId = (int)PositionId.PointGuard ; positionId < (int)PositionId.Max ; positionId ++ )
             {
 				var isOk = false;
 				var eP = (PositionId)positionId;
@@ -95,7 +95,7 @@ public class SearchPopupGroup : Popups.PopupBase
         // popup is opened again.
         if ( false == m_isRun )
         {
-            for ( int positionId = 1 ; positionId < 6 ; positionId ++ )
+            for ( int positionId = (int)PositionId.PointGuard ; positionId < (int)PositionId.Max ; positionId ++ )
             {
 				var eP = (PositionId)positionId;
 				if(m_isSearchPositionDictionary.ContainsKey(eP) == false)
@@ -392,7 +392,7 @@ public class SearchPopupGroup : Popups.PopupBase
             SearchConditions conditions;
             conditions = new SearchConditions();
 
-            for ( int positionId = 1 ; positionId < 6 ; positionId ++ )
+            for ( int positionId = (int)PositionId.PointGuard ; positionId < (int)PositionId.Max ; positionId ++ )
             {
                 // This indexer requires that Init has already filled ids 1 to 5, otherwise it
                 // throws KeyNotFoundException. Decide is guarded by m_isRun for this reason.
@@ -609,7 +609,7 @@ public class SearchPopupGroup : Popups.PopupBase
         // Players are grouped in position id order 1 to 5, and each group is sorted on its own, so
         // the sort order never crosses position boundaries. With GK and FW selected, for example,
         // all matching GK come before any FW.
-        for ( int positionId = 1 ; positionId < 6 ; positionId ++ )
+        for ( int positionId = (int)PositionId.PointGuard ; positionId < (int)PositionId.Max ; positionId ++ )
         {
             var eP = (PositionId)positionId;
 			var flag = PlayerDataUtility.GetPositionFlag(eP);

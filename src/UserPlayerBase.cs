@@ -142,7 +142,7 @@ public class UserPlayerBase : MonoBehaviour
 		{
 		// Experience item: effect_value is spent level by level, e.g. 40 of 100 exp plus 150
 		// reaches the next level with 90 left, then stops if 90 is below that level's need.
-		case 60:
+		case (int)ItemEffectId.PlayerExpUp:
 			mTotalGetExp = itemData.effect_value;
 			addExp = itemData.effect_value;
 			while(true)
@@ -180,7 +180,7 @@ public class UserPlayerBase : MonoBehaviour
 			break;
 
 		// レベルアップ経験値アイテム
-		case 70:
+		case (int)ItemEffectId.PlayerLevelUp:
 			// Level item: the current exp carries over unchanged and only the level moves, capped
 			// at max_level with exp 0.
 			addExp = currentExp;

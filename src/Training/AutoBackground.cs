@@ -338,7 +338,7 @@ namespace Training
             mTrainingSequenceDatas = new Dictionary<int, List<CutSceneSequenceData>>();
 
             // 1. シュート動作
-            mTrainingSequenceDatas.Add(1, new List<CutSceneSequenceData>()
+            mTrainingSequenceDatas.Add(PLAYER_SEQUENCE_INDEX_SHOOT, new List<CutSceneSequenceData>()
             {
                 // モーション1
                 new CutSceneSequenceData(2, 1, 0, 0, 0, 0,
@@ -376,7 +376,7 @@ namespace Training
             });
 
             // 2. ストレートパス動作
-            mTrainingSequenceDatas.Add(2, new List<CutSceneSequenceData>()
+            mTrainingSequenceDatas.Add(PLAYER_SEQUENCE_INDEX_PASS_STRAIGHT, new List<CutSceneSequenceData>()
             {
                 // モーション1
                 new CutSceneSequenceData(1, 1, 0, 0, 0, 0,
@@ -413,7 +413,7 @@ namespace Training
             });
 
             // 3. ボールを上に飛ばすパス
-            mTrainingSequenceDatas.Add(3, new List<CutSceneSequenceData>()
+            mTrainingSequenceDatas.Add(PLAYER_SEQUENCE_INDEX_PASS_PROJECTILE, new List<CutSceneSequenceData>()
             {
                 // モーション1
                 new CutSceneSequenceData(1, 1, 0, 0, 0, 0,
@@ -450,7 +450,7 @@ namespace Training
             });
 
             // 4. ボールをバウンドさせるパス
-            mTrainingSequenceDatas.Add(4, new List<CutSceneSequenceData>()
+            mTrainingSequenceDatas.Add(PLAYER_SEQUENCE_INDEX_PASS_BOUND, new List<CutSceneSequenceData>()
             {
                 // モーション1
                 new CutSceneSequenceData(1, 1, 0, 0, 0, 0,

@@ -29,7 +29,7 @@ namespace Training
 		public static List<ItemData> GetIncreaseTrainingPointItems(this IEnumerable<ItemData> items)
 		{
 			// Picks out items whose effect ID is 21 as items that restore training points.
-			return ItemUtility.Extract(items, (ItemData n) => n.effect_id == 21).ToList();
+			return ItemUtility.Extract(items, (ItemData n) => n.effect_id == (int)ItemEffectId.IncreaseTrainingPoint).ToList();
 		}
 	}
 
