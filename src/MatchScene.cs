@@ -44,7 +44,7 @@ public class MatchScene : MonoBehaviour
     /// <summary>
     /// Holds the real result overwritten by debug clutch mode until the match scene ends.
     /// </summary>
-    private GameDecisions.StateTypes.ResultType vod;
+    private GameDecisions.StateTypes.ResultType mRealResult;
 
 	public static bool DebugControllSceneModeOnOff(bool isClick)
 	{
@@ -278,13 +278,13 @@ public class MatchScene : MonoBehaviour
 		mSelectControllTypeId = 0;
 
         // Debug clutch mode forces every quarter-4 entry into a clutch play won by the user. The
-        // real result is kept in vod and put back in ProcMatchSceneEnd.
+        // real result is kept in mRealResult and put back in ProcMatchSceneEnd.
         if (mIsDebugControllScene == true)
         {
             if (mMatchData.quarterNum == 4)
             {
                 float minute = mMatchData.quarterNum * 12 * 60 - mMatchData.time;
-                vod = mMatchData.Result;
+                mRealResult = mMatchData.Result;
                 mMatchData.Result = GameDecisions.StateTypes.ResultType.User;
                 mMatchData.isClutchTime = true;
             }
@@ -575,7 +575,7 @@ public class MatchScene : MonoBehaviour
 		{
 			if (mIsDebugControllScene == true)
 			{
-                mMatchData.Result = vod;
+                mMatchData.Result = mRealResult;
             }
 				
 			Singleton<GameStateManager>.Instance.ResumeAssetBundleDownloader();

@@ -23,7 +23,7 @@ public class MotionBasketPlayer : MonoBehaviour {
 
     private CutScene mCutScene;
 
-    private Quaternion q1, q2;
+    private Quaternion mRotationFrom, mRotationTo;
 
     public void InitialMotion(BasketPlayerObject playerObj, BasketBallObject ballObj, CutScene cutscene) {
         mSequenceData = null;
@@ -540,10 +540,10 @@ public class MotionBasketPlayer : MonoBehaviour {
             ChangeAnimation();
             mRatio = 0.0f;
             mDuration = mSequenceData.Duration;
-			q1 = mPlayerObj.GetTransform().localRotation;
+			mRotationFrom = mPlayerObj.GetTransform().localRotation;
             // The target is an absolute yaw about the Y axis, taken from the sequence data and not
             // added to the current facing.
-            q2 = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
+            mRotationTo = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
             mStep = 1;
             break;
         case 1:
@@ -551,7 +551,7 @@ public class MotionBasketPlayer : MonoBehaviour {
             // duration at 1/60 s frames finishes after 30 updates. A zero duration here gives
             // infinity, which finishes the motion on the first update.
             mRatio += time/mDuration;
-			RotatePlayer(mRatio, q1, q2);
+			RotatePlayer(mRatio, mRotationFrom, mRotationTo);
 			
             if ( mRatio>=1.0f ) {
 				FinishMotion();
@@ -583,13 +583,13 @@ public class MotionBasketPlayer : MonoBehaviour {
             ChangeAnimation();
             mRatio = 0.0f;
             mDuration = mSequenceData.Duration;
-			q1 = mPlayerObj.GetTransform().localRotation;
-            q2 = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
+			mRotationFrom = mPlayerObj.GetTransform().localRotation;
+            mRotationTo = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
             mStep = 1;
             break;
         case 1:
             mRatio += time/mDuration;
-			RotatePlayer(mRatio, q1, q2);
+			RotatePlayer(mRatio, mRotationFrom, mRotationTo);
 			
 			if ( mIsCalledDefenceSuccessCallback ) {
 				PlayBallCatchSound();
@@ -614,13 +614,13 @@ public class MotionBasketPlayer : MonoBehaviour {
             ChangeAnimation();
             mRatio = 0.0f;
             mDuration = mSequenceData.Duration;
-			q1 = mPlayerObj.GetTransform().localRotation;
-            q2 = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
+			mRotationFrom = mPlayerObj.GetTransform().localRotation;
+            mRotationTo = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
             mStep = 1;
             break;
         case 1:
             mRatio += time/mDuration;
-			RotatePlayer(mRatio, q1, q2);
+			RotatePlayer(mRatio, mRotationFrom, mRotationTo);
 			
 			if ( mIsCalledDefenceSuccessCallback ) {
 				PlayBallCatchSound();
@@ -646,13 +646,13 @@ public class MotionBasketPlayer : MonoBehaviour {
             ChangeAnimation();
             mRatio = 0.0f;
             mDuration = mSequenceData.Duration;
-			q1 = mPlayerObj.GetTransform().localRotation;
-            q2 = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
+			mRotationFrom = mPlayerObj.GetTransform().localRotation;
+            mRotationTo = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
             mStep = 1;
             break;
         case 1:
             mRatio += time/mDuration;
-			RotatePlayer(mRatio, q1, q2);
+			RotatePlayer(mRatio, mRotationFrom, mRotationTo);
 			
 			if ( mIsCalledDefenceSuccessCallback ) {
 				PlayBallCatchSound();
@@ -675,13 +675,13 @@ public class MotionBasketPlayer : MonoBehaviour {
             ChangeAnimation();
             mRatio = 0.0f;
             mDuration = mSequenceData.Duration;
-			q1 = mPlayerObj.GetTransform().localRotation;
-            q2 = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
+			mRotationFrom = mPlayerObj.GetTransform().localRotation;
+            mRotationTo = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
             mStep = 1;
             break;
         case 1:
             mRatio += time/mDuration;
-			RotatePlayer(mRatio, q1, q2);
+			RotatePlayer(mRatio, mRotationFrom, mRotationTo);
 			
             if ( mRatio>=1.0f ) {
 				FinishMotion();
@@ -718,13 +718,13 @@ public class MotionBasketPlayer : MonoBehaviour {
 			}
             mRatio = 0.0f;
             mDuration = mSequenceData.Duration;
-			q1 = mPlayerObj.GetTransform().localRotation;
-            q2 = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
+			mRotationFrom = mPlayerObj.GetTransform().localRotation;
+            mRotationTo = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
             mStep = 1;
             break;
         case 1:
             mRatio += time/mDuration;
-			RotatePlayer(mRatio, q1, q2);
+			RotatePlayer(mRatio, mRotationFrom, mRotationTo);
             if ( mRatio>=1.0f ) {
 				FinishMotion();
 			}
@@ -780,13 +780,13 @@ public class MotionBasketPlayer : MonoBehaviour {
             ChangeAnimation();
 			mDuration	= mSequenceData.Duration;
             mRatio      = 0.0f;
-            q1          = mPlayerObj.GetTransform().localRotation;
-            q2          = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
+            mRotationFrom = mPlayerObj.GetTransform().localRotation;
+            mRotationTo = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
             mStep = 1;
 			break;
         case 1:
             mRatio += time/mDuration;
-            RotatePlayer(mRatio, q1, q2);
+            RotatePlayer(mRatio, mRotationFrom, mRotationTo);
 		
             if ( mRatio>=1.0f ) {
 				FinishMotion();
@@ -821,14 +821,14 @@ public class MotionBasketPlayer : MonoBehaviour {
 			mBallObj.ChangeAnimationIdle();
 			mBallObj.ChangeParent(mPlayerObj.GetHandObject());
 			mDuration	= mSequenceData.Duration;
-            q1 = mPlayerObj.GetTransform().localRotation;
-            q2 = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
+            mRotationFrom = mPlayerObj.GetTransform().localRotation;
+            mRotationTo = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
 			mRatio = 0.0f;
             mStep = 1;
 			break;
         case 1:
 			mRatio += time/mDuration;
-			RotatePlayer(mRatio, q1, q2);
+			RotatePlayer(mRatio, mRotationFrom, mRotationTo);
 			
 			// The release happens when the animation's pass event fires, not at a fixed ratio. If
 			// the event never fires, the ball stays in the hand.
@@ -858,14 +858,14 @@ public class MotionBasketPlayer : MonoBehaviour {
 			mBallObj.ChangeAnimationIdle();
 			mBallObj.ChangeParent(mPlayerObj.GetHandObject());
 			mDuration	= mSequenceData.Duration;
-            q1 = mPlayerObj.GetTransform().localRotation;
-            q2 = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
+            mRotationFrom = mPlayerObj.GetTransform().localRotation;
+            mRotationTo = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
 			mRatio = 0.0f;
             mStep = 1;
 			break;
         case 1:
 			mRatio += time/mDuration;
-			RotatePlayer(mRatio, q1, q2);
+			RotatePlayer(mRatio, mRotationFrom, mRotationTo);
 			
 			if ( mIsCalledPassCallback ) {
 				mBallObj.AnimatorOff();
@@ -892,14 +892,14 @@ public class MotionBasketPlayer : MonoBehaviour {
 			mBallObj.ChangeAnimationIdle();
 			mBallObj.ChangeParent(mPlayerObj.GetHandObject());
 			mDuration	= mSequenceData.Duration;
-            q1 = mPlayerObj.GetTransform().localRotation;
-            q2 = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
+            mRotationFrom = mPlayerObj.GetTransform().localRotation;
+            mRotationTo = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
 			mRatio = 0.0f;
             mStep = 1;
 			break;
         case 1:
 			mRatio += time/mDuration;
-			RotatePlayer(mRatio, q1, q2);
+			RotatePlayer(mRatio, mRotationFrom, mRotationTo);
 			
 			if ( mIsCalledPassCallback ) {
 				mBallObj.AnimatorOff();
@@ -929,13 +929,13 @@ public class MotionBasketPlayer : MonoBehaviour {
 			
 			mDuration = mSequenceData.Duration;
 			mRatio = 0.0f;
-            q1 = mPlayerObj.GetTransform().localRotation;
-            q2 = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
+            mRotationFrom = mPlayerObj.GetTransform().localRotation;
+            mRotationTo = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
             mStep = 1;
             break;
         case 1:
             mRatio += time/mDuration;
-            RotatePlayer(mRatio, q1, q2);
+            RotatePlayer(mRatio, mRotationFrom, mRotationTo);
             
             if ( mRatio>=1.0f ) {
 				FinishMotion();
@@ -977,13 +977,13 @@ public class MotionBasketPlayer : MonoBehaviour {
             
             mDuration = mSequenceData.Duration;
             mRatio = 0.0f;
-            q1 = mPlayerObj.GetTransform().localRotation;
-            q2 = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
+            mRotationFrom = mPlayerObj.GetTransform().localRotation;
+            mRotationTo = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
             mStep = 1;
             break;
         case 1:
             mRatio += time/mDuration;
-            RotatePlayer(mRatio, q1, q2);
+            RotatePlayer(mRatio, mRotationFrom, mRotationTo);
             
             if ( mRatio>=1.0f ) {
 				FinishMotion();
@@ -1002,8 +1002,8 @@ public class MotionBasketPlayer : MonoBehaviour {
             
             mRatio = 0.0f;
             mDuration = mSequenceData.Duration;
-            q1 = mPlayerObj.GetTransform().localRotation;
-            q2 = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
+            mRotationFrom = mPlayerObj.GetTransform().localRotation;
+            mRotationTo = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
             // For a rebound, the ball is launched off the rim as soon as the motion starts. The
             // catch comes later, when the receive event fires.
             PlayCrashedRimSE();
@@ -1014,7 +1014,7 @@ public class MotionBasketPlayer : MonoBehaviour {
             break;
         case 1:
 			mRatio += time/mDuration;
-			RotatePlayer(mRatio, q1, q2);
+			RotatePlayer(mRatio, mRotationFrom, mRotationTo);
 			
 			if ( mIsCalledReceiveCallback ) {
 				PlayBallCatchSound();
@@ -1071,13 +1071,13 @@ public class MotionBasketPlayer : MonoBehaviour {
             
             mRatio = 0.0f;
             mDuration = mSequenceData.Duration;
-            q1 = mPlayerObj.GetTransform().localRotation;
-            q2 = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
+            mRotationFrom = mPlayerObj.GetTransform().localRotation;
+            mRotationTo = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
             mStep = 1;
             break;
         case 1:
 			mRatio += time/mDuration;
-			RotatePlayer(mRatio, q1, q2);
+			RotatePlayer(mRatio, mRotationFrom, mRotationTo);
 			
 			if ( mIsCalledReceiveCallback ) {
 				// This type consumes the receive event without taking the ball, and only the shot
@@ -1098,8 +1098,8 @@ public class MotionBasketPlayer : MonoBehaviour {
         switch (mStep) {
         case 0:
             ChangeAnimation();
-			q1 = mPlayerObj.GetTransform().localRotation;
-            q2 = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
+			mRotationFrom = mPlayerObj.GetTransform().localRotation;
+            mRotationTo = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
             mDuration = mSequenceData.Duration;
 			mRatio = 0.0f;
 			mStep = 1;
@@ -1115,7 +1115,7 @@ public class MotionBasketPlayer : MonoBehaviour {
 				return;
 			}
 			mRatio += time/mDuration;
-			RotatePlayer(mRatio, q1, q2);
+			RotatePlayer(mRatio, mRotationFrom, mRotationTo);
 			
 			if ( mIsCalledReceiveCallback ) {
 				mBallObj.FinishMotion();
@@ -1170,8 +1170,8 @@ public class MotionBasketPlayer : MonoBehaviour {
             ChangeAnimation();
 			mBallObj.ChangeParent(mPlayerObj.GetHandObject());
 			mBallObj.ChangeAnimationIdle();
-            q1 = mPlayerObj.GetTransform().localRotation;
-            q2 = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
+            mRotationFrom = mPlayerObj.GetTransform().localRotation;
+            mRotationTo = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
 			mDuration = mSequenceData.Duration;
 			mRatio = 0.0f;
 			mStep = 1;
@@ -1183,7 +1183,7 @@ public class MotionBasketPlayer : MonoBehaviour {
 			break;
         case 2:
 			mRatio += time/mDuration;
-			RotatePlayer(mRatio, q1, q2);
+			RotatePlayer(mRatio, mRotationFrom, mRotationTo);
 			
 			// Only one event is handled per frame in the order receive, shoot, hand change. Any
 			// other flag that is set waits for the next update.
@@ -1231,15 +1231,15 @@ public class MotionBasketPlayer : MonoBehaviour {
                 mBallObj.ChangeAnimationIdle();
 				mBallObj.ChangeParent(mPlayerObj.GetHandObject());
             }
-            q1 = mPlayerObj.GetTransform().localRotation;
-            q2 = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
+            mRotationFrom = mPlayerObj.GetTransform().localRotation;
+            mRotationTo = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
 			mDuration = mSequenceData.Duration;
 			mRatio = 0.0f;
 			mStep = 1;
 			break;
         case 1:
 			mRatio += time/mDuration;
-			RotatePlayer(mRatio, q1, q2);
+			RotatePlayer(mRatio, mRotationFrom, mRotationTo);
 			
 		if ( mIsCalledShootCallback ) {
 			mBallObj.AnimatorOff();
@@ -1274,15 +1274,15 @@ public class MotionBasketPlayer : MonoBehaviour {
         switch (mStep) {
         case 0:
             ChangeAnimation();
-            q1 = mPlayerObj.GetTransform().localRotation;
-            q2 = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
+            mRotationFrom = mPlayerObj.GetTransform().localRotation;
+            mRotationTo = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
 			mDuration = mSequenceData.Duration;
 			mRatio = 0.0f;
 			mStep = 1;
 			break;
         case 1:
 			mRatio += time/mDuration;
-			RotatePlayer(mRatio, q1, q2);
+			RotatePlayer(mRatio, mRotationFrom, mRotationTo);
 			if ( mIsCalledReceiveCallback ) {
 				mBallObj.ChangeParent(mPlayerObj.GetHandObject());
 				mBallObj.FinishMotion();
@@ -1325,15 +1325,15 @@ public class MotionBasketPlayer : MonoBehaviour {
         switch (mStep) {
         case 0:
             ChangeAnimation();
-            q1 = mPlayerObj.GetTransform().localRotation;
-            q2 = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
+            mRotationFrom = mPlayerObj.GetTransform().localRotation;
+            mRotationTo = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
 			mDuration = mSequenceData.Duration;
 			mRatio = 0.0f;
 			mStep = 1;
 			break;
         case 1:
 			mRatio += time/mDuration;
-			RotatePlayer(mRatio, q1, q2);
+			RotatePlayer(mRatio, mRotationFrom, mRotationTo);
 			if ( mIsCalledReceiveCallback ) {
 				mBallObj.ChangeParent(mPlayerObj.GetHandObject());
 				mBallObj.FinishMotion();
@@ -1378,15 +1378,15 @@ public class MotionBasketPlayer : MonoBehaviour {
                 mBallObj.ChangeAnimationIdle();
 				mBallObj.ChangeParent(mPlayerObj.GetHandObject());
             }
-            q1 = mPlayerObj.GetTransform().localRotation;
-            q2 = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
+            mRotationFrom = mPlayerObj.GetTransform().localRotation;
+            mRotationTo = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
 			mDuration = mSequenceData.Duration;
 			mRatio = 0.0f;
 			mStep = 1;
 			break;
         case 1:
 			mRatio += time/mDuration;
-			RotatePlayer(mRatio, q1, q2);
+			RotatePlayer(mRatio, mRotationFrom, mRotationTo);
 			
             if ( mIsCalledShootCallback ) {
                 mBallObj.AnimatorOff();
@@ -1422,15 +1422,15 @@ public class MotionBasketPlayer : MonoBehaviour {
         switch (mStep) {
         case 0:
             ChangeAnimation();
-            q1 = mPlayerObj.GetTransform().localRotation;
-            q2 = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
+            mRotationFrom = mPlayerObj.GetTransform().localRotation;
+            mRotationTo = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
 			mDuration = mSequenceData.Duration;
 			mRatio = 0.0f;
 			mStep = 1;
 			break;
         case 1:
 			mRatio += time/mDuration;
-			RotatePlayer(mRatio, q1, q2);
+			RotatePlayer(mRatio, mRotationFrom, mRotationTo);
 			if ( mIsCalledReceiveCallback ) {
 				mBallObj.ChangeParent(mPlayerObj.GetHandObject());
 				mBallObj.FinishMotion();
@@ -1474,15 +1474,15 @@ public class MotionBasketPlayer : MonoBehaviour {
                 mBallObj.ChangeAnimationIdle();
 				mBallObj.ChangeParent(mPlayerObj.GetHandObject());
             }
-            q1 = mPlayerObj.GetTransform().localRotation;
-            q2 = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
+            mRotationFrom = mPlayerObj.GetTransform().localRotation;
+            mRotationTo = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
 			mDuration = mSequenceData.Duration;
 			mRatio = 0.0f;
 			mStep = 1;
 			break;
         case 1:
 			mRatio += time/mDuration;
-			RotatePlayer(mRatio, q1, q2);
+			RotatePlayer(mRatio, mRotationFrom, mRotationTo);
 			
             if ( mIsCalledShootCallback ) {
                 mBallObj.AnimatorOff();
@@ -1518,15 +1518,15 @@ public class MotionBasketPlayer : MonoBehaviour {
         switch (mStep) {
         case 0:
             ChangeAnimation();
-            q1 = mPlayerObj.GetTransform().localRotation;
-            q2 = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
+            mRotationFrom = mPlayerObj.GetTransform().localRotation;
+            mRotationTo = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
 			mDuration = mSequenceData.Duration;
 			mRatio = 0.0f;
 			mStep = 1;
 			break;
         case 1:
 			mRatio += time/mDuration;
-			RotatePlayer(mRatio, q1, q2);
+			RotatePlayer(mRatio, mRotationFrom, mRotationTo);
 			if ( mIsCalledReceiveCallback ) {
 				PlayBallCatchSound();
 				mBallObj.ChangeParent(mPlayerObj.GetHandObject());
@@ -1572,8 +1572,8 @@ public class MotionBasketPlayer : MonoBehaviour {
             
             mRatio = 0.0f;
             mDuration = mSequenceData.Duration;
-            q1 = mPlayerObj.GetTransform().localRotation;
-            q2 = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
+            mRotationFrom = mPlayerObj.GetTransform().localRotation;
+            mRotationTo = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
             PlayCrashedRimSE();
             mBallObj.AnimatorOff();
             mBallObj.StartMotionProjectilMotionForRebound(mSequenceData);
@@ -1582,7 +1582,7 @@ public class MotionBasketPlayer : MonoBehaviour {
             break;
         case 1:
 			mRatio += time/mDuration;
-			RotatePlayer(mRatio, q1, q2);
+			RotatePlayer(mRatio, mRotationFrom, mRotationTo);
 			
 			if ( mIsCalledReceiveCallback ) {
 				PlayBallCatchSound();
@@ -1625,15 +1625,15 @@ public class MotionBasketPlayer : MonoBehaviour {
                 mBallObj.ChangeAnimationIdle();
 				mBallObj.ChangeParent(mPlayerObj.GetHandObject());
             }
-            q1 = mPlayerObj.GetTransform().localRotation;
-            q2 = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
+            mRotationFrom = mPlayerObj.GetTransform().localRotation;
+            mRotationTo = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
 			mDuration = mSequenceData.Duration;
 			mRatio = 0.0f;
 			mStep = 1;
 			break;
         case 1:
 			mRatio += time/mDuration;
-			RotatePlayer(mRatio, q1, q2);
+			RotatePlayer(mRatio, mRotationFrom, mRotationTo);
 			
             if ( mIsCalledShootCallback ) {
                 mBallObj.AnimatorOff();
@@ -1672,14 +1672,14 @@ public class MotionBasketPlayer : MonoBehaviour {
             ChangeAnimation();
             mRatio = 0.0f;
             mDuration = mSequenceData.Duration;
-            q1 = mPlayerObj.GetTransform().localRotation;
-            q2 = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
+            mRotationFrom = mPlayerObj.GetTransform().localRotation;
+            mRotationTo = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
 			mStep = 1;
 			break;
         case 1:
             
 			mRatio += time/mDuration;
-			RotatePlayer(mRatio, q1, q2);
+			RotatePlayer(mRatio, mRotationFrom, mRotationTo);
 			if ( mRatio>=1.0f ) {
 				FinishMotion();
 			}
@@ -1713,13 +1713,13 @@ public class MotionBasketPlayer : MonoBehaviour {
             ChangeAnimation();
             mRatio = 0.0f;
             mDuration = mSequenceData.Duration;
-			q1 = mPlayerObj.GetTransform().localRotation;
-            q2 = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
+			mRotationFrom = mPlayerObj.GetTransform().localRotation;
+            mRotationTo = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
 			mStep = 1;
 			break;
         case 1:
 			mRatio += time/mDuration;
-			RotatePlayer(mRatio, q1, q2);
+			RotatePlayer(mRatio, mRotationFrom, mRotationTo);
 			
 			if ( mIsCalledDefenceSuccessCallback ) {
 				PlayBallCatchSound();
@@ -1743,13 +1743,13 @@ public class MotionBasketPlayer : MonoBehaviour {
 			
 			mRatio = 0.0f;
 			mDuration = mSequenceData.Duration;
-            q1 = mPlayerObj.GetTransform().localRotation;
-            q2 = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
+            mRotationFrom = mPlayerObj.GetTransform().localRotation;
+            mRotationTo = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
             mStep = 1;
             break;
         case 1:
             mRatio += time/mDuration;
-			RotatePlayer(mRatio, q1, q2);
+			RotatePlayer(mRatio, mRotationFrom, mRotationTo);
 			
 			if ( mIsCalledDefenceSuccessCallback ) {
 				PlayBallCatchSound();
@@ -1774,14 +1774,14 @@ public class MotionBasketPlayer : MonoBehaviour {
 			
 			mRatio = 0.0f;
 			mDuration = mSequenceData.Duration;
-            q1 = mPlayerObj.GetTransform().localRotation;
-            q2 = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
+            mRotationFrom = mPlayerObj.GetTransform().localRotation;
+            mRotationTo = Quaternion.AngleAxis(mSequenceData.Angle, new Vector3(0, 1, 0));
             
             mStep = 1;
             break;
         case 1:
             mRatio += time/mDuration;
-			RotatePlayer(mRatio, q1, q2);
+			RotatePlayer(mRatio, mRotationFrom, mRotationTo);
 			
 			if ( mIsCalledDefenceSuccessCallback ) {
 				PlayBallCatchSound();
