@@ -117,12 +117,12 @@ namespace Network
         return false;
       IapPoint = intTmp;
 
-      List<DraftAddBonus> HsoBonus;
+      List<DraftAddBonus> addBonuses;
       // Bonuses are stored as returned; the reply must hold "add_bonuses" or the whole play is
       // reported as failed.
-      if (!GetData(data, "add_bonuses", out HsoBonus))
+      if (!GetData(data, "add_bonuses", out addBonuses))
         return false;
-      Add_bonuses = HsoBonus;
+      Add_bonuses = addBonuses;
 
       return true;
     }

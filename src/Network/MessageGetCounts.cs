@@ -92,26 +92,26 @@ namespace Network
             // Converted to an array so callers get a fixed snapshot of the ranks.
             this.user_championship_ranks = championship_ranks.ToArray();
 
-            int work_cnt0;
-            if (!GetData(data, "user_delivery_box_item_cnt", out work_cnt0))
+            int itemCnt;
+            if (!GetData(data, "user_delivery_box_item_cnt", out itemCnt))
 			{
 				return false;
             }
-            this.user_delivery_box_item_cnt = work_cnt0;
+            this.user_delivery_box_item_cnt = itemCnt;
 
-            int work_cnt1;
-            if (!GetData(data, "user_delivery_box_player_cnt", out work_cnt1))
+            int playerCnt;
+            if (!GetData(data, "user_delivery_box_player_cnt", out playerCnt))
             {
 				return false;
             }
-            this.user_delivery_box_player_cnt = work_cnt1;
+            this.user_delivery_box_player_cnt = playerCnt;
 
-            int work_cnt2;
-            if (!GetData(data, "proposed_cnt", out work_cnt2))
+            int proposedCnt;
+            if (!GetData(data, "proposed_cnt", out proposedCnt))
             {
                 return false;
             }
-            this.proposed_cnt = work_cnt2;
+            this.proposed_cnt = proposedCnt;
 
             // Updates global championship times as a side effect of fetching counts; this runs
             // only after every key parsed.

@@ -129,7 +129,7 @@ namespace Network
 		/// Returns false on a missing key, a non-object element or a failed conversion; a list that
 		/// fails midway is not assigned by the caller.
 		/// </summary>
-		private bool GetListFromJson<Type>(IDictionary _data, string _key, out List<Type> _list)
+		private bool GetListFromJson<T>(IDictionary _data, string _key, out List<T> _list)
 		{
 			List<object> json_list;
 			if (!GetData(_data, _key, out json_list))
@@ -138,7 +138,7 @@ namespace Network
 				return false;
 			}
 
-			_list = new List<Type>();
+			_list = new List<T>();
 			// A null list from the key gives an empty list rather than failing.
 			if (json_list != null)
 			{
@@ -151,8 +151,8 @@ namespace Network
 						return false;
 					}
 
-					Type work_data;
-					if (!JsonHelper.FromJson<Type>(listObject, out work_data))
+					T work_data;
+					if (!JsonHelper.FromJson<T>(listObject, out work_data))
 					{
 						return false;
 					}

@@ -232,7 +232,7 @@ namespace Network
 	    /// entry is not an object or does not parse. A present but null value yields an empty list
 	    /// and true.
 	    /// </summary>
-	    private bool GetListFromJson<Type>(IDictionary _data, string _key, out List<Type> _list )
+	    private bool GetListFromJson<T>(IDictionary _data, string _key, out List<T> _list )
 	    {
 	        List<object> list;
 	        var success = Message.GetData(_data, _key, out list);
@@ -240,20 +240,20 @@ namespace Network
 	            _list = null;
 	            return success;
 	        }
-	        _list = new List<Type>();
+	        _list = new List<T>();
 	        if ( list != null )
 	        {
-	            foreach (var user_team in list)
+	            foreach (var item in list)
 	            {
-	                var dict_user_team = user_team as IDictionary;
-	                if (dict_user_team == null) {
+	                var dict = item as IDictionary;
+	                if (dict == null) {
 	                    Debug.LogWarning("wrong dict is null");
 	                    return false;
 	                }
-	                success = JsonHelper.FromJson(dict_user_team, out Type board);
+	                success = JsonHelper.FromJson(dict, out T value);
 	                if (!success) return false;
-	                _list.Add(board);
-	                Debug.Log(_key+"=" + board);
+	                _list.Add(value);
+	                Debug.Log(_key+"=" + value);
 	            }
 	        }
 	        return true;

@@ -53,14 +53,14 @@ namespace Network
             // CheatData is sent as it is, and null is passed through as null.
             data["cheat_log"] = CheatData; 
 
-            List<object> userKeeperList = new List<object>();
-            foreach(MatchPlayerData userKeeper in MatchPlayers)
+            List<object> matchPlayerList = new List<object>();
+            foreach(MatchPlayerData matchPlayer in MatchPlayers)
 			{
                 // Each player is serialized separately, so match_players is sent as a list of JSON
                 // strings.
-                userKeeperList.Add(JsonHelper.ToJson(userKeeper)); 
+                matchPlayerList.Add(JsonHelper.ToJson(matchPlayer)); 
 			}
-            data["match_players"] = userKeeperList; 
+            data["match_players"] = matchPlayerList; 
 
             // Auto-retry resends the same transaction_id, which the server treats as a resend.
             isAutoRetry = true;

@@ -30,11 +30,11 @@ namespace Network
 		{
 			if(!success) return(false);
 			
-            UserPointData UserData;
+            UserPointData userPointData;
             // Passing null as the key parses the whole response object, not a nested field.
-            if(!JsonHelper.FromJson(data, out UserData, null)) return(false);
+            if(!JsonHelper.FromJson(data, out userPointData, null)) return(false);
 			
-            this.UserPointData = UserData;
+            this.UserPointData = userPointData;
             Debug.Log("MessageUserGetPoints UserPointData=" + this.UserPointData);
 			return(true);
 		}

@@ -337,10 +337,10 @@ namespace Network
 			
 			// The awards for team quest groups and for single quests are separate lists. Both keys
 			// are required, even when a list is empty.
-			List<AwardData> symbol_awards = null;
-			if(!GetData(data, "quest_group_awards", out symbol_awards))
+			List<AwardData> quest_group_awards = null;
+			if(!GetData(data, "quest_group_awards", out quest_group_awards))
 				return false;
-			QuestGroupAwards = symbol_awards;
+			QuestGroupAwards = quest_group_awards;
 			
 			List<AwardData> quest_awards = null;
 			if(!GetData(data, "quest_awards", out quest_awards))
