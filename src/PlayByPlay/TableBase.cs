@@ -15,7 +15,7 @@ namespace PlayByPlay
     /// </summary>
     public class TableBase : MonoBehaviour
     {
-        const string backgroundFormat = "Table_bg02";
+        const string AlternateBackgroundSprite = "Table_bg02";
 
         [SerializeField, Header("変更するUIWidget")]
         UISprite background;
@@ -70,11 +70,10 @@ namespace PlayByPlay
             int time = Mathf.FloorToInt(Data.time);
             timeLabel.text = string.Format("{0:00}:{1:00}", time / 60, time % 60);
 
-            // Only rows with an even id get the alternate background sprite. The format string has
-            // no placeholder, so the object name is not inserted.
+            // Only rows with an even id get the alternate background sprite.
             if (Data.id % 2 == 0)
             {
-                background.spriteName = string.Format(backgroundFormat, gameObject.name);
+                background.spriteName = AlternateBackgroundSprite;
             }
 
             PlayerData player = null;
