@@ -252,13 +252,13 @@ public class LoginBonusView : MonoBehaviour
 
 		// Growth is limited to 0..90. For example, a height of 450 adds 50 to every sprite and
 		// raises the label group by 25.
-		int var = Mathf.Clamp(height, MinWindowHeight, MaxWindowHeight) - MinWindowHeight;
+		int extraHeight = Mathf.Clamp(height, MinWindowHeight, MaxWindowHeight) - MinWindowHeight;
 		foreach (UISprite s in backgroundWindow.GetComponentsInChildren<UISprite>(true))
 		{
-			s.height += var;
+			s.height += extraHeight;
 		}
 
-		this.backgroundWindow.GetComponentInChildren<UILabel>().transform.parent.localPosition += Vector3.up * (float)var * 0.5f;
+		this.backgroundWindow.GetComponentInChildren<UILabel>().transform.parent.localPosition += Vector3.up * (float)extraHeight * 0.5f;
 		this.windowGrid.cellHeight = special.size.y + GridOffset;
 	}
 

@@ -631,83 +631,83 @@ public class MatchDetailView : MatchViewBase
 	{
 		var specialMatchTeamsData = DataBase.SpecialMatchTeams.Get(_data.special_match_team_id);
 		System.Collections.Generic.List<Network.UserPlayerData> OppUserPlayerdataList = new System.Collections.Generic.List<Network.UserPlayerData>();
-		Network.UserPlayerData TmpdataList = new Network.UserPlayerData();
+		Network.UserPlayerData oppPlayer = new Network.UserPlayerData();
 		// The user_player_id values 1 to 10 are local slot ids within this opponent, not server
 		// ids.
-		TmpdataList.user_player_id = 1;
-		TmpdataList.player_id = specialMatchTeamsData.player_id1;
-		TmpdataList.level = specialMatchTeamsData.player_id1_level;
+		oppPlayer.user_player_id = 1;
+		oppPlayer.player_id = specialMatchTeamsData.player_id1;
+		oppPlayer.level = specialMatchTeamsData.player_id1_level;
 		// The five starters are always added. Bench players are added only when their id is
 		// nonzero.
-		OppUserPlayerdataList.Add(TmpdataList);
+		OppUserPlayerdataList.Add(oppPlayer);
 
-		TmpdataList = new Network.UserPlayerData();
-		TmpdataList.user_player_id = 2;
-		TmpdataList.player_id = specialMatchTeamsData.player_id2;
-		TmpdataList.level = specialMatchTeamsData.player_id2_level;
-		OppUserPlayerdataList.Add(TmpdataList);
+		oppPlayer = new Network.UserPlayerData();
+		oppPlayer.user_player_id = 2;
+		oppPlayer.player_id = specialMatchTeamsData.player_id2;
+		oppPlayer.level = specialMatchTeamsData.player_id2_level;
+		OppUserPlayerdataList.Add(oppPlayer);
 
-		TmpdataList = new Network.UserPlayerData();
-		TmpdataList.user_player_id = 3;
-		TmpdataList.player_id = specialMatchTeamsData.player_id3;
-		TmpdataList.level = specialMatchTeamsData.player_id3_level;
-		OppUserPlayerdataList.Add(TmpdataList);
+		oppPlayer = new Network.UserPlayerData();
+		oppPlayer.user_player_id = 3;
+		oppPlayer.player_id = specialMatchTeamsData.player_id3;
+		oppPlayer.level = specialMatchTeamsData.player_id3_level;
+		OppUserPlayerdataList.Add(oppPlayer);
 
-		TmpdataList = new Network.UserPlayerData();
-		TmpdataList.user_player_id = 4;
-		TmpdataList.player_id = specialMatchTeamsData.player_id4;
-		TmpdataList.level = specialMatchTeamsData.player_id4_level;
-		OppUserPlayerdataList.Add(TmpdataList);
+		oppPlayer = new Network.UserPlayerData();
+		oppPlayer.user_player_id = 4;
+		oppPlayer.player_id = specialMatchTeamsData.player_id4;
+		oppPlayer.level = specialMatchTeamsData.player_id4_level;
+		OppUserPlayerdataList.Add(oppPlayer);
 
-		TmpdataList = new Network.UserPlayerData();
-		TmpdataList.user_player_id = 5;
-		TmpdataList.player_id = specialMatchTeamsData.player_id5;
-		TmpdataList.level = specialMatchTeamsData.player_id5_level;
-		OppUserPlayerdataList.Add(TmpdataList);
+		oppPlayer = new Network.UserPlayerData();
+		oppPlayer.user_player_id = 5;
+		oppPlayer.player_id = specialMatchTeamsData.player_id5;
+		oppPlayer.level = specialMatchTeamsData.player_id5_level;
+		OppUserPlayerdataList.Add(oppPlayer);
 
 		if (specialMatchTeamsData.player_id_bench1 != 0)
 		{
-			TmpdataList = new Network.UserPlayerData();
-			TmpdataList.user_player_id = 6;
-			TmpdataList.player_id = specialMatchTeamsData.player_id_bench1;
-			TmpdataList.level = specialMatchTeamsData.player_id_bench1_level;
-			OppUserPlayerdataList.Add(TmpdataList);
+			oppPlayer = new Network.UserPlayerData();
+			oppPlayer.user_player_id = 6;
+			oppPlayer.player_id = specialMatchTeamsData.player_id_bench1;
+			oppPlayer.level = specialMatchTeamsData.player_id_bench1_level;
+			OppUserPlayerdataList.Add(oppPlayer);
 		}
 
 		if (specialMatchTeamsData.player_id_bench2 != 0)
 		{
-			TmpdataList = new Network.UserPlayerData();
-			TmpdataList.user_player_id = 7;
-			TmpdataList.player_id = specialMatchTeamsData.player_id_bench2;
-			TmpdataList.level = specialMatchTeamsData.player_id_bench2_level;
-			OppUserPlayerdataList.Add(TmpdataList);
+			oppPlayer = new Network.UserPlayerData();
+			oppPlayer.user_player_id = 7;
+			oppPlayer.player_id = specialMatchTeamsData.player_id_bench2;
+			oppPlayer.level = specialMatchTeamsData.player_id_bench2_level;
+			OppUserPlayerdataList.Add(oppPlayer);
 		}
 
 		if (specialMatchTeamsData.player_id_bench3 != 0)
 		{
-			TmpdataList = new Network.UserPlayerData();
-			TmpdataList.user_player_id = 8;
-			TmpdataList.player_id = specialMatchTeamsData.player_id_bench3;
-			TmpdataList.level = specialMatchTeamsData.player_id_bench3_level;
-			OppUserPlayerdataList.Add(TmpdataList);
+			oppPlayer = new Network.UserPlayerData();
+			oppPlayer.user_player_id = 8;
+			oppPlayer.player_id = specialMatchTeamsData.player_id_bench3;
+			oppPlayer.level = specialMatchTeamsData.player_id_bench3_level;
+			OppUserPlayerdataList.Add(oppPlayer);
 		}
 
 		if (specialMatchTeamsData.player_id_bench4 != 0)
 		{
-			TmpdataList = new Network.UserPlayerData();
-			TmpdataList.user_player_id = 9;
-			TmpdataList.player_id = specialMatchTeamsData.player_id_bench4;
-			TmpdataList.level = specialMatchTeamsData.player_id_bench4_level;
-			OppUserPlayerdataList.Add(TmpdataList);
+			oppPlayer = new Network.UserPlayerData();
+			oppPlayer.user_player_id = 9;
+			oppPlayer.player_id = specialMatchTeamsData.player_id_bench4;
+			oppPlayer.level = specialMatchTeamsData.player_id_bench4_level;
+			OppUserPlayerdataList.Add(oppPlayer);
 		}
 
 		if (specialMatchTeamsData.player_id_bench5 != 0)
 		{
-			TmpdataList = new Network.UserPlayerData();
-			TmpdataList.user_player_id = 10;
-			TmpdataList.player_id = specialMatchTeamsData.player_id_bench5;
-			TmpdataList.level = specialMatchTeamsData.player_id_bench5_level;
-			OppUserPlayerdataList.Add(TmpdataList);
+			oppPlayer = new Network.UserPlayerData();
+			oppPlayer.user_player_id = 10;
+			oppPlayer.player_id = specialMatchTeamsData.player_id_bench5;
+			oppPlayer.level = specialMatchTeamsData.player_id_bench5_level;
+			OppUserPlayerdataList.Add(oppPlayer);
 		}
 
 		//スキル有りの場合はスキルを設定する。

@@ -69,10 +69,10 @@ public class MatchInfoBase : MonoBehaviour
 	{
 		// Panels start half a screen width off to opposite sides and slide to their tween end
 		// positions.
-		float a = Screen.width/2;
-		m_UserSet.gameObject.transform.localPosition = new Vector3 (a, 0, 0);
+		float halfScreenWidth = Screen.width/2;
+		m_UserSet.gameObject.transform.localPosition = new Vector3 (halfScreenWidth, 0, 0);
 		m_UserSet.SetStartToCurrentValue ();
-		m_OpponentSet.gameObject.transform.localPosition = new Vector3 (-a, 0, 0);
+		m_OpponentSet.gameObject.transform.localPosition = new Vector3 (-halfScreenWidth, 0, 0);
 		m_OpponentSet.SetStartToCurrentValue ();
 		m_State = DrawState.Start;
 	}

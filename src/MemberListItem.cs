@@ -116,13 +116,13 @@ public class MemberListItem : CListBaseObj
 	private void OnDragStart()
 	{
 		// 縦移動が多い場合は何もしない
-		Vector2 resetPos = UICamera.currentTouch.totalDelta;
-		if( Mathf.Abs(resetPos.x) < Mathf.Abs(resetPos.y) )
+		Vector2 dragDelta = UICamera.currentTouch.totalDelta;
+		if( Mathf.Abs(dragDelta.x) < Mathf.Abs(dragDelta.y) )
 		{
 			return;
 		}
 		m_listCreator.ScrollView.enabled = false;
-		m_listCreator.itemIsDrag( this.ItemDataIndex, resetPos);
+		m_listCreator.itemIsDrag( this.ItemDataIndex, dragDelta);
 		
 	}
 

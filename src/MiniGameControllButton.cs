@@ -41,14 +41,14 @@ public class MiniGameControllButton : MonoBehaviour
 	/// Hides the timing ring, then shows and replays the effect sprites (back to label) in the
 	/// given colour.
 	/// </summary>
-	public void ClickButton(Color color, string backSpriteName, string middleSpriteName)
+	public void ClickButton(Color color, string labelSpriteName, string middleSpriteName)
 	{
 		mIsAnimationStart = false;
 		mButtonSprite[SELECT_SPRITE].gameObject.SetActive(false);
 		mButtonSprite[ANIMATION_SPRITE].gameObject.SetActive(false);
 
 		InitialEffectSprite(color);
-		SetEffectLabelSprite(backSpriteName);
+		SetEffectLabelSprite(labelSpriteName);
 		SetEffectSpriteCenter(middleSpriteName);
 				
 		for (int i = EFFECT_SPRITE_BACK; i <= EFFECT_SPRITE_LABEL; i++)

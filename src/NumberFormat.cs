@@ -82,18 +82,18 @@ public struct NumberFormat
 	/// <returns>The format.</returns>
 	public override string ToString()
 	{
-		var br = new StringBuilder();
+		var builder = new StringBuilder();
 
 		// {Format}
-		br.Append(GetFormatSpecifierCharacter(Format));
+		builder.Append(GetFormatSpecifierCharacter(Format));
 
 		// {Precision}
 		if (IsPrecisionEnable && CanUsePrecisionSpecifier(Format))
 		{
-			br.AppendFormat("{0:D}", Precision);
+			builder.AppendFormat("{0:D}", Precision);
 		}
 
-		return br.ToString();
+		return builder.ToString();
 	}
 
 	/// <summary>

@@ -246,11 +246,11 @@ public class OwnerDetail : MonoBehaviour {
 		KeymanLevel.text =  TextDataManagerBase<TextResources>.Change("COMMON_LV") + ( (in_otherUserData == null) ? "1" : in_otherUserData.key_player_level.ToString() ) + " / " + kemanRarity.max_level;
 		
 		// 総合力
-		UserPlayerData UpData = new UserPlayerData();
-		UpData.level = (in_otherUserData.key_player_level);
-		UpData.player_id = in_otherUserData.key_player_id;
-		UpData.rarity_id = m_KeymanRarityId;
-		TotalPower.text = TextDataManagerBase<TextResources>.Change("COMMON_TOTAL_POWER") + " " + CalcTotalPower(UpData);
+		UserPlayerData keymanPlayerData = new UserPlayerData();
+		keymanPlayerData.level = (in_otherUserData.key_player_level);
+		keymanPlayerData.player_id = in_otherUserData.key_player_id;
+		keymanPlayerData.rarity_id = m_KeymanRarityId;
+		TotalPower.text = TextDataManagerBase<TextResources>.Change("COMMON_TOTAL_POWER") + " " + CalcTotalPower(keymanPlayerData);
 		
 		//登場シーズン
 		Season.text = m_Keyman.season;
@@ -289,9 +289,8 @@ public class OwnerDetail : MonoBehaviour {
 			CenterButton.gameObject.SetActive(false);
 			RightButton.gameObject.SetActive(false);
 		}
-		// The second and third arguments map to the jersey and team parameters of CreatePlayer,
-		// whose names are swapped. The uniform number is the jersey and the original team id goes
-		// where the team is checked and generated.
+		// The uniform number is the jersey and the original team id goes where the team is checked
+		// and generated.
 		StartCoroutine(CreatePlayer(m_Keyman.player_id,
 									m_Keyman.uniform_number,
 									m_originalTeamId));
@@ -647,14 +646,14 @@ public class OwnerDetail : MonoBehaviour {
 	/// <summary>選手の生成</summary>
 	private IEnumerator CreatePlayer(int in_playerId,
 									 int in_jerseyNumber,
-									 int in_uniformNumber)
+									 int in_originalTeamId)
 	{
 	
 		// Waits until the model data for this player and team is ready; Generate below runs only
 		// after that check finishes.
-		yield return StartCoroutine(CT_ModelManager.Instance.CheckModelData(in_playerId, in_uniformNumber));
+		yield return StartCoroutine(CT_ModelManager.Instance.CheckModelData(in_playerId, in_originalTeamId));
 						
-		GameObject player = CT_ModelManager.Generate(in_playerId, in_uniformNumber,
+		GameObject player = CT_ModelManager.Generate(in_playerId, in_originalTeamId,
 													 in_jerseyNumber, true);
 		player.transform.parent = PlayerModelPosition.transform;
 		player.transform.localPosition = new Vector3(0,0,0);

@@ -183,28 +183,28 @@ public sealed class ParameterIntLabel
                 bool shouldComma = ( ( flags & OptionFlags.CommaSeparate ) != 0 );
 
                 // フォーマット生成
-                string format2 = null;
+                string basePattern = null;
                 if ( shouldComma )
                 {
                     // The pattern "#,0" keeps a single 0 for zero, as does the plain "0" pattern.
-                    format2 = "#,0";
+                    basePattern = "#,0";
                 }
                 else
                 {
-                    format2 = "0";
+                    basePattern = "0";
                 }
                 // A three-section pattern positive;negative;zero. Without NegativeSign the
                 // negative section has no minus, so -1234 shows as 1,234; the zero section always
                 // gives "0".
                 if ( posSign || negSign )
                 {
-                    string format1 = ( posSign ? "+" + format2 : format2 );
-                    string format3 = ( negSign ? "-" + format2 : format2 );
-                    result = number.ToString( format1 + ";" + format3 + ";0" );
+                    string positivePattern = ( posSign ? "+" + basePattern : basePattern );
+                    string negativePattern = ( negSign ? "-" + basePattern : basePattern );
+                    result = number.ToString( positivePattern + ";" + negativePattern + ";0" );
                 }
                 else
                 {
-                    result = number.ToString( format2 );
+                    result = number.ToString( basePattern );
                 }
                 break;
             case NumericFormat.Hexadecimal:

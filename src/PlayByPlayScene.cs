@@ -933,19 +933,19 @@ public class PlayByPlayScene : MonoBehaviour
 	private bool IsSpecialQuest()
 	{
 		// Any non-zero special quest id wins, whatever QuestId holds.
-		bool _flg = false;
+		bool isSpecialQuest = false;
 
 		if(Singleton<GameStateManager>.Instance.QuestId != 0)
 		{
-			_flg = false;
+			isSpecialQuest = false;
 		}
 
 		if(Singleton<GameStateManager>.Instance.SpecialQuestId != 0)
 		{
-			_flg = true;
+			isSpecialQuest = true;
 		}
 
-		return _flg;
+		return isSpecialQuest;
 	}
 
 	void SetupUniformHomeAndAway()

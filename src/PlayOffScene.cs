@@ -216,16 +216,16 @@ public class PlayOffScene : MonoBehaviour
         // ローディング
         ShowLoading();
         // 試合表示位置のセットアップ
-        var leftForward = m_MainUiRoot.GetViewSize().x;
-        var forLeft = Vector3.left * leftForward;
-        var forRight = Vector3.right * leftForward;
-        m_LeftSet.transform.localPosition = forLeft;
+        var viewWidth = m_MainUiRoot.GetViewSize().x;
+        var leftOffscreenPos = Vector3.left * viewWidth;
+        var rightOffscreenPos = Vector3.right * viewWidth;
+        m_LeftSet.transform.localPosition = leftOffscreenPos;
         m_LeftSet.SetStartToCurrentValue();
-        m_RightSet.transform.localPosition = forRight;
+        m_RightSet.transform.localPosition = rightOffscreenPos;
         m_RightSet.SetStartToCurrentValue();
         // 右側のコンポーネントは外側へ退避
         foreach (var component in new MonoBehaviour[] { m_RankReward, m_FinalPhaseReward, m_PhaseSchedule, m_CategoryInfo })
-            component.transform.localPosition = forRight;
+            component.transform.localPosition = rightOffscreenPos;
 
         // 試合から戻ってきた
         if (GameDecision.EndGameCheck())

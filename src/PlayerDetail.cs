@@ -250,7 +250,7 @@ public class PlayerDetail : MonoBehaviour
     }
 
     // プレイヤーの種類を生成させる
-    private void CreatePlayer(int in_playerId, int in_uniformNumber, int in_jerseyNumber, bool in_isUser = true)
+    private void CreatePlayer(int in_playerId, int in_originalTeamId, int in_jerseyNumber, bool in_isUser = true)
     {
         GameObject player = null;
 
@@ -267,8 +267,7 @@ public class PlayerDetail : MonoBehaviour
             isHomeUni = mIsOppUniformHome;
         }
 
-        // in_uniformNumber carries the team id here and in_jerseyNumber the shirt number.
-        player = CT_ModelManager.Generate(in_playerId, in_uniformNumber, in_jerseyNumber, isHomeUni);
+        player = CT_ModelManager.Generate(in_playerId, in_originalTeamId, in_jerseyNumber, isHomeUni);
         CT_ModelManager.AttachBallOnHand(player, true, 0, -170, 120);
 
         //カメラの位置を調整

@@ -104,16 +104,16 @@ public class PlayerDetailNameGroup : MonoBehaviour
         SubPositionSetting(in_playerData);
 
         //　選手レベル
-        var levelData = in_userPlayerData == null ? 1 : in_userPlayerData.level;
+        var level = in_userPlayerData == null ? 1 : in_userPlayerData.level;
         var maxLevel = rarityData.max_level;
-        LevelLabel.text = TextDataManagerBase<TextResources>.Change("COMMON_LV") + levelData.ToString() + " / " + maxLevel.ToString();
+        LevelLabel.text = TextDataManagerBase<TextResources>.Change("COMMON_LV") + level.ToString() + " / " + maxLevel.ToString();
 
         //　覚醒の数を表示
         if (TeamUtility.IsOpponentNPC())
         {
             // NPC opponents have no awakening count, so it is inferred from levels past the rarity
             // cap: level 60 with cap 50 gives 2.
-            var opponentTeamTouchBreakTrough = ((levelData - maxLevel) / 5);
+            var opponentTeamTouchBreakTrough = ((level - maxLevel) / 5);
             if (opponentTeamTouchBreakTrough <= 0)
             {
                 opponentTeamTouchBreakTrough = 0;
@@ -138,23 +138,22 @@ public class PlayerDetailNameGroup : MonoBehaviour
 
         //　経験値バー
         float expPercentage = 0f;
-        int expMaxNum = 0;
+        int currentExp = 0;
         // Without user data, the required exp label shows the level 1 value for this rarity and
         // the bar stays empty.
-        int expNowNum = DataBase.PlayerLevels.Get(1, in_playerData.rarity_id).exp;
+        int requiredExp = DataBase.PlayerLevels.Get(1, in_playerData.rarity_id).exp;
 
         if (in_userPlayerData != null)
         {
-            // Despite the names, expMaxNum holds current exp and expNowNum the exp the level
-            // needs; a zero requirement makes the ratio infinite or NaN.
-            expMaxNum = in_userPlayerData.exp;
-            expNowNum = DataBase.PlayerLevels.Get(in_userPlayerData.level, in_userPlayerData.rarity_id <= 0 ? in_playerData.rarity_id : in_userPlayerData.rarity_id).exp;
-            expPercentage = (float)expMaxNum / (float)expNowNum;
+            // A zero requirement makes the ratio infinite or NaN.
+            currentExp = in_userPlayerData.exp;
+            requiredExp = DataBase.PlayerLevels.Get(in_userPlayerData.level, in_userPlayerData.rarity_id <= 0 ? in_playerData.rarity_id : in_userPlayerData.rarity_id).exp;
+            expPercentage = (float)currentExp / (float)requiredExp;
         }
 
         ExpBar.value = expPercentage;
-        NowExpLabel.text = expMaxNum.ToString();
-        RequierdExpLabel.text = expNowNum.ToString();
+        NowExpLabel.text = currentExp.ToString();
+        RequierdExpLabel.text = requiredExp.ToString();
     }
 
     /// <summary> サブポジションのセットアップ </summary>
@@ -165,13 +164,13 @@ public class PlayerDetailNameGroup : MonoBehaviour
 
         SubPositionNonData.gameObject.SetActive(false);
 
-        int emptyPosition = 0;
+        int filledCount = 0;
 
         for (int i = 0; i < subPositionNumber.Length; i++)
         {
             if (subPositionNumber[i] != 0)
             {
-                emptyPosition++;
+                filledCount++;
                 SubPositionIconArray[i].enabled = true;
 
                 SubPositionIconArray[i].spriteName = PlayerDataUtility.GetPositionIconName(subPositionNumber[i]);
@@ -183,7 +182,7 @@ public class PlayerDetailNameGroup : MonoBehaviour
         }
 
         // The no-data label is shown only when all four sub positions are 0.
-        if (emptyPosition == 0)
+        if (filledCount == 0)
         {
             SubPositionNonData.gameObject.SetActive(true);
         }

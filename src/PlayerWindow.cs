@@ -759,11 +759,11 @@ public class PlayerWindow : MonoBehaviour
 	float m_countupDuration = 0.5f;
 	bool m_enableCountup;
 
-	void UpdateLabelInternal(ParameterIntLabel pil, int value, ParameterCountup.ChangeCurrentValueHandler onChange)
+	void UpdateLabelInternal(ParameterIntLabel label, int value, ParameterCountup.ChangeCurrentValueHandler onChange)
 	{
 		if(m_enableCountup)
 		{
-			pil.SetValueToCountup(value, m_countupDuration, onChange);
+			label.SetValueToCountup(value, m_countupDuration, onChange);
 		}
 		else
 		{

@@ -11,11 +11,11 @@ namespace Popups
 		/// </summary>
 		public static void ValueBeforeAfter<T>(string message, T before, T after, Action onOkButton = null)
 		{
-			var afterString = string.Format("{0} >> {1}", before, after);
+			var changeText = string.Format("{0} >> {1}", before, after);
 			var dialog = SimpleDialogManager.Instance;
 			dialog.PopUp(
 				DialogParam.BUTTON_NUM.ONE,
-				string.Format("{0}\n\n{1}", message, afterString),
+				string.Format("{0}\n\n{1}", message, changeText),
 				() =>
 				{
 					// The dialog is dismissed before the caller's callback runs, so that callback
