@@ -474,10 +474,9 @@ namespace Network
 
 		public string GetUrlWithBaseParam( Command command )
 		{
-			string apiUrl = GetUrlWithApi(command);
 			// user_id is always added as the only query parameter, and every SendContent shown
 			// builds its URL from this.
-			return string.Format("{0}?user_id={1}", apiUrl, NetworkManager.Instance.UserId);
+			return string.Format("{0}?user_id={1}", GetUrlWithApi(command), NetworkManager.Instance.UserId);
 		}
 
 		public static bool GetData( IDictionary data, object key, out IDictionary ret )

@@ -84,11 +84,10 @@ namespace Network
 			{
 				foreach( ChampionshipPhaseScheduleData phaseSchedule in currentSchedule.phase_schedules )
 				{
-					ChampionshipPhaseScheduleData temp = phaseSchedule;
 					// The raw start_at and end_at values are converted to DateTime fields so that
 					// callers do not have to parse them.
-					temp.start_at_time = Utility.ToDateTime( temp.start_at );
-					temp.end_at_time = Utility.ToDateTime( temp.end_at );
+					phaseSchedule.start_at_time = Utility.ToDateTime( phaseSchedule.start_at );
+					phaseSchedule.end_at_time = Utility.ToDateTime( phaseSchedule.end_at );
 				}
 			}
 			CurrentSchedule = currentSchedule;
@@ -142,9 +141,8 @@ namespace Network
 			{
 				foreach( ChampionshipPhaseScheduleData	phaseSchedule in currentSchedule.phase_schedules )
 				{
-					ChampionshipPhaseScheduleData	temp = phaseSchedule;
-					temp.start_at_time = Utility.ToDateTime( temp.start_at );
-					temp.end_at_time = Utility.ToDateTime( temp.end_at );
+					phaseSchedule.start_at_time = Utility.ToDateTime( phaseSchedule.start_at );
+					phaseSchedule.end_at_time = Utility.ToDateTime( phaseSchedule.end_at );
 				}
 			}
 			CurrentSchedule = currentSchedule;

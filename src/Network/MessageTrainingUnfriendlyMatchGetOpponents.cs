@@ -51,9 +51,8 @@ namespace Network
 			// A null list skips the checks and stores null in Opponents.
 			if(opponents != null)
 			{
-                foreach(var opp in opponents) 
+                foreach(var opponent in opponents) 
 				{
-                    var opponent = opp;
 					// Any opponent with a key_player_id of zero fails the whole response, and
 					// Opponents is left unset.
 					if(opponent.user.key_player_id == 0) return(false);
