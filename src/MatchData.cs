@@ -139,7 +139,7 @@ public class MatchData
 		pointPlayerId = _offenseId;
 		defeatPlayerId = _defenseId;
 		// 攻撃側の終了アクションは決定で扱わないので、シュートタイプをここで入れてしまう
-		offenseLastActionId = (int)_data.shoot_type_id;
+		offenseLastActionId = _data.shoot_type_id;
 		// 攻撃側勝利なのでNormal
 		EndPlay = StateTypes.EndPlayType.Normal;
 	}

@@ -403,11 +403,8 @@ public class MatchDetailView : MatchViewBase
 		// There are three outcomes. Enough points runs the callback. A cost above the maximum
 		// shows a dialog, since recovering points could never reach it. Otherwise the player is
 		// offered recovery items or the shop.
-		bool isEnough = false;
-		bool isFull = false;
-
-		isEnough = UserCostCheck(_cost);
-		isFull = !UserMaxCostCheck(_cost);
+		bool isEnough = UserCostCheck(_cost);
+		bool isFull = !UserMaxCostCheck(_cost);
 
 		if (isEnough)
 		{

@@ -138,11 +138,10 @@ public class MissionListItem : CListBaseObj
 	{
 		Debug.Log("Hint:" + itemDataIndex);
 
-		string url;
 		// Mission records are looked up by list position plus one, so this assumes the list order
 		// matches mission numbering starting at 1.
 		DataBase.MissionData missionData = DataBase.Missions.Get(itemDataIndex + 1);
-		url = NetworkDefine.CombineStaticUrl(missionData.url);
+		string url = NetworkDefine.CombineStaticUrl(missionData.url);
 
 		Debug.Log (url);
 

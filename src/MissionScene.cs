@@ -253,8 +253,7 @@ public class MissionScene : MonoBehaviour
 			return false;
 			
 		case DataBase.MissionCategory.SpecifiedPlayerGet:
-			var playersA = GameStateManager.Instance.UserPlayers.Value;
-			foreach (var userPlayer in playersA)
+			foreach (var userPlayer in GameStateManager.Instance.UserPlayers.Value)
 			{
 				if (subject_id == userPlayer.player_id)
 				{
@@ -264,8 +263,7 @@ public class MissionScene : MonoBehaviour
 			return false;
 			
 			case DataBase.MissionCategory.SpecifiedRarityGet:
-			var playersB = GameStateManager.Instance.UserPlayers.Value;
-			foreach (var userPlayer in playersB)
+			foreach (var userPlayer in GameStateManager.Instance.UserPlayers.Value)
 			{
 				// subject_id is compared with the rarity value from the rarity table, not with the
 				// player's rarity_id.
@@ -277,8 +275,7 @@ public class MissionScene : MonoBehaviour
 			return false;
 			
 		case DataBase.MissionCategory.SpecifiedSkillGet:
-			var playersC = GameStateManager.Instance.UserPlayers.Value;
-			foreach (var userPlayer in playersC)
+			foreach (var userPlayer in GameStateManager.Instance.UserPlayers.Value)
 			{
 				
 				if (subject_id == userPlayer.skill_id1 || subject_id == userPlayer.skill_id2 || subject_id == userPlayer.skill_id3)
@@ -291,8 +288,7 @@ public class MissionScene : MonoBehaviour
 			// Met once any one player's rarity has a breakthrough step of at least 1; cnt is not
 			// used.
 			case DataBase.MissionCategory.LimitBreakCount:
-			var playersD = GameStateManager.Instance.UserPlayers.Value;
-			foreach (var userPlayer in playersD)
+			foreach (var userPlayer in GameStateManager.Instance.UserPlayers.Value)
 			{
 				if (DataBase.Rarities.Get(userPlayer.rarity_id).breakthrough_step >= 1)
 				{
@@ -320,9 +316,8 @@ public class MissionScene : MonoBehaviour
 			return SaveDataManager.Data.draftCount >= cnt;
 			
 		case DataBase.MissionCategory.SpecialLevelPlayer:
-			var playersE = GameStateManager.Instance.UserPlayers.Value;
 			int playerCount = 0;
-			foreach (var userPlayer in playersE)
+			foreach (var userPlayer in GameStateManager.Instance.UserPlayers.Value)
 			{
 				// subject_id holds the required level here and cnt the number of players needed,
 				// e.g. level 10 with cnt 3 needs three players at 10 or above.

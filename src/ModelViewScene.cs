@@ -274,8 +274,7 @@ public class ModelViewScene : MonoBehaviour
         yield return StartCoroutine(CT_ModelManager.Instance.CheckModelData(m_players[m_idx].player_id, m_uniIdx));
 
         //ユニフォーム背番号生成
-        var uniformNum = m_uniIdx;
-        m_viewModel = CT_ModelManager.Generate(m_players[m_idx].player_id, uniformNum, m_players[m_idx].uniform_number, m_isHome);
+        m_viewModel = CT_ModelManager.Generate(m_players[m_idx].player_id, m_uniIdx, m_players[m_idx].uniform_number, m_isHome);
 
         //座標をセットアップ
         m_viewModel.transform.parent = playerPosition.transform;

@@ -203,9 +203,7 @@ public class NewPlayerLoginBonus : MonoBehaviour
 
                 starString = "★" + Rarities.Get(rarityId).rarity.ToString();
 
-                string playerName = PlayerNames.ChangeFromPlayerId(tableId);
-
-                bonusName = playerName;
+                bonusName = PlayerNames.ChangeFromPlayerId(tableId);
             }
 
             // 報酬を取得したらメッセージを表示

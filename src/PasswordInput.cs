@@ -131,9 +131,8 @@ public class PasswordInput : MonoBehaviour {
         }
         inputId = _input.GetComponent<UIInput>().value;
         CheckStatus();
-        var s = inputId;
         // Copies the value back into the label so it shows the raw text as typed.
-        _input.GetComponent<UIInput>().label.text = s;
+        _input.GetComponent<UIInput>().label.text = inputId;
     }
 
     /// <summary>

@@ -617,14 +617,13 @@ public class PlayOffScene : MonoBehaviour
     public bool SendRecoverCallBack(Network.MessageUserItemStackRecoverPointByItem _message)
     {
         var stateManager = Singleton<GameStateManager>.Instance;
-        var message = _message;
         // Match points are saved before the update so the popup can show them before and after;
         // for example 2 before and 5 after.
         var oldMatchPoint = stateManager.User.Value.match_point;
-        stateManager.User.UpdateData(message.User);
+        stateManager.User.UpdateData(_message.User);
         var items = new System.Collections.Generic.List<Network.ItemData>(stateManager.UserItemStacks.Value);
         // The item list is written back only when UpdateToList reports a change.
-        if (ItemUtility.UpdateToList(message.UserItemStack, items))
+        if (ItemUtility.UpdateToList(_message.UserItemStack, items))
         {
             stateManager.UserItemStacks.UpdateData(items);
         }

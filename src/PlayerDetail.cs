@@ -97,9 +97,7 @@ public class PlayerDetail : MonoBehaviour
                 // 368 and a result of -200.
                 var panelTopPosY = mainPanelY - (spriteBox01.height / 2);
 
-                var result = -mainPanelY + panelTopPosY;
-
-                LightSpritePosY = result;
+                LightSpritePosY = -mainPanelY + panelTopPosY;
             }
         }
     }

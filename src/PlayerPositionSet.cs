@@ -320,9 +320,8 @@ public class PlayerPositionSet : MonoBehaviour {
 	{
 		Player = null;
 
-		PositionId pos = PositionId.None;
 		// PositionInTeam and InBench are not cleared.
-		SubPosition4 = SubPosition3 = SubPosition2 = SubPosition1 = MainPosition = pos;
+		SubPosition4 = SubPosition3 = SubPosition2 = SubPosition1 = MainPosition = PositionId.None;
 
 		Refresh();
 	}

@@ -261,11 +261,7 @@ public class PlayerWindow : MonoBehaviour
         // the widget as it was.
         if (IsLevelMaxWidgetEnabled && m_userPlayer != null)
         {
-			bool flag = false;
-			if (m_userPlayer != null) {
-				flag = PlayerDataUtility.IsLevelMax(m_userPlayer);
-			}
-			m_levelMaxWidget.gameObject.SetActive(flag);
+			m_levelMaxWidget.gameObject.SetActive(PlayerDataUtility.IsLevelMax(m_userPlayer));
         }
     }
 
