@@ -110,7 +110,7 @@ public class PlayerPositionIndicator : MonoBehaviour {
 	/// <param name="position">ポジションID。</param>
 	public void Setup( PositionId position, bool inBench = false ) {
 		// なぜか UserPlaterPlayer に不正な値が入っている場合があったので
-		if( ( int )position < 0 || 6 <= ( int )position ) {
+		if( ( int )position < 0 || ( int )PositionId.Max <= ( int )position ) {
 			position = PositionId.None;
 		}
 

@@ -187,7 +187,7 @@ public class PlayerPositionSet : MonoBehaviour {
 		m_cache = new Cache( this );
 		// The length is 6, one slot for each PositionIndex value below Max. This replaces any
 		// serialized contents.
-		m_positionIds = new PositionId[ 6 ];
+		m_positionIds = new PositionId[ (int)PositionIndex.Max ];
 
 		m_initialized = true;
 		return true;
