@@ -56,10 +56,11 @@ namespace Network
 
 			//decrypt
 			try {
+				var toDecrypt = csk;
 				// TxnId must already be assigned above. The password joins three parts with
 				// dashes, e.g. "T1-S1-100".
 				var password = TxnId + "-" + NetworkManager.Instance.SessionId + "-" + txn_time;
-				this.CompanySecurityKey = this.decrypt(csk,password);
+				this.CompanySecurityKey = this.decrypt(toDecrypt,password);
 			}
 			catch (System.Exception exception) {
 				// Bad Base64 or padding from a mismatched password lands here; the response fails
@@ -91,7 +92,8 @@ namespace Network
 			var toDecryptBytes = System.Convert.FromBase64String(toDecrypt);
 			//do decrypt
 			var decrypted = decryptor.TransformFinalBlock (toDecryptBytes, 0, toDecryptBytes.Length);
-			return System.Text.Encoding.Default.GetString(decrypted);
+			var decryptedString = System.Text.Encoding.Default.GetString(decrypted);
+			return decryptedString;
 		}
 	}
 }
