@@ -543,22 +543,22 @@ namespace GameDecisions
         /// </summary>
         public static void ClearPlayersTiredness()
         {
-            List<UserPlayerData> m_UserTeamPlayers = Singleton<GameStateManager>.Instance.UserPlayers.Value;
-            for( int i =0; i < m_UserTeamPlayers.Count; i++ )
+            List<UserPlayerData> userPlayers = Singleton<GameStateManager>.Instance.UserPlayers.Value;
+            for( int i =0; i < userPlayers.Count; i++ )
             {
-                m_UserTeamPlayers[i].tiredness = 0;
-                m_UserTeamPlayers[i].tiredness_crypto = Singleton<GameStateManager>.Instance.UserCheat.encoder.XORTransform(0);
+                userPlayers[i].tiredness = 0;
+                userPlayers[i].tiredness_crypto = Singleton<GameStateManager>.Instance.UserCheat.encoder.XORTransform(0);
             }
         }
         public static void ClearOpponentTiredness()
         {
             // This resets GameStateManager's opponent list, which is the same list held in
             // m_OpponentTeamPlayers after InitGamePlayerUtillity.
-            List<UserPlayerData> m_UserTeamPlayers = Singleton<GameStateManager>.Instance.OpponentPlayers;
-            for (int i = 0; i < m_UserTeamPlayers.Count; i++)
+            List<UserPlayerData> opponentPlayers = Singleton<GameStateManager>.Instance.OpponentPlayers;
+            for (int i = 0; i < opponentPlayers.Count; i++)
             {
-                m_UserTeamPlayers[i].tiredness = 0;
-                m_UserTeamPlayers[i].tiredness_crypto = Singleton<GameStateManager>.Instance.UserCheat.encoder.XORTransform(0);
+                opponentPlayers[i].tiredness = 0;
+                opponentPlayers[i].tiredness_crypto = Singleton<GameStateManager>.Instance.UserCheat.encoder.XORTransform(0);
             }
         }
 

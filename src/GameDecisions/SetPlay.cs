@@ -38,7 +38,7 @@ namespace GameDecisions
 			int matchupnum = 0;
 			int offensedecisionUserplayerID = 0;
 			int defensedecisionUserplayerID = 0;
-			int offenseUserpause = 0;
+			int preOffenseUserPlayerId = 0;
 
 			int offenseParmsum = 0;
 			int defenseParmsum = 0;
@@ -63,15 +63,15 @@ namespace GameDecisions
 			// On a selfish result the set play is swapped for a selfish one chosen by that
 			// player's position. The tactics bonus is skipped below, and the same player attacks
 			// in every matchup.
-			bool manbool=GameDecisionUtillity.SelfishDecision(kougekimantp,owner);
-			if(manbool){
+			bool isSelfish=GameDecisionUtillity.SelfishDecision(kougekimantp,owner);
+			if(isSelfish){
 				m_SetPlayData=SetPlays.GetSelfishData(GamePlayerUtillity.GetPositionId(
 					m_SetPlayData.set_play_id,1,ActionType.Offense));
 				DebugWindowMatchLogic.Log("<color=lime>セルフィッシュ!!</color>");
 			}else{
 				DebugWindowMatchLogic.Log("<color=red>セルフィッシュなし</color>");
 			}
-			MatchData matchASE = new MatchData(m_SetPlayData,_decisionNum,_action);
+			MatchData matchData = new MatchData(m_SetPlayData,_decisionNum,_action);
 
 	//=======================戦術ボーナス==============================
             m_SetPlayState = SetPlayType.MatchUpNo1;
@@ -80,7 +80,7 @@ namespace GameDecisions
 			DebugWindowMatchLogic.Log("オフェンスチーム戦術ID: " + _offenseTeam.tactics_id + " == セットプレイ戦術ID: " + m_SetPlayData.tactics_id );
 					// The tactics bonus applies only when the drawn set play belongs to the team's
 					// own tactics and no selfish swap happened.
-					if(m_SetPlayData.tactics_id == _offenseTeam.tactics_id && manbool==false)
+					if(m_SetPlayData.tactics_id == _offenseTeam.tactics_id && isSelfish==false)
 					{
 						DebugWindowMatchLogic.Log("戦術発動!!");
 						tacticsBonus.SetBonusParams(DataBase.Tactics.Get(_offenseTeam.tactics_id));
@@ -104,7 +104,7 @@ namespace GameDecisions
 					{
 
 						matchupnum++;
-						matchASE.MatchUpNum = matchupnum;
+						matchData.MatchUpNum = matchupnum;
 						DebugWindowMatchLogic.Log("<color=lime>******* MatchUpNo" + matchupnum + " *******</color>");
 						
 						//*************マッチアップ判定******************
@@ -114,7 +114,7 @@ namespace GameDecisions
 						
 						// A selfish play keeps the selfish player as the attacker in every
 						// matchup.
-						if(manbool){
+						if(isSelfish){
 							offensedecisionUserplayerID=kougekimantp;
 						}
 						
@@ -149,7 +149,7 @@ namespace GameDecisions
 						// A new Skill is built for each matchup. Offense skills are drawn before
 						// defense skills, and both invocation lists collect entries across all
 						// matchups.
-						Skill testskill = new Skill(_offenseTeam.tactics_id, m_SetPlayData.set_play_id);
+						Skill skill = new Skill(_offenseTeam.tactics_id, m_SetPlayData.set_play_id);
 
 						//オフェンスのスキル抽選
 						OwnerType skillow;
@@ -161,12 +161,12 @@ namespace GameDecisions
 						{
 							skillow = OwnerType.User;
 						}
-						offenseSkill = testskill.Decision(
-							testskill.GetDecisionData(skillow, offense, matchupnum, true)
+						offenseSkill = skill.Decision(
+							skill.GetDecisionData(skillow, offense, matchupnum, true)
 						);
 						
 						bool gomi = skillow == OwnerType.User;
-						testskill.SetSkillInvocationData(matchupnum,offense,offenseSkill
+						skill.SetSkillInvocationData(matchupnum,offense,offenseSkill
 							,_action,ref offenseSkillInvocation,ref defenseSkillInvocation, gomi);
 
 						//ディフェンスのスキル抽選
@@ -179,17 +179,17 @@ namespace GameDecisions
 						{
 							deff = OwnerType.Opponent;
 						}
-						defenseSkill = testskill.Decision(
-							testskill.GetDecisionData(deff, defense, matchupnum, false)
+						defenseSkill = skill.Decision(
+							skill.GetDecisionData(deff, defense, matchupnum, false)
 						);
 						gomi = deff == OwnerType.User;
-						testskill.SetSkillInvocationData(matchupnum,defense,defenseSkill
+						skill.SetSkillInvocationData(matchupnum,defense,defenseSkill
 							,_action,ref offenseSkillInvocation,ref defenseSkillInvocation,
 						                                 gomi);
 
 						// Skill bonuses build up in the member BonusParameters. They persist
 						// across calls until ClearSkillBonus.
-						testskill.SetSkillBonusValue(m_UserTeamSkillBonus, m_OpponentTeamSkillBonus,
+						skill.SetSkillBonusValue(m_UserTeamSkillBonus, m_OpponentTeamSkillBonus,
 						                              offenseSkill, defenseSkill, _action);
 
 						//**************決定**************
@@ -229,7 +229,7 @@ namespace GameDecisions
 								{
 									DebugWindowMatchLogic.Log("<color=lime>フリースロー!!</color>");
 									m_SetPlayState = SetPlayType.FreeThrow;
-									matchASE.SetFreeThrow(_action);
+									matchData.SetFreeThrow(_action);
 									break;
 								}
 							}else{
@@ -238,15 +238,15 @@ namespace GameDecisions
 								// a foul.
 								if(matchupnum == AListlength)
 								{
-									matchASE.SetOffenseWin(_action, offensedecisionUserplayerID, defensedecisionUserplayerID, m_SetPlayData);
+									matchData.SetOffenseWin(_action, offensedecisionUserplayerID, defensedecisionUserplayerID, m_SetPlayData);
 									//**********StatsUtillity***********
-									StatsUtillity.SetOffenseWinStats(offensedecisionUserplayerID, offenseUserpause, matchASE.Point, _action);
+									StatsUtillity.SetOffenseWinStats(offensedecisionUserplayerID, preOffenseUserPlayerId, matchData.Point, _action);
 								}
 								DebugWindowMatchLogic.Log("<color=lime>ファウルなし</color>");
 							}
 							// This is set after the stats call, so the scorer never counts as his
 							// own previous winner.
-							offenseUserpause = offensedecisionUserplayerID;
+							preOffenseUserPlayerId = offensedecisionUserplayerID;
 							
 							GamePlayerUtillity.ChangePlayerTiredness(offense, TirednessType.Action);
 							GamePlayerUtillity.ChangePlayerTiredness(defense, TirednessType.Lose);
@@ -260,7 +260,7 @@ namespace GameDecisions
 							{
 								DebugWindowMatchLogic.Log("<color=red>ディフェンスカウンター判定へ</color>");
 								m_SetPlayState = SetPlayType.Revenge;
-								matchASE.SetDefenseWin(_action, (ParamType)m_OffenseParamId, defensedecisionUserplayerID, offensedecisionUserplayerID);
+								matchData.SetDefenseWin(_action, (ParamType)m_OffenseParamId, defensedecisionUserplayerID, offensedecisionUserplayerID);
 								//**********StatsUtillity*************
 								StatsUtillity.SetOffenseLoseStats(defensedecisionUserplayerID, _action);
 							}
@@ -268,7 +268,7 @@ namespace GameDecisions
 							{
 								DebugWindowMatchLogic.Log("<color=red>リバウンド判定へ</color>");
 								m_SetPlayState = SetPlayType.Rebound;
-								matchASE.SetRebound(_action, defensedecisionUserplayerID, offensedecisionUserplayerID
+								matchData.SetRebound(_action, defensedecisionUserplayerID, offensedecisionUserplayerID
 										,m_SetPlayData.shoot_type_id);
 								//**********StatsUtillity*************
 								StatsUtillity.SetOffenseShotLoseStats(offensedecisionUserplayerID, defensedecisionUserplayerID, m_SetPlayData.point, _action);
@@ -291,7 +291,7 @@ namespace GameDecisions
 							// because GetDecisionParam sets it for the attacker.
 							if(GameDecisionUtillity.RevengeDecision())
 							{
-								matchASE.SetDefenseCounter(_action, (ParamType)m_OffenseParamId);
+								matchData.SetDefenseCounter(_action, (ParamType)m_OffenseParamId);
 								//**********StatsUtillity***********
 								StatsUtillity.SetCounterStats(defensedecisionUserplayerID, offensedecisionUserplayerID, _action);
 								//*********TirednessType************
@@ -347,7 +347,7 @@ namespace GameDecisions
 								//數値が大きいほう！
 								//オフェンスのスキル抽選
 								
-								Skill testskillXXQQ = new Skill(_offenseTeam.tactics_id, m_SetPlayData.set_play_id);
+								Skill reboundSkill = new Skill(_offenseTeam.tactics_id, m_SetPlayData.set_play_id);
 								
 								OwnerType skillow;
 								if(_action == ActionType.Defense)
@@ -358,12 +358,12 @@ namespace GameDecisions
 								{
 									skillow = OwnerType.User;
 								}
-								List<int> reboundofsk = testskillXXQQ.Decision(
-									testskillXXQQ.GetDecisionData(skillow, offenserebound, REBOUND_CAL_PARAM, true)
+								List<int> reboundofsk = reboundSkill.Decision(
+									reboundSkill.GetDecisionData(skillow, offenserebound, REBOUND_CAL_PARAM, true)
 								);
 								
 								bool gomi = skillow == OwnerType.User;
-								testskillXXQQ.SetSkillInvocationData(REBOUND_CAL_PARAM,offenserebound,reboundofsk
+								reboundSkill.SetSkillInvocationData(REBOUND_CAL_PARAM,offenserebound,reboundofsk
 								                             ,_action,ref offenseSkillInvocation,ref defenseSkillInvocation, gomi);
 								
 								//ディフェンスのスキル抽選
@@ -376,15 +376,15 @@ namespace GameDecisions
 								{
 									deff = OwnerType.Opponent;
 								}
-								List<int> reboundofdf = testskillXXQQ.Decision(
-									testskillXXQQ.GetDecisionData(deff, defenserebound, REBOUND_CAL_PARAM, false)
+								List<int> reboundofdf = reboundSkill.Decision(
+									reboundSkill.GetDecisionData(deff, defenserebound, REBOUND_CAL_PARAM, false)
 								);
 								gomi = deff == OwnerType.User;
-								testskillXXQQ.SetSkillInvocationData(REBOUND_CAL_PARAM,defenserebound,reboundofdf
+								reboundSkill.SetSkillInvocationData(REBOUND_CAL_PARAM,defenserebound,reboundofdf
 								                             ,_action,ref offenseSkillInvocation,ref defenseSkillInvocation,
 								                                 gomi);
 								
-								testskillXXQQ.SetSkillBonusValue(m_UserTeamSkillBonus, m_OpponentTeamSkillBonus,
+								reboundSkill.SetSkillBonusValue(m_UserTeamSkillBonus, m_OpponentTeamSkillBonus,
 								                             reboundofsk, reboundofdf, _action);
 
 
@@ -398,15 +398,15 @@ namespace GameDecisions
 								
 								
 								// ReboundDecision writes the scorer and loser ids straight into
-								// matchASE through the ref arguments.
-								switch(GameDecisionUtillity.ReboundDecision(offensedecisionReboundUserplayerID,defensedecisionReboundUserplayerID, offenseReboundparmsum, defenseReboundparmsum, m_SetPlayData.set_play_id,_action,ref matchASE.pointPlayerId,ref matchASE.defeatPlayerId))
+								// matchData through the ref arguments.
+								switch(GameDecisionUtillity.ReboundDecision(offensedecisionReboundUserplayerID,defensedecisionReboundUserplayerID, offenseReboundparmsum, defenseReboundparmsum, m_SetPlayData.set_play_id,_action,ref matchData.pointPlayerId,ref matchData.defeatPlayerId))
 								{
 									case ReboundResultType.OffenseRebound:
-										matchASE.SetOffenseRebound(_action);
+										matchData.SetOffenseRebound(_action);
 										DebugWindowMatchLogic.Log("オフェンスリバウンド");
 										break;
 									case ReboundResultType.DefenseRebound:
-										matchASE.SetDefenseRebound(_action);
+										matchData.SetDefenseRebound(_action);
 										DebugWindowMatchLogic.Log("ディフェンスリバウンド");
 										break;
 							
@@ -435,10 +435,10 @@ namespace GameDecisions
 							{
 								owft = OwnerType.Opponent;
 							}
-							matchASE.Score = StateTypes.ScoreType.FreeThrow;
-							matchASE.pointPlayerId=offensedecisionUserplayerID;
-							matchASE.defeatPlayerId=defensedecisionUserplayerID;
-							matchASE.FreeThrowIds=new List<int>();
+							matchData.Score = StateTypes.ScoreType.FreeThrow;
+							matchData.pointPlayerId=offensedecisionUserplayerID;
+							matchData.defeatPlayerId=defensedecisionUserplayerID;
+							matchData.FreeThrowIds=new List<int>();
 
 							
 							// Example: with point 3 and make, miss, miss, FreeThrowIds is 1001,
@@ -448,10 +448,10 @@ namespace GameDecisions
 								if(GameDecisionUtillity.FreeThrowDecision(offensedecisionUserplayerID,owft))
 								{
 									DebugWindowMatchLogic.Log("フリースロー成功");
-									matchASE.SceneID=1001;
-									matchASE.SubSceneID=1;
+									matchData.SceneID=1001;
+									matchData.SubSceneID=1;
 									freethrowpoint++;
-									matchASE.FreeThrowIds.Add(1001);
+									matchData.FreeThrowIds.Add(1001);
 									//**********StatsUtillity*************
 									StatsUtillity.SetFreeThrowSuccessStats(offensedecisionUserplayerID, _action);
 								}
@@ -462,51 +462,51 @@ namespace GameDecisions
 									// any earlier attempt is recorded as 1002.
 									if(fttimes+1==m_SetPlayData.point)
 									{
-										matchASE.FreeThrowIds.Add(1003);
+										matchData.FreeThrowIds.Add(1003);
 									}else{
-										matchASE.FreeThrowIds.Add(1002);
+										matchData.FreeThrowIds.Add(1002);
 									}
 
 
 
-									matchASE.SceneID=1002;
-									matchASE.SubSceneID=1;
+									matchData.SceneID=1002;
+									matchData.SubSceneID=1;
 								}
 								
 							}
-							matchASE.Point=(StateTypes.PointType)freethrowpoint;
+							matchData.Point=(StateTypes.PointType)freethrowpoint;
 							break;
 					}
 
 			// This must run after the switch so that free throw points are counted. UserPoint and
 			// RaivalPoint below read the updated scores.
-			GameDecision.ScoreUpdate(matchASE.Point,matchASE.Result);
+			GameDecision.ScoreUpdate(matchData.Point,matchData.Result);
 			
 			if(m_SetPlayData.tactics_id == _offenseTeam.tactics_id)
 			{
-				matchASE.Tactics = _offenseTeam.tactics_id;
+				matchData.Tactics = _offenseTeam.tactics_id;
 			}
 			// A selfish play marks Tactics as -1, overriding the tactics id set above.
-			if(manbool){
-				matchASE.Tactics=-1;
+			if(isSelfish){
+				matchData.Tactics=-1;
 			}
 			            
 			// The lists are copied before they are cleared below, so the stored MatchData keeps
 			// its own entries.
-			matchASE.UserPlayerSkills = new List<SkillInvocation>(offenseSkillInvocation);
-			matchASE.OpponentPlayerSkills = new List<SkillInvocation>(defenseSkillInvocation);
+			matchData.UserPlayerSkills = new List<SkillInvocation>(offenseSkillInvocation);
+			matchData.OpponentPlayerSkills = new List<SkillInvocation>(defenseSkillInvocation);
 
-			matchASE.UserPoint = GameDecision.m_UserScore;
-			matchASE.RaivalPoint = GameDecision.m_OpponentScore;
+			matchData.UserPoint = GameDecision.m_UserScore;
+			matchData.RaivalPoint = GameDecision.m_OpponentScore;
 
 			// Copies are taken because the member bonuses keep changing in later calls.
-			matchASE.UserSkillBonus = m_UserTeamSkillBonus.Copy;
-			matchASE.OpponentSkillBonus = m_OpponentTeamSkillBonus.Copy;
-			matchASE.TacticsBonus = tacticsBonus;
+			matchData.UserSkillBonus = m_UserTeamSkillBonus.Copy;
+			matchData.OpponentSkillBonus = m_OpponentTeamSkillBonus.Copy;
+			matchData.TacticsBonus = tacticsBonus;
 
-			matchASE.SuccessRate = (float)successRate/(float)matchupnum;
+			matchData.SuccessRate = (float)successRate/(float)matchupnum;
 
-			GameDecision.m_MatchData.Add (matchASE);
+			GameDecision.m_MatchData.Add (matchData);
 			
 			offenseSkillInvocation.Clear();
 			defenseSkillInvocation.Clear();
