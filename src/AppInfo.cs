@@ -28,28 +28,28 @@ public class AppInfo
 
     public AppInfo(object obj)
     {
-        var nobj = obj as IDictionary;
+        var values = obj as IDictionary;
         // If the input is not a dictionary, construction still succeeds. Every property then keeps
         // its default: null strings and false flags.
-        if (nobj == null)
+        if (values == null)
             return;
         // These keys are read by indexer and cast directly, so each one must be present with the
         // matching JSON type.
-        RevisionNumber = (string)nobj["REVISION_NUMBER"];
-        UrlApiServer = (string)nobj["API_SERVER_URL"];
-        UrlAssetBundleServer = (string)nobj["ASSET_BUNDLE_SERVER_URL"];
-        UrlWebServer = (string)nobj["WEB_SERVER_URL"];
-        UrlMispServer = (string)nobj["MISP_SERVER_URL"];
-        UrlStore = (string)nobj["STORE_URL"];
-        UrlFox = (string)nobj["FOX_URL"];
-        FullFunctionEnabled = (bool)nobj["FULL_FUNCTION_ENABLED"];
-        CheckRoot = (bool)nobj["CHECK_ROOT"];
+        RevisionNumber = (string)values["REVISION_NUMBER"];
+        UrlApiServer = (string)values["API_SERVER_URL"];
+        UrlAssetBundleServer = (string)values["ASSET_BUNDLE_SERVER_URL"];
+        UrlWebServer = (string)values["WEB_SERVER_URL"];
+        UrlMispServer = (string)values["MISP_SERVER_URL"];
+        UrlStore = (string)values["STORE_URL"];
+        UrlFox = (string)values["FOX_URL"];
+        FullFunctionEnabled = (bool)values["FULL_FUNCTION_ENABLED"];
+        CheckRoot = (bool)values["CHECK_ROOT"];
 
 		// CHECK_CHEAT_CSV is optional. When the key is absent, the check is on (true) rather than
 		// off.
-		if (nobj.Contains("CHECK_CHEAT_CSV"))
+		if (values.Contains("CHECK_CHEAT_CSV"))
 		{
-			CheckCheatCSV = (bool)nobj["CHECK_CHEAT_CSV"];
+			CheckCheatCSV = (bool)values["CHECK_CHEAT_CSV"];
 		}
 		else
 		{

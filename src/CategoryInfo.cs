@@ -55,14 +55,14 @@ public class CategoryInfo : MonoBehaviour
             m_Grid.ClearChild();
         }
 
-        foreach (ChampionshipCategoryData pare in data)
+        foreach (ChampionshipCategoryData categoryData in data)
         {
             var instance = Instantiate(m_CategoryListOrigin) as GameObject;
             instance.transform.parent = m_Grid.gameObject.transform;
             instance.transform.localPosition = Vector3.zero;
             instance.transform.localScale = Vector3.one;
 
-            instance.GetComponent<CategoryListItem>().SetCategoryData(pare, _phase);
+            instance.GetComponent<CategoryListItem>().SetCategoryData(categoryData, _phase);
         }
 
         m_Grid.SetChildPisition();

@@ -276,13 +276,13 @@ public class DraftHistoryGroup : MonoBehaviour
 		checkList.Add( LeftSkipButton );
 		checkList.Add( RightButton );
 		checkList.Add( RightSkipButton );
-		foreach ( var sprList in checkList )
+		foreach ( var button in checkList )
 		{
-			foreach ( var wid in sprList.GetComponentsInChildren< UIWidget >() )
+			foreach ( var widget in button.GetComponentsInChildren< UIWidget >() )
 			{
-				wid.color = Color.gray;
+				widget.color = Color.gray;
 			}
-			sprList.isEnabled = false;
+			button.isEnabled = false;
 		}
 
 		checkList.Clear();
@@ -296,13 +296,13 @@ public class DraftHistoryGroup : MonoBehaviour
 		List<UIButton> leftButtonList = new List<UIButton>();
 		leftButtonList.Add( LeftButton );
 		leftButtonList.Add( LeftSkipButton );
-		foreach ( var sprList in leftButtonList )
+		foreach ( var button in leftButtonList )
 		{
-			foreach ( var wid in sprList.GetComponentsInChildren< UIWidget >() )
+			foreach ( var widget in button.GetComponentsInChildren< UIWidget >() )
 			{
-				wid.color = in_isEnable ? Color.white : Color.gray;
+				widget.color = in_isEnable ? Color.white : Color.gray;
 			}
-			sprList.isEnabled = in_isEnable;
+			button.isEnabled = in_isEnable;
 		}
 
 		leftButtonList.Clear();
@@ -316,13 +316,13 @@ public class DraftHistoryGroup : MonoBehaviour
 		List<UIButton> rightButtonList = new List<UIButton>();
 		rightButtonList.Add( RightButton );
 		rightButtonList.Add( RightSkipButton );
-		foreach ( var sprList in rightButtonList )
+		foreach ( var button in rightButtonList )
 		{
-			foreach ( var wid in sprList.GetComponentsInChildren< UIWidget >() )
+			foreach ( var widget in button.GetComponentsInChildren< UIWidget >() )
 			{
-				wid.color = in_enable ? Color.white : Color.gray;
+				widget.color = in_enable ? Color.white : Color.gray;
 			}
-			sprList.isEnabled = in_enable;
+			button.isEnabled = in_enable;
 		}
 
 		rightButtonList.Clear();
