@@ -76,12 +76,12 @@ public class FriendDialogController : MonoBehaviour
 		}
 		if (Input.GetMouseButtonUp(0))
 		{
-			Ray ray2 = this.FriendDialogCamera.ScreenPointToRay(Input.mousePosition);
-			RaycastHit raycastHit2;
-			if (Physics.Raycast(ray2.origin, ray2.direction, out raycastHit2, float.PositiveInfinity))
+			Ray ray = this.FriendDialogCamera.ScreenPointToRay(Input.mousePosition);
+			RaycastHit raycastHit;
+			if (Physics.Raycast(ray.origin, ray.direction, out raycastHit, float.PositiveInfinity))
 			{
-				Debug.Log("<color=lime>Hit Colider = " + raycastHit2.collider.name + "</color>");
-				if (this.m_strColiderDownName == this.BackgroundColider.name && raycastHit2.collider.name == this.BackgroundColider.name)
+				Debug.Log("<color=lime>Hit Colider = " + raycastHit.collider.name + "</color>");
+				if (this.m_strColiderDownName == this.BackgroundColider.name && raycastHit.collider.name == this.BackgroundColider.name)
 				{
 					this.FriendSearchWindow.Kill(false);
 					this.FriendSearchWindow.Active = false;

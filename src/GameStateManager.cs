@@ -823,7 +823,7 @@ public partial class GameStateManager : Singleton<GameStateManager> {
 		{
 			this.OperationDataLog = "Update@" + this.OperationDataLog;
 			bool need = true;
-			Network.MessageAppGetOperationData message2 = new Network.MessageAppGetOperationData(delegate (Network.Message message)
+			Network.MessageAppGetOperationData operationDataMessage = new Network.MessageAppGetOperationData(delegate (Network.Message message)
 			{
 				Network.MessageAppGetOperationData messageAppGetOperationData = (Network.MessageAppGetOperationData)message;
 				NetworkManager.Instance.SaveOperationDataPath(messageAppGetOperationData.Path);
@@ -831,7 +831,7 @@ public partial class GameStateManager : Singleton<GameStateManager> {
 				need = false;
 				return true;
 			}, null);
-			message2.Send();
+			operationDataMessage.Send();
 			while (need){
 				yield return 0;
 			}
@@ -839,29 +839,29 @@ public partial class GameStateManager : Singleton<GameStateManager> {
 		else
 		{
 			this.OperationDataLog = "Local@" + this.OperationDataLog;
-			Dictionary<string, string> Datas2 = new Dictionary<string, string>();
-			using (FileStream input2 = File.Open(NetworkManager.Instance.OperationDataPath, FileMode.Open, FileAccess.Read, FileShare.Read))
+			Dictionary<string, string> Datas = new Dictionary<string, string>();
+			using (FileStream input = File.Open(NetworkManager.Instance.OperationDataPath, FileMode.Open, FileAccess.Read, FileShare.Read))
 			{
-				using (ZipInputStream zipInputStream2 = new ZipInputStream(input2))
+				using (ZipInputStream zipInputStream = new ZipInputStream(input))
 				{
-					byte[] buffer2 = new byte[524288];
-					for (ZipEntry zipEntry2; (zipEntry2 = zipInputStream2.GetNextEntry()) != null; )
+					byte[] buffer = new byte[524288];
+					for (ZipEntry zipEntry; (zipEntry = zipInputStream.GetNextEntry()) != null; )
 					{
-						using (MemoryStream memoryStream2 = new MemoryStream( ))
+						using (MemoryStream memoryStream = new MemoryStream( ))
 						{
-							int count2;
-							while ((count2 = zipInputStream2.Read(buffer2, 0, buffer2.Length)) > 0)
+							int count;
+							while ((count = zipInputStream.Read(buffer, 0, buffer.Length)) > 0)
 							{
-								memoryStream2.Write(buffer2, 0, count2);
+								memoryStream.Write(buffer, 0, count);
 							}
-							string key = zipEntry2.FileName.Replace(".csv", string.Empty);
-							Datas2[key] = Encoding.UTF8.GetString(memoryStream2.ToArray());
-							Debug.Log("<color=red>" + Datas2[key] + "</color>");
+							string key = zipEntry.FileName.Replace(".csv", string.Empty);
+							Datas[key] = Encoding.UTF8.GetString(memoryStream.ToArray());
+							Debug.Log("<color=red>" + Datas[key] + "</color>");
 						}
 					}
 				}
 			}
-			OperationDataManager.Instance.SetupAll(Datas2);
+			OperationDataManager.Instance.SetupAll(Datas);
 		}
 		if (Singleton<GameStateManager>.Instance.IsFinishTutorial){
 			LoadingManager.Instance.TitleDataLoadDraw(true);

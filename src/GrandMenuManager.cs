@@ -519,12 +519,12 @@ public class GrandMenuManager : Singleton<GrandMenuManager>
         else
         {
             bool isFixed = false;
-            for( int i2 = 0; i2 < m_GrandButtons.Length; i2++ )
+            for( int i = 0; i < m_GrandButtons.Length; i++ )
             {
-                BottomMenuId btnId = (BottomMenuId)i2;
+                BottomMenuId btnId = (BottomMenuId)i;
                 bool isActive = (menuId == btnId);
 
-                RENLEZA.GrandMenu.BottomButton button = m_GrandButtons[i2].GetComponent<RENLEZA.GrandMenu.BottomButton>();
+                RENLEZA.GrandMenu.BottomButton button = m_GrandButtons[i].GetComponent<RENLEZA.GrandMenu.BottomButton>();
 
                 button.IsFixLighting = isActive;
                 // The button for the current scene is lit and disabled so it cannot be pressed

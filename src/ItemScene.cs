@@ -749,8 +749,8 @@ public partial class ItemScene : MonoBehaviour
 			// Pooled rows are reused, so the callback has to be set again after every rebuild.
 			for( int i = 0; i < m_listCreator.ItemPool.Count; i++ )
 			{
-				var list1 = m_listCreator.ItemPool[i].GetComponent<ItemListInfo>();
-				list1.callBack = OnClickListButton;
+				var listInfo = m_listCreator.ItemPool[i].GetComponent<ItemListInfo>();
+				listInfo.callBack = OnClickListButton;
 			}
 		}
 	}

@@ -120,13 +120,13 @@ public static class ItemUtility
 		if (source == null)
 			return null;
 		var array = source.ToArray();
-		var list = new List<ItemData>();
-		var list2 = new List<int>();
+		var merged = new List<ItemData>();
+		var mergedIds = new List<int>();
 		for (int i = 0; i < array.Length; i++)
 		{
 			var item = array[i];
 			// Linear lookup keeps this quadratic in the number of items.
-			if (list2.Contains(item.item_id))
+			if (mergedIds.Contains(item.item_id))
 				continue; // 既にマージ済みなので、飛ばす。
 			// とりあえず、同一IDを持つものを、全取得。
 			var sameItems = array.Where(n => n.item_id == item.item_id).ToArray();
@@ -146,18 +146,18 @@ public static class ItemUtility
 				itemdata = (min.Clone() as ItemData);
 				// Sum of counts, e.g. stacks of 3 and 5 give a merged cnt of 8.
 				itemdata.cnt = sameItems.Select(n => n.cnt).Sum();
-				list.Add(itemdata);
+				merged.Add(itemdata);
 				Debug.Log("アイテムマージ: " + itemdata);
 			}
 			else
 			{
 				// 単一だったら、そのまま登録してください。
-				list.Add(item.Clone() as ItemData);
+				merged.Add(item.Clone() as ItemData);
 				Debug.Log("アイテム: " + item);
 			}
-			list2.Add(item.item_id);
+			mergedIds.Add(item.item_id);
 		}
-		return list.ToArray();
+		return merged.ToArray();
 	}
 
 	public static bool Contains(this IEnumerable<ItemData> items, ItemCategoryId categoryId)

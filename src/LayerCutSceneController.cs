@@ -103,34 +103,34 @@ public class LayerCutSceneController : MonoBehaviour
 		ResetTween(mObjectTimer);
 		mLeftTime = 10f;
 		SetLeftTime(mLeftTime);
-		float[] paramValues = GetParamValues(ownUserPlayerId, true);
-		float[] paramValues2 = GetParamValues(opponentUserPlayerId, false);
-		for (int i = 0; i < paramValues.Length; i++)
+		float[] ownParamValues = GetParamValues(ownUserPlayerId, true);
+		float[] opponentParamValues = GetParamValues(opponentUserPlayerId, false);
+		for (int i = 0; i < ownParamValues.Length; i++)
 		{
-			if (mMaxValue < paramValues[i])
+			if (mMaxValue < ownParamValues[i])
 			{
-				mMaxValue = paramValues[i];
+				mMaxValue = ownParamValues[i];
 			}
 		}
-		for (int j = 0; j < paramValues2.Length; j++)
+		for (int i = 0; i < opponentParamValues.Length; i++)
 		{
-			if (mMaxValue < paramValues2[j])
+			if (mMaxValue < opponentParamValues[i])
 			{
-				mMaxValue = paramValues2[j];
+				mMaxValue = opponentParamValues[i];
 			}
 		}
 		// Both players are divided by the same maximum so their graphs share one scale; with stats
 		// 50 and 80 and a maximum of 80, 50 becomes 0.625.
-		for (int k = 0; k < paramValues.Length; k++)
+		for (int i = 0; i < ownParamValues.Length; i++)
 		{
-			paramValues[k] /= mMaxValue;
+			ownParamValues[i] /= mMaxValue;
 		}
-		for (int l = 0; l < paramValues2.Length; l++)
+		for (int i = 0; i < opponentParamValues.Length; i++)
 		{
-			paramValues2[l] /= mMaxValue;
+			opponentParamValues[i] /= mMaxValue;
 		}
-		mOwnPlayerStatGraph.CreatePlane(paramValues);
-		mOpponentPlayerStatGraph.CreatePlane(paramValues2);
+		mOwnPlayerStatGraph.CreatePlane(ownParamValues);
+		mOpponentPlayerStatGraph.CreatePlane(opponentParamValues);
 		SetupPlayerInfo(ownPositionId, ownUserPlayerId, true);
 		SetupPlayerInfo(opponentPositionId, opponentUserPlayerId, false);
 		SetButtonLabels();
@@ -295,33 +295,33 @@ public class LayerCutSceneController : MonoBehaviour
 	private void SetLeftTime(float leftTime)
 	{
 		// Whole seconds and hundredths go to separate labels; 7.456 shows "07" and "45".
-		int num = (int)leftTime % 60;
-		int num2 = (int)(leftTime * 100f) % 100;
-		mLeftSecondLabel.text = string.Format("{0:D2}", num);
-		mLeftMilliSecondLabel.text = string.Format("{0:D2}", num2);
+		int seconds = (int)leftTime % 60;
+		int hundredths = (int)(leftTime * 100f) % 100;
+		mLeftSecondLabel.text = string.Format("{0:D2}", seconds);
+		mLeftMilliSecondLabel.text = string.Format("{0:D2}", hundredths);
 	}
 
 	private void ResetTween(GameObject obj)
 	{
 		// Each tween is rewound and replayed so the panels animate in again every time the cut
 		// scene opens.
-		TweenScale component = obj.GetComponent<TweenScale>();
-		if (component != null)
+		TweenScale tweenScale = obj.GetComponent<TweenScale>();
+		if (tweenScale != null)
 		{
-			component.ResetToBeginning();
-			component.PlayForward();
+			tweenScale.ResetToBeginning();
+			tweenScale.PlayForward();
 		}
-		TweenAlpha component2 = obj.GetComponent<TweenAlpha>();
-		if (component2 != null)
+		TweenAlpha tweenAlpha = obj.GetComponent<TweenAlpha>();
+		if (tweenAlpha != null)
 		{
-			component2.ResetToBeginning();
-			component2.PlayForward();
+			tweenAlpha.ResetToBeginning();
+			tweenAlpha.PlayForward();
 		}
-		TweenPosition component3 = obj.GetComponent<TweenPosition>();
-		if (component3 != null)
+		TweenPosition tweenPosition = obj.GetComponent<TweenPosition>();
+		if (tweenPosition != null)
 		{
-			component3.ResetToBeginning();
-			component3.PlayForward();
+			tweenPosition.ResetToBeginning();
+			tweenPosition.PlayForward();
 		}
 	}
 

@@ -29,30 +29,30 @@ namespace Encoders
                     }
                     break;
                 case EncoderType.RC2:
-                    using (RC2CryptoServiceProvider provider2 = new RC2CryptoServiceProvider())
+                    using (RC2CryptoServiceProvider provider = new RC2CryptoServiceProvider())
                     {
-                        provider2.GenerateIV();
-                        this.IV = Convert.ToBase64String(provider2.IV);
-                        provider2.GenerateKey();
-                        this.Key = Convert.ToBase64String(provider2.Key);
+                        provider.GenerateIV();
+                        this.IV = Convert.ToBase64String(provider.IV);
+                        provider.GenerateKey();
+                        this.Key = Convert.ToBase64String(provider.Key);
                     }
                     break;
                 case EncoderType.TripleDES:
-                    using (TripleDESCryptoServiceProvider provider3 = new TripleDESCryptoServiceProvider())
+                    using (TripleDESCryptoServiceProvider provider = new TripleDESCryptoServiceProvider())
                     {
-                        provider3.GenerateIV();
-                        this.IV = Convert.ToBase64String(provider3.IV);
-                        provider3.GenerateKey();
-                        this.Key = Convert.ToBase64String(provider3.Key);
+                        provider.GenerateIV();
+                        this.IV = Convert.ToBase64String(provider.IV);
+                        provider.GenerateKey();
+                        this.Key = Convert.ToBase64String(provider.Key);
                     }
                     break;
                 // For RSA, Key holds the full key pair as XML, private part included, and there is
                 // no IV.
                 case EncoderType.RSA:
-                    using (RSACryptoServiceProvider provider4 = new RSACryptoServiceProvider())
+                    using (RSACryptoServiceProvider provider = new RSACryptoServiceProvider())
                     {
                         this.IV = string.Empty;
-                        this.Key = provider4.ToXmlString(true);
+                        this.Key = provider.ToXmlString(true);
                     }
                     break;
                 case EncoderType.XOR:
@@ -84,77 +84,77 @@ namespace Encoders
                     {
                         byte[] rgbKey = Convert.FromBase64String(this.Key);
                         byte[] rgbIV = Convert.FromBase64String(this.IV);
-                        using (MemoryStream stream = new MemoryStream())
+                        using (MemoryStream memoryStream = new MemoryStream())
                         {
-                            using (CryptoStream stream2 = new CryptoStream(stream, provider.CreateEncryptor(rgbKey, rgbIV), CryptoStreamMode.Write))
+                            using (CryptoStream cryptoStream = new CryptoStream(memoryStream, provider.CreateEncryptor(rgbKey, rgbIV), CryptoStreamMode.Write))
                             {
-                                stream2.Write(bytes, 0, bytes.Length);
+                                cryptoStream.Write(bytes, 0, bytes.Length);
                                 // FlushFinalBlock writes the final padded block. Without it,
                                 // ToArray would miss the last bytes.
-                                stream2.FlushFinalBlock();
-                                str = Convert.ToBase64String(stream.ToArray());
+                                cryptoStream.FlushFinalBlock();
+                                str = Convert.ToBase64String(memoryStream.ToArray());
                             }
                         }
                     }
                     break;
 
                 case EncoderType.RC2:
-                    using (RC2CryptoServiceProvider provider2 = new RC2CryptoServiceProvider())
+                    using (RC2CryptoServiceProvider provider = new RC2CryptoServiceProvider())
                     {
-                        byte[] buffer4 = Convert.FromBase64String(this.Key);
-                        byte[] buffer5 = Convert.FromBase64String(this.IV);
-                        using (MemoryStream stream3 = new MemoryStream())
+                        byte[] rgbKey = Convert.FromBase64String(this.Key);
+                        byte[] rgbIV = Convert.FromBase64String(this.IV);
+                        using (MemoryStream memoryStream = new MemoryStream())
                         {
-                            using (CryptoStream stream4 = new CryptoStream(stream3, provider2.CreateEncryptor(buffer4, buffer5), CryptoStreamMode.Write))
+                            using (CryptoStream cryptoStream = new CryptoStream(memoryStream, provider.CreateEncryptor(rgbKey, rgbIV), CryptoStreamMode.Write))
                             {
-                                stream4.Write(bytes, 0, bytes.Length);
-                                stream4.FlushFinalBlock();
-                                str = Convert.ToBase64String(stream3.ToArray());
+                                cryptoStream.Write(bytes, 0, bytes.Length);
+                                cryptoStream.FlushFinalBlock();
+                                str = Convert.ToBase64String(memoryStream.ToArray());
                             }
                         }
                     }
                     break;
 
                 case EncoderType.TripleDES:
-                    using (TripleDESCryptoServiceProvider provider3 = new TripleDESCryptoServiceProvider())
+                    using (TripleDESCryptoServiceProvider provider = new TripleDESCryptoServiceProvider())
                     {
-                        byte[] buffer6 = Convert.FromBase64String(this.Key);
-                        byte[] buffer7 = Convert.FromBase64String(this.IV);
-                        using (MemoryStream stream5 = new MemoryStream())
+                        byte[] rgbKey = Convert.FromBase64String(this.Key);
+                        byte[] rgbIV = Convert.FromBase64String(this.IV);
+                        using (MemoryStream memoryStream = new MemoryStream())
                         {
-                            using (CryptoStream stream6 = new CryptoStream(stream5, provider3.CreateEncryptor(buffer6, buffer7), CryptoStreamMode.Write))
+                            using (CryptoStream cryptoStream = new CryptoStream(memoryStream, provider.CreateEncryptor(rgbKey, rgbIV), CryptoStreamMode.Write))
                             {
-                                stream6.Write(bytes, 0, bytes.Length);
-                                stream6.FlushFinalBlock();
-                                str = Convert.ToBase64String(stream5.ToArray());
+                                cryptoStream.Write(bytes, 0, bytes.Length);
+                                cryptoStream.FlushFinalBlock();
+                                str = Convert.ToBase64String(memoryStream.ToArray());
                             }
                         }
                     }
                     break;
 
                 case EncoderType.RSA:
-                    using (RSACryptoServiceProvider provider4 = new RSACryptoServiceProvider())
+                    using (RSACryptoServiceProvider provider = new RSACryptoServiceProvider())
                     {
-                        provider4.FromXmlString(this.Key);
+                        provider.FromXmlString(this.Key);
                         // false selects PKCS#1 v1.5 padding. Input length is limited by the key
                         // size.
-                        str = Convert.ToBase64String(provider4.Encrypt(bytes, false));
+                        str = Convert.ToBase64String(provider.Encrypt(bytes, false));
                     }
                     break;
 
                 case EncoderType.MD5:
-                    using (MD5CryptoServiceProvider provider5 = new MD5CryptoServiceProvider())
+                    using (MD5CryptoServiceProvider provider = new MD5CryptoServiceProvider())
                     {
                         // The hash is uppercase hex with no separators: 32 characters for MD5, 40
                         // for SHA1. Decrypt has no case for these types.
-                        str = BitConverter.ToString(provider5.ComputeHash(bytes)).Replace("-", string.Empty);
+                        str = BitConverter.ToString(provider.ComputeHash(bytes)).Replace("-", string.Empty);
                     }
                     break;
 
                 case EncoderType.SHA1:
-                    using (System.Security.Cryptography.SHA1CryptoServiceProvider provider6 = new System.Security.Cryptography.SHA1CryptoServiceProvider())
+                    using (System.Security.Cryptography.SHA1CryptoServiceProvider provider = new System.Security.Cryptography.SHA1CryptoServiceProvider())
                     {
-                        str = BitConverter.ToString(provider6.ComputeHash(bytes)).Replace("-", string.Empty);
+                        str = BitConverter.ToString(provider.ComputeHash(bytes)).Replace("-", string.Empty);
                     }
                     break;
             }
@@ -175,56 +175,56 @@ namespace Encoders
                 {
                     byte[] rgbKey = Convert.FromBase64String(this.Key);
                     byte[] rgbIV = Convert.FromBase64String(this.IV);
-                    using (MemoryStream stream = new MemoryStream())
+                    using (MemoryStream memoryStream = new MemoryStream())
                     {
-                        using (CryptoStream stream2 = new CryptoStream(stream, provider.CreateDecryptor(rgbKey, rgbIV), CryptoStreamMode.Write))
+                        using (CryptoStream cryptoStream = new CryptoStream(memoryStream, provider.CreateDecryptor(rgbKey, rgbIV), CryptoStreamMode.Write))
                         {
-                            stream2.Write(buffer, 0, buffer.Length);
-                            stream2.FlushFinalBlock();
-                            str = Encoding.UTF8.GetString(stream.ToArray());
+                            cryptoStream.Write(buffer, 0, buffer.Length);
+                            cryptoStream.FlushFinalBlock();
+                            str = Encoding.UTF8.GetString(memoryStream.ToArray());
                         }
                     }
                 }
                 break;
 
             case EncoderType.RC2:
-                using (RC2CryptoServiceProvider provider2 = new RC2CryptoServiceProvider())
+                using (RC2CryptoServiceProvider provider = new RC2CryptoServiceProvider())
                 {
-                    byte[] buffer4 = Convert.FromBase64String(this.Key);
-                    byte[] buffer5 = Convert.FromBase64String(this.IV);
-                    using (MemoryStream stream3 = new MemoryStream())
+                    byte[] rgbKey = Convert.FromBase64String(this.Key);
+                    byte[] rgbIV = Convert.FromBase64String(this.IV);
+                    using (MemoryStream memoryStream = new MemoryStream())
                     {
-                        using (CryptoStream stream4 = new CryptoStream(stream3, provider2.CreateDecryptor(buffer4, buffer5), CryptoStreamMode.Write))
+                        using (CryptoStream cryptoStream = new CryptoStream(memoryStream, provider.CreateDecryptor(rgbKey, rgbIV), CryptoStreamMode.Write))
                         {
-                            stream4.Write(buffer, 0, buffer.Length);
-                            stream4.FlushFinalBlock();
-                            str = Encoding.UTF8.GetString(stream3.ToArray());
+                            cryptoStream.Write(buffer, 0, buffer.Length);
+                            cryptoStream.FlushFinalBlock();
+                            str = Encoding.UTF8.GetString(memoryStream.ToArray());
                         }
                     }
                 }
                 break;
                     case EncoderType.TripleDES:
-                        using (TripleDESCryptoServiceProvider provider3 = new TripleDESCryptoServiceProvider())
+                        using (TripleDESCryptoServiceProvider provider = new TripleDESCryptoServiceProvider())
                         {
-                            byte[] buffer6 = Convert.FromBase64String(this.Key);
-                            byte[] buffer7 = Convert.FromBase64String(this.IV);
-                            using (MemoryStream stream5 = new MemoryStream())
+                            byte[] rgbKey = Convert.FromBase64String(this.Key);
+                            byte[] rgbIV = Convert.FromBase64String(this.IV);
+                            using (MemoryStream memoryStream = new MemoryStream())
                             {
-                                using (CryptoStream stream6 = new CryptoStream(stream5, provider3.CreateDecryptor(buffer6, buffer7), CryptoStreamMode.Write))
+                                using (CryptoStream cryptoStream = new CryptoStream(memoryStream, provider.CreateDecryptor(rgbKey, rgbIV), CryptoStreamMode.Write))
                                 {
-                                    stream6.Write(buffer, 0, buffer.Length);
-                                    stream6.FlushFinalBlock();
-                                    str = Encoding.UTF8.GetString(stream5.ToArray());
+                                    cryptoStream.Write(buffer, 0, buffer.Length);
+                                    cryptoStream.FlushFinalBlock();
+                                    str = Encoding.UTF8.GetString(memoryStream.ToArray());
                                 }
                             }
                         }
                         break;
 
                     case EncoderType.RSA:
-                        using (RSACryptoServiceProvider provider4 = new RSACryptoServiceProvider())
+                        using (RSACryptoServiceProvider provider = new RSACryptoServiceProvider())
                         {
-                            provider4.FromXmlString(this.Key);
-                            str = Encoding.UTF8.GetString(provider4.Decrypt(buffer, false));
+                            provider.FromXmlString(this.Key);
+                            str = Encoding.UTF8.GetString(provider.Decrypt(buffer, false));
                         }
                         break;
                 }
