@@ -121,9 +121,9 @@ public class BasketBallObject : MonoBehaviour
 	private void SetBallParameter()
 	{
 		// ボールの回転を決める
-		mThisTransform.localRotation	=	Quaternion.Euler( UnityEngine.Random.Range( (int)0, (int)180 ),
-														  UnityEngine.Random.Range( (int)0, (int)180 ),
-														  UnityEngine.Random.Range( (int)0, (int)180 ));
+		mThisTransform.localRotation	=	Quaternion.Euler( UnityEngine.Random.Range( 0, 180 ),
+														  UnityEngine.Random.Range( 0, 180 ),
+														  UnityEngine.Random.Range( 0, 180 ));
 		// ボールの回転速度
 		mBallSpinSpeed					=	UnityEngine.Random.Range( 3, 7 );
 

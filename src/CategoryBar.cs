@@ -132,7 +132,7 @@ public class CategoryBar : MonoBehaviour
         {
             // Win-rate bars take their range as a percentage of MAX_W, e.g. a range of 50 gives
             // 315.
-            sprite.width = (int)((float)MAX_W * ((float)_range / 100f));
+            sprite.width = (int)(MAX_W * ((float)_range / 100f));
 
             // Each bar starts where the previously drawn bar ends, its x plus its width.
             if (m_DrawBars.Count != 0f)

@@ -213,7 +213,7 @@ public class DailyLoginBonus : MonoBehaviour {
         m_playerName.text = DataBase.PlayerNames.ChangeFromSamePlayerId(in_playerData.same_player_id);
         m_rarity.color = PlayerDataUtility.GetPlayerRarityColor(in_playerData.player_id);
         // Width grows with rarity at 21 units per step, e.g. rarity 3 gives a 63 by 21 sprite.
-        m_rarity.SetDimensions((int)(21 * rarityData.rarity), 21);
+        m_rarity.SetDimensions(21 * rarityData.rarity, 21);
         m_position.spriteName = PlayerDataUtility.GetPositionIconName(in_playerData.position_id_main);
         m_Season.text = in_playerData.season;
         m_teamLogo.spriteName = DataBase.OriginalTeams.Get(in_playerData.original_team_id).team_logo_id;

@@ -219,7 +219,7 @@ public class LoginBonusManager : MonoBehaviour
 			mLoginBonusDialog.SetAlphaDisableArea(FADE_ALPHA_MIN_VALUE);
 			
 			mLoginBonusDialog.gameObject.SetActive(true);
-			string description = string.Format( TextDataManagerBase<TextResources>.Change("LOGIN_BONUS_PROGRESS_BEGINNER"), (int)Singleton<GameStateManager>.Instance.BeginnerLoginBonusId );
+			string description = string.Format( TextDataManagerBase<TextResources>.Change("LOGIN_BONUS_PROGRESS_BEGINNER"), Singleton<GameStateManager>.Instance.BeginnerLoginBonusId );
 				
 			mLoginBonusDialog.Initial( mNewPlayerLoginBonus.GetLoginBonusList(),  description, TextDataManagerBase<TextResources>.Change("LOGIN_BONUS_GET_BEGINNER"),
 				()=>{ ChangeState(STATE.NEW_PLAYER_FINISH); } );
