@@ -253,8 +253,7 @@ public class DebugEvent : MonoBehaviour
 	//フィードバック
 	public void OnClickFeedBackButton()
 	{
-		GameObject hockeyPlugin = null;
-		hockeyPlugin = GameObject.Find("HockeyAppUnityAndroid");
+		GameObject hockeyPlugin = GameObject.Find("HockeyAppUnityAndroid");
 		if( hockeyPlugin != null)
 		{
 			HockeyAppPlugin hockeyApp = hockeyPlugin.GetComponent<HockeyAppPlugin>();

@@ -1399,8 +1399,7 @@ public partial class GameStateManager : Singleton<GameStateManager> {
 
 	public static string GetDeviceModel() {
 		#if UNITY_IOS
-		string eType = Device.generation.ToString( );	// "iPhone3GS"
-		return eType;
+		return Device.generation.ToString( );	// "iPhone3GS"
 		#elif UNITY_ANDROID
 		return SystemInfo.deviceModel;
 		#else

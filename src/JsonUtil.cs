@@ -15,8 +15,7 @@ public class JsonUtil
 	/// <typeparam name="T">The 1st type parameter.</typeparam>
 	public static string GetSerialize<T>(T objectValue)
 	{
-		string JsonString = JsonWriter.Serialize(objectValue);
-		return JsonString;
+		return JsonWriter.Serialize(objectValue);
 	}
 
 	/// <summary>
@@ -27,7 +26,6 @@ public class JsonUtil
 	/// <typeparam name="T">The 1st type parameter.</typeparam>
 	public static T GetDeserialize<T>(string jsonString)
 	{
-		T json = JsonReader.Deserialize<T>(jsonString);
-		return json;
+		return JsonReader.Deserialize<T>(jsonString);
 	}
 }

@@ -325,9 +325,8 @@ namespace DataBase
 					                  "]");
 					return false;
 				}
-				int baseVersion;
 				
-				baseVersion = int.Parse ((string)bf.Deserialize (stream));
+				int baseVersion = int.Parse ((string)bf.Deserialize (stream));
 				if (baseVersion != MANAGER_BASE_VERSION) {
 					Debug.LogWarning (managerName +
 					                  " load wrong manager-base-version" +
@@ -337,8 +336,7 @@ namespace DataBase
 					                  MANAGER_BASE_VERSION);
 					return false;
 				}
-				int manVersion;
-				manVersion = int.Parse ((string)bf.Deserialize (stream));
+				int manVersion = int.Parse ((string)bf.Deserialize (stream));
 				if (manVersion != managerVersion) {
 					Debug.LogWarning (managerName +
 					                  " load wrong manager-version" +
@@ -349,8 +347,7 @@ namespace DataBase
 					return false;
 				}
 			
-				int version; 
-				version = int.Parse ((string)bf.Deserialize (stream));
+				int version = int.Parse ((string)bf.Deserialize (stream));
 			
 				var dic = new Dictionary < string, TData > ();
 				long count = long.Parse ((string)bf.Deserialize (stream));

@@ -538,10 +538,8 @@ namespace GameDecisions
 				m_OffenseParamId = paramTypeId;
 			}
 
-            int userParam = 0;
-
 			//ユーザーのパラメーター取得-------------
-			userParam = PlayerDataUtility.GetOneParam(uPlayerData, (ParamType)paramTypeId, (PositionId)GamePlayerUtillity.GetPositionId(
+			int userParam = PlayerDataUtility.GetOneParam(uPlayerData, (ParamType)paramTypeId, (PositionId)GamePlayerUtillity.GetPositionId(
 				m_SetPlayData.set_play_id, _matchupNum, _action),
 			                                          _owner, true);
 
