@@ -23,7 +23,7 @@ public class BonusItemObject : MonoBehaviour
         mItemEffectValueLabel.gameObject.SetActive(false);
 
         // Only these two effect ids show the effect-value label. Every other item keeps it hidden.
-        if (itemData.effect_id == 60 || itemData.effect_id == 70)
+        if (itemData.effect_id == (int)ItemEffectId.PlayerExpUp || itemData.effect_id == (int)ItemEffectId.PlayerLevelUp)
         {
             mItemEffectValueLabel.gameObject.SetActive(true);
             mItemEffectValueLabel.text = string.Format(TextDataManagerBase<TextResources>.Change("COMMON_COUNT_PLUS"), itemData.effect_value);

@@ -117,7 +117,7 @@ public class Dialog : MonoBehaviour
 			m_LeftButton.SetActive(false);
 
 			m_RightButton.GetComponentInChildren<UILabel>().text = TextDataManagerBase<TextResources>.Change("COMMON_BUTTON_OK");
-			m_RightButton.transform.localPosition = new Vector3(0.0f,-123.0f,0.0f);
+			m_RightButton.transform.localPosition = new Vector3(ONE_BUTTON_XPOS,BUTTON_YPOS,0.0f);
 			break;
 			
 		case DialogParam.BUTTON_NUM.TWO:
@@ -126,8 +126,8 @@ public class Dialog : MonoBehaviour
 
 			m_RightButton.GetComponentInChildren<UILabel>().text = TextDataManagerBase<TextResources>.Change("COMMON_BUTTON_OK");
 			m_LeftButton.GetComponentInChildren<UILabel>().text = TextDataManagerBase<TextResources>.Change("COMMON_BUTTON_CANCEL");
-			m_RightButton.transform.localPosition = new Vector3(120.0f,-123.0f,0.0f);
-			m_LeftButton.transform.localPosition = new Vector3(-120.0f,-123.0f,0.0f);
+			m_RightButton.transform.localPosition = new Vector3(RIGHT_BUTTON_XPOS,BUTTON_YPOS,0.0f);
+			m_LeftButton.transform.localPosition = new Vector3(LEFT_BUTTON_XPOS,BUTTON_YPOS,0.0f);
 			break;
 			
 		default:

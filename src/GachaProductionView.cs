@@ -709,8 +709,8 @@ public class GachaProductionView : MatchViewBase
         mItemGroup.SetActive(true);
         ItemUtility.UpdateItemIcon(mItemSprite, Items.Get(itemData.item_id).icon);
         mItemNameLabel.text = ItemNames.Change(itemData.item_id);
-        // Only items whose effect_id is 2 show their count in the name.
-        if (itemData.effect_id == 2)
+        // Only items whose effect_id is TeamPoint show their count in the name.
+        if (itemData.effect_id == (int)ItemEffectId.TeamPoint)
         {
             mItemNameLabel.text = string.Format(TextResources.Change("COMMON_ITEM_NUMBER"), ItemNames.Change(itemData.item_id), targetData.cnt);
         }

@@ -378,11 +378,11 @@ public class ItemPlayerWindow : MonoBehaviour {
         switch ( mSelectItemData.effect_id )
         {
             // Only effect ids 60 and 70 send a request; any other effect does nothing.
-            case 60:        //経験値加算
+            case (int)ItemEffectId.PlayerExpUp:        //経験値加算
                 this.SendGetExpByItem();
             break;
 
-            case 70:        //レベル上限解放
+            case (int)ItemEffectId.PlayerLevelUp:        //レベル上限解放
                 this.SendLevelUpByItem();
             break;
         }

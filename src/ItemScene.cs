@@ -529,8 +529,8 @@ public partial class ItemScene : MonoBehaviour
 		// Only these two effect ids need a squad member to be chosen before use.
 		switch( m_CurrentItemData.effect_id )
 		{
-			case 60:
-			case 70:
+			case (int)ItemEffectId.PlayerExpUp:
+			case (int)ItemEffectId.PlayerLevelUp:
 				return true;
 		}
 
