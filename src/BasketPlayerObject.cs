@@ -202,7 +202,7 @@ public class BasketPlayerObject : MonoBehaviour
 		CutSceneSequenceData data = mSequenceDatas[mCurrentSequenceDataIndex];
 		// Category 0 is a placement block: it sets position and facing once and is consumed here,
 		// so StartMotion begins at the next block.
-		if (data.MotionCategoryId == 0) {
+		if (data.MotionCategoryId == CutSceneDefine.PLAYER_MOTION_CATEGORY_NONE) {
             mThisTransform.localPosition = new Vector3(data.PosX, 0.0f, data.PosZ);
             mThisTransform.localRotation = Quaternion.AngleAxis(data.Angle, Vector3.up);
 
@@ -316,10 +316,10 @@ public class BasketPlayerObject : MonoBehaviour
 			data = mSequenceDatas[mCurrentSequenceDataIndex];
 		}
 
-		if (data != null && data.GestureCategoryId == 1) {
+		if (data != null && data.GestureCategoryId == CutSceneDefine.PLAYER_GESTURE_CATEGORY_HEAD) {
 			// データが存在している＆モーションカテゴリーがジェスチャーだったら
 
-			if (data.GestureId == 4) {
+			if (data.GestureId == CutSceneDefine.PLAYER_GESTURE_ID_USE_ORIGIN_MOTION) {
 				// リセットは見ない
 				if (mPreviousHeadRotation.eulerAngles.magnitude != 0) {
 					mPreviousHeadRotation = Quaternion.identity;
@@ -339,10 +339,10 @@ public class BasketPlayerObject : MonoBehaviour
 				mPreviousHeadRotation = mHeadObj.transform.rotation;
 			}
 
-			if (data.GestureId == 1) {
+			if (data.GestureId == CutSceneDefine.PLAYER_GESTURE_ID_LOOK_AT_THE_BALL) {
 				// ボール
 				mGestureDirection = (mBasketBallObj.transform.position - mHeadObj.transform.position).normalized;
-			} else if (data.GestureId == 2) {
+			} else if (data.GestureId == CutSceneDefine.PLAYER_GESTURE_ID_LOOK_AT_THE_PLAYER) {
 				// プレイヤー
 				if (data.GestureTargetPlayerPositionId > 0) {
 					if (GetBasketPlayerObject(data) == null || GetBasketPlayerObject(data).GetHeadObject() == null) {
@@ -351,14 +351,14 @@ public class BasketPlayerObject : MonoBehaviour
 
 					mGestureDirection = (GetBasketPlayerObject(data).GetHeadObject().transform.position - mHeadObj.transform.position).normalized;
 				}
-			} else if (data.GestureId == 3) {
+			} else if (data.GestureId == CutSceneDefine.PLAYER_GESTURE_ID_LOOK_AT_THE_RIM) {
 				// リム
 				mGestureDirection = (GetRimPosition() - mHeadObj.transform.position).normalized;
 			}
 
 			// Gesture 5 turns to fixed euler angles from the data; the others need a non-zero
 			// direction, so an unset direction leaves the head as is.
-			if (data.GestureId != 5) {
+			if (data.GestureId != CutSceneDefine.PLAYER_GESTURE_ID_CUSTOM) {
 				// 補正切る
 				if (Vector3.Magnitude(mGestureDirection) > 0.0f) {
 					// LookRotationに入れる場合はnormalizedをする
@@ -529,7 +529,7 @@ public class BasketPlayerObject : MonoBehaviour
 	private Vector3 GetRimPosition()
 	{
 		// Fixed world point used for the rim gesture; it does not follow any scene object.
-		return new Vector3(0.0f, 3.0f, 10.5f);
+		return CutSceneDefine.RIM_OPPONENT_POSITION;
 	}
 
 	/// <summary>
@@ -597,7 +597,7 @@ public class BasketPlayerObject : MonoBehaviour
 	{
 		if (mSequenceDatas != null
 			&& mSequenceDatas.Count > mCurrentSequenceDataIndex
-			&& mSequenceDatas [mCurrentSequenceDataIndex].MotionHandTypeId == 2) {
+			&& mSequenceDatas [mCurrentSequenceDataIndex].MotionHandTypeId == CutSceneDefine.PLAYER_HAND_TYPE_LEFT_HAND) {
 			return mLeftHandObj;
 		}
 
@@ -611,7 +611,7 @@ public class BasketPlayerObject : MonoBehaviour
 	{
 		if (mSequenceDatas != null
 			&& mSequenceDatas.Count > mCurrentSequenceDataIndex
-			&& mSequenceDatas [mCurrentSequenceDataIndex].MotionHandTypeId == 1) {
+			&& mSequenceDatas [mCurrentSequenceDataIndex].MotionHandTypeId == CutSceneDefine.PLAYER_HAND_TYPE_RIGHT_HAND) {
 			return true;
 		}
 		return false;

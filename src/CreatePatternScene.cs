@@ -154,7 +154,7 @@ public partial class CreatePatternScene : MonoBehaviour
 				ChangeState(STATE.STATE_CUT_SCENE_START);
 			}
 			else {
-				mSelectControllTypeId = 0;
+				mSelectControllTypeId = CutSceneDefine.CONTROLL_CUT_SCENE_TYPE_ID_INTRO;
 				mIsSelectControllButton = false;
 				// The state change waits for the fade callback. Step 2 has no branch in this
 				// state, so later ticks do nothing and the fade is not restarted.
@@ -360,8 +360,8 @@ public partial class CreatePatternScene : MonoBehaviour
 		if (cutScenePattern.IsControllCutScene)
 		{
 			cutScenePattern.ControllCutSceneId = 1;
-			cutScenePattern.ControllCutSceneSubId = 1;
-			cutScenePattern.ControllCutSceneType = 0;
+			cutScenePattern.ControllCutSceneSubId = CutSceneDefine.CONTROLL_CUT_SCENE_SUB_ID_2POINT;
+			cutScenePattern.ControllCutSceneType = CutSceneDefine.CONTROLL_CUT_SCENE_TYPE_ID_INTRO;
 		}
 
 		mLayerControllCutScene.SetActive(false);

@@ -40,17 +40,17 @@ public partial class CreatePatternScene
 		Time.timeScale = 1;
 
 		//ボタンを入力
-		mSelectControllTypeId = 1;
+		mSelectControllTypeId = CutSceneDefine.CONTROLL_CUT_SCENE_TYPE_ID_DRIBBLE;
 		mIsSelectControllButton = true;
 
 		CutScenePatternDataMono cutScenePattern = this.gameObject.GetComponent<CutScenePatternDataMono>();
 		cutScenePattern.ControllCutSceneId = 1;
-		cutScenePattern.ControllCutSceneSubId = 1;
+		cutScenePattern.ControllCutSceneSubId = CutSceneDefine.CONTROLL_CUT_SCENE_SUB_ID_2POINT;
 		if (cutScenePattern.Is3point)
 		{
-			cutScenePattern.ControllCutSceneSubId = 2;
+			cutScenePattern.ControllCutSceneSubId = CutSceneDefine.CONTROLL_CUT_SCENE_SUB_ID_3POINT;
 		}
-		cutScenePattern.ControllCutSceneType = 1;
+		cutScenePattern.ControllCutSceneType = CutSceneDefine.CONTROLL_CUT_SCENE_TYPE_ID_DRIBBLE;
 	}
 
 	/// <summary>
@@ -62,17 +62,17 @@ public partial class CreatePatternScene
 		Time.timeScale = 1;
 
 		//ボタンを入力
-		mSelectControllTypeId = 2;
+		mSelectControllTypeId = CutSceneDefine.CONTROLL_CUT_SCENE_TYPE_ID_PASS;
 		mIsSelectControllButton = true;
 
 		CutScenePatternDataMono cutScenePattern = this.gameObject.GetComponent<CutScenePatternDataMono>();
 		cutScenePattern.ControllCutSceneId = 1;
-		cutScenePattern.ControllCutSceneSubId = 1;
+		cutScenePattern.ControllCutSceneSubId = CutSceneDefine.CONTROLL_CUT_SCENE_SUB_ID_2POINT;
 		if (cutScenePattern.Is3point)
 		{
-			cutScenePattern.ControllCutSceneSubId = 2;
+			cutScenePattern.ControllCutSceneSubId = CutSceneDefine.CONTROLL_CUT_SCENE_SUB_ID_3POINT;
 		}
-		cutScenePattern.ControllCutSceneType = 2;
+		cutScenePattern.ControllCutSceneType = CutSceneDefine.CONTROLL_CUT_SCENE_TYPE_ID_PASS;
 
 	}
 
@@ -85,18 +85,18 @@ public partial class CreatePatternScene
 		Time.timeScale = 1;
 
 		//ボタンを入力
-		mSelectControllTypeId = 3;
+		mSelectControllTypeId = CutSceneDefine.CONTROLL_CUT_SCENE_TYPE_ID_SHOOT;
 		mIsSelectControllButton = true;
 
 
 		CutScenePatternDataMono cutScenePattern = this.gameObject.GetComponent<CutScenePatternDataMono>();
 		cutScenePattern.ControllCutSceneId = 1;
-		cutScenePattern.ControllCutSceneSubId = 1;
+		cutScenePattern.ControllCutSceneSubId = CutSceneDefine.CONTROLL_CUT_SCENE_SUB_ID_2POINT;
 		if (cutScenePattern.Is3point)
 		{
-			cutScenePattern.ControllCutSceneSubId = 2;
+			cutScenePattern.ControllCutSceneSubId = CutSceneDefine.CONTROLL_CUT_SCENE_SUB_ID_3POINT;
 		}
-		cutScenePattern.ControllCutSceneType = 3;
+		cutScenePattern.ControllCutSceneType = CutSceneDefine.CONTROLL_CUT_SCENE_TYPE_ID_SHOOT;
 
 	}
 

@@ -139,7 +139,7 @@ public class CutSceneCameraManager : MonoBehaviour
 		int cameraId = patternId;
         
         string path = string.Format("3DAssets/CameraAnimation/ControllPattern/Pattern{0}" , patternId );
-        if( patternTypeId != 0 )
+        if( patternTypeId != CutSceneDefine.CONTROLL_CUT_SCENE_TYPE_ID_INTRO )
         {
             path = string.Format("3DAssets/CameraAnimation/ControllPattern/Pattern{0}/{1}" , patternId , CutSceneDefine.ControllCutSceneTypeName[patternTypeId] );
 			cameraId = patternSubId;
@@ -197,7 +197,7 @@ public class CutSceneCameraManager : MonoBehaviour
 
         if (patternData.IsControllCutScene)
         {
-            if (patternData.ControllCutSceneType == 0)
+            if (patternData.ControllCutSceneType == CutSceneDefine.CONTROLL_CUT_SCENE_TYPE_ID_INTRO)
             {
                 clipPath = string.Format("Assets/AssetBundles/3DAssets/CameraAnimation/ControllPattern/Pattern{0}/camera_{0}.anim", patternData.ControllCutSceneId);
             }

@@ -88,7 +88,7 @@ public class CutSceneCameraObject : MonoBehaviour
 				if (CreatePatternScene.IsSlowMotion) {
 		            // A time scale of 0.05 plays at one twentieth speed; CameraSlowMotionFinish
 		            // sets it back to 1.
-		            Time.timeScale = 0.05f;
+		            Time.timeScale = CutSceneDefine.CUT_SCENE_SLOW_TIME_SCALE;
 				}
 			}
 
@@ -118,7 +118,7 @@ public class CutSceneCameraObject : MonoBehaviour
 		mIsStartControllCutScene = true;
 		// A time scale of 0.01 is one hundredth speed; only CameraSlowMotionFinish in this class
 		// restores 1.
-		Time.timeScale = 0.01f;
+		Time.timeScale = CutSceneDefine.CONTROLL_CUT_SCENE_SLOW_TIME_SCALE;
 	}
 
 	/// <summary>

@@ -91,13 +91,13 @@ public class CutScenePatternDataFactory : MonoBehaviour
         // Type 0 uses the plain pattern folder and "Pattern_{id}.bytes"; any other type adds the
         // ControllCutSceneTypeName folder and names the file by that type name and the sub id, so
         // patternTypeId must index that table.
-        if (patternTypeId != 0)
+        if (patternTypeId != CutSceneDefine.CONTROLL_CUT_SCENE_TYPE_ID_INTRO)
         {
             assetPath = string.Format("PatternData/ControllPattern/Pattern{0}/{1}", patternId, CutSceneDefine.ControllCutSceneTypeName[patternTypeId]);
         }
 
         string path = string.Format("Pattern_{0}.bytes", patternId);
-        if (patternTypeId != 0)
+        if (patternTypeId != CutSceneDefine.CONTROLL_CUT_SCENE_TYPE_ID_INTRO)
         {
             path = string.Format("{0}_{1}.bytes", CutSceneDefine.ControllCutSceneTypeName[patternTypeId], patternSubId);
         }
@@ -147,7 +147,7 @@ public class CutScenePatternDataFactory : MonoBehaviour
         mPatternData = null;
         string basePath = string.Empty;
 
-        if (patternTypeId == 0)
+        if (patternTypeId == CutSceneDefine.CONTROLL_CUT_SCENE_TYPE_ID_INTRO)
         {
             basePath = string.Format( "Assets/AssetBundles/PatternData/ControllPattern/Pattern{0}/Pattern_{0}.bytes" , patternId );
         }

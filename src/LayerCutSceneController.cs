@@ -101,7 +101,7 @@ public class LayerCutSceneController : MonoBehaviour
 		ResetTween(mObjectGraph);
 		ResetTween(mObjectPlayerInfo);
 		ResetTween(mObjectTimer);
-		mLeftTime = 10f;
+		mLeftTime = COUNT_TIME_MAX;
 		SetLeftTime(mLeftTime);
 		float[] ownParamValues = GetParamValues(ownUserPlayerId, true);
 		float[] opponentParamValues = GetParamValues(opponentUserPlayerId, false);
@@ -282,7 +282,7 @@ public class LayerCutSceneController : MonoBehaviour
 		mOwnPlayerStatGraph.UpdatePlane(time);
 		mOpponentPlayerStatGraph.UpdatePlane(time);
 		// Light progress runs from 0 at 10 s left to 1 at 0 s left; with 2.5 s left, t is 0.75.
-		float t = (10f - mLeftTime) / 10f;
+		float t = (COUNT_TIME_MAX - mLeftTime) / COUNT_TIME_MAX;
 		mEffectLight.transform.position = Util.Lerp.Linear(t, mEffectStartPosition.transform.position, mEffectEndPosition.transform.position);
 		SetLeftTime(mLeftTime);
 	}
@@ -346,17 +346,17 @@ public class LayerCutSceneController : MonoBehaviour
 		// and any other id enables all three.
 		switch (Singleton<GameStateManager>.Instance.SelectedControllCutSceneTypeId)
 		{
-		case 1:
+		case CutSceneDefine.CONTROLL_CUT_SCENE_TYPE_ID_DRIBBLE:
 			SetAlphaDribbleButton(1f);
 			mButtonLabels[0].alpha = 1f;
 			mDribbleButtonCollider.enabled = true;
 			break;
-		case 2:
+		case CutSceneDefine.CONTROLL_CUT_SCENE_TYPE_ID_PASS:
 			SetAlphaPassButton(1f);
 			mButtonLabels[1].alpha = 1f;
 			mPassButtonCollider.enabled = true;
 			break;
-		case 3:
+		case CutSceneDefine.CONTROLL_CUT_SCENE_TYPE_ID_SHOOT:
 			SetAlphaShootButton(1f);
 			mButtonLabels[2].alpha = 1f;
 			mShootButtonCollider.enabled = true;

@@ -531,7 +531,7 @@ namespace GameDecisions
 				}
 				// A two-point clutch play that gets cut-scene type 1 uses a different last-action
 				// ID.
-				if (_lastData.Point == PointType.Two && GameStateManager.Instance.SelectedControllCutSceneTypeId == 1)
+				if (_lastData.Point == PointType.Two && GameStateManager.Instance.SelectedControllCutSceneTypeId == CutSceneDefine.CONTROLL_CUT_SCENE_TYPE_ID_DRIBBLE)
 				{
 					_lastData.offenseLastActionId = 7;
 				}

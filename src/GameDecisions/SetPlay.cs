@@ -448,10 +448,10 @@ namespace GameDecisions
 								if(GameDecisionUtillity.FreeThrowDecision(offensedecisionUserplayerID,owft))
 								{
 									DebugWindowMatchLogic.Log("フリースロー成功");
-									matchData.SceneID=1001;
+									matchData.SceneID=CutSceneDefine.SCENE_ID_FREETHROW_SUCCESS;
 									matchData.SubSceneID=1;
 									freethrowpoint++;
-									matchData.FreeThrowIds.Add(1001);
+									matchData.FreeThrowIds.Add(CutSceneDefine.SCENE_ID_FREETHROW_SUCCESS);
 									//**********StatsUtillity*************
 									StatsUtillity.SetFreeThrowSuccessStats(offensedecisionUserplayerID, _action);
 								}
@@ -462,14 +462,14 @@ namespace GameDecisions
 									// any earlier attempt is recorded as 1002.
 									if(fttimes+1==m_SetPlayData.point)
 									{
-										matchData.FreeThrowIds.Add(1003);
+										matchData.FreeThrowIds.Add(CutSceneDefine.SCENE_ID_FREETHROW_FAIL_DFFENCE_REBOUND);
 									}else{
-										matchData.FreeThrowIds.Add(1002);
+										matchData.FreeThrowIds.Add(CutSceneDefine.SCENE_ID_FREETHROW_FAIL);
 									}
 
 
 
-									matchData.SceneID=1002;
+									matchData.SceneID=CutSceneDefine.SCENE_ID_FREETHROW_FAIL;
 									matchData.SubSceneID=1;
 								}
 								
