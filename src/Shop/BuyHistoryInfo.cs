@@ -1,5 +1,4 @@
 using UnityEngine;
-using userdata = Shop;
 
 namespace Shop {
 	/// <summary>
@@ -89,17 +88,17 @@ namespace Shop {
 			m_BuyImage.gameObject.SetActive(true);
 			switch(data.payment_type)
 			{
-			case userdata.PaymentType.RealMoney:
+			case PaymentType.RealMoney:
 				m_BuyImage.gameObject.SetActive(false);
 				// Real-money prices show a currency sign from the text resources in front of the
 				// price instead of an icon.
 				m_BuyValue.text = string.Format("{0}{1}", DataBase.TextDataManagerBase<DataBase.TextResources>.Change("NX_DOLLAR_SIGN"), data.price);
 				break;
-			case userdata.PaymentType.InAppPurchasePoint:
+			case PaymentType.InAppPurchasePoint:
 				m_BuyImage.spriteName = "Icon_CTcoin";
 				m_BuyValue.text = data.price;
 				break;
-			case userdata.PaymentType.InGamePoint:
+			case PaymentType.InGamePoint:
 				m_BuyImage.spriteName = "Icon_Tpoint";
 				m_BuyValue.text = data.price;
 				break;

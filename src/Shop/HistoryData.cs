@@ -1,7 +1,6 @@
 using DataBase;
 using Network;
 using UnityEngine;
-using userdata = Shop;
 
 namespace Shop {
 	/// <summary>
@@ -13,7 +12,7 @@ namespace Shop {
 		public int user_log_purchase_id;
 		public int shop_item_id;
 		public string icon;
-		public userdata.PaymentType payment_type;
+		public PaymentType payment_type;
 		public string price;
 		public string created_date;
 		public string updated_date;
@@ -25,7 +24,7 @@ namespace Shop {
 			this.user_log_purchase_id = _data.user_log_purchase_id;
 			this.shop_item_id = _data.shop_item_id;
 			this.icon = _data.icon;
-			this.payment_type = (userdata.PaymentType)_data.payment_type;
+			this.payment_type = (PaymentType)_data.payment_type;
 			// Item purchase prices are preformatted with separators, so the row shows the string
 			// as is.
 			this.price = _data.price.ToString("N0");
@@ -40,7 +39,7 @@ namespace Shop {
 			icon = _data.icon;
 			// Point purchases are always paid with real money, and their date comes from
 			// updated_at instead of created_at.
-			payment_type = userdata.PaymentType.RealMoney;
+			payment_type = PaymentType.RealMoney;
 			// The price is converted with a plain ToString, with no separators.
 			price = _data.price.ToString();
 			created_date = Utility.ToDateTimeString(_data.updated_at);
