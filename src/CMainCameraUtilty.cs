@@ -31,14 +31,11 @@ public class CMainCameraUtilty : MonoBehaviour
     public bool m_isPortrait = false;
 
     /// <summary>
-    /// The inspector values 960×640 are overwritten with the current screen size.
+    /// The cameras are fitted to the target size m_fixWidth×m_fixHeight.
     /// </summary>
     void Awake()
     {
         //シーン画面サイズの横×高さ
-        m_fixWidth = Screen.width;
-        m_fixHeight = Screen.height;
-
         // In portrait the width and height are swapped before the aspect is computed.
         int nFixWidth = m_isPortrait ? m_fixHeight : m_fixWidth;
         int nFixHeight = m_isPortrait ? m_fixWidth : m_fixHeight;
@@ -47,8 +44,6 @@ public class CMainCameraUtilty : MonoBehaviour
         // 画面の比率を合わせる
         if(m_fixCamera != null)
         {
-            // Because the target size is the screen itself, the ratio is 1 for landscape, giving a
-            // full rect and a scale of 1.
             var cameraRct = calcAspect(nFixWidth, nFixHeight, out m_resolutionScale);
             for(int i = 0; i < m_fixCamera.Length; i++)
             {
