@@ -438,8 +438,8 @@ public class DraftResultList : MonoBehaviour
 		tmpPlayerData.player_id = in_playerData.player_id;
 		tmpPlayerData.level = playerLevel;
 		tmpPlayerData.exp = 0;
+		tmpPlayerData.rarity_id = in_playerData.rarity_id;
 		
-		// rarity_id is read before anything sets it, so the lookup uses the field's unset value.
 		DataBase.PlayerLevelData tmpPlayerLevelData = DataBase.PlayerLevels.Get(tmpPlayerData.level, tmpPlayerData.rarity_id);
 		
 		if(tmpPlayerLevelData != null)

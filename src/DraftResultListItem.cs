@@ -270,6 +270,7 @@ public class DraftResultListItem : CListBaseObj
 		tmpPlayerData.player_id = in_playerData.player_id;
 		tmpPlayerData.level = 1;
 		tmpPlayerData.exp = 0;
+		tmpPlayerData.rarity_id = in_playerData.rarity_id;
 		
 		DataBase.PlayerLevelData tmpPlayerLevelData = DataBase.PlayerLevels.Get(tmpPlayerData.level, tmpPlayerData.rarity_id);
 		
