@@ -20,15 +20,14 @@ namespace Network
 			return clone;
 		}
 
-		/// <summary>
-		/// Copies only the four win and loss fields; a clone keeps the training counts at 0.
-		/// </summary>
 		public void CopyFrom(UserStatsData src)
 		{
 			this.championship_win = src.championship_win;
 			this.championship_lose = src.championship_lose;
 			this.friendly_match_win = src.friendly_match_win;
 			this.friendly_match_lose = src.friendly_match_lose;
+			this.personal_training_cnt = src.personal_training_cnt;
+			this.auto_training_cnt = src.auto_training_cnt;
 		}
 
 		public override string ToString()
