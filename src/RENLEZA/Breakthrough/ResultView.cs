@@ -11,7 +11,7 @@ namespace RENLEZA.Breakthrough
 		}
 
         #region AbstractView
-        public override ViewType ViewType { get { return ViewType.PlayerSelect; } }
+        public override ViewType ViewType { get { return ViewType.Result; } }
 
         protected override void OnInitialize()
         {
