@@ -213,12 +213,12 @@ public class RaidResultView : MatchViewBase
         // all index the same stat.
         m_statsPoints = new[]
         {
+            new PointValues { InitialNumber = resultStats.team_power, FinalNumber = resultStats.team_power * winRate / 100 },
             new PointValues { InitialNumber = 0, FinalNumber = resultStats.point },
             new PointValues { InitialNumber = 0, FinalNumber = resultStats.rebound },
             new PointValues { InitialNumber = 0, FinalNumber = resultStats.assist },
             new PointValues { InitialNumber = 0, FinalNumber = resultStats.block },
             new PointValues { InitialNumber = 0, FinalNumber = resultStats.steal },
-            new PointValues { InitialNumber = resultStats.team_power, FinalNumber = resultStats.team_power * winRate / 100 },
         };
         m_winBonusValueLabel.text = string.Format(
             TextDataManagerBase<TextResources>.Change("COMMON_COUNT"), winRate * 0.01f);
