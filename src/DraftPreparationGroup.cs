@@ -173,9 +173,8 @@ public class DraftPreparationGroup : MonoBehaviour
 
 	/// <summary>
 	/// Loads the draft poster from the "2DAssets/Draft" bundle, preferring the local copy when
-	/// CheckFile reports one. A loader component is added per call and destroyed only inside the
-	/// callback, so when the bundle comes back null the loader stays on the object and the loading
-	/// overlay is not cleared.
+	/// CheckFile reports one. A loader component is added per call and destroyed in the callback,
+	/// which also clears the loading overlay, whether or not the bundle came back.
 	/// </summary>
 	public IEnumerator SetupTexture( Network.DraftData in_draftData )
 	{
@@ -202,10 +201,10 @@ public class DraftPreparationGroup : MonoBehaviour
 						// Unload(false) frees the bundle but keeps loaded assets, so the texture
 						// just assigned to Poster stays valid.
 						bundle.Unload( false );
-						DestroyObject(loader);
-						loader = null;
-						LoadingManager.Instance.DestroyForceObj();
 					}
+					DestroyObject(loader);
+					loader = null;
+					LoadingManager.Instance.DestroyForceObj();
 				} )
 			);
 		}
@@ -223,10 +222,10 @@ public class DraftPreparationGroup : MonoBehaviour
 						tex = null;
 					}
 					bundle.Unload( false );
-					DestroyObject(loader);
-					loader = null;
-					LoadingManager.Instance.DestroyForceObj();
 				}
+				DestroyObject(loader);
+				loader = null;
+				LoadingManager.Instance.DestroyForceObj();
 			} );
 		}
 	}
