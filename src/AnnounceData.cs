@@ -29,6 +29,7 @@ public class AnnounceData
 		ChampionshipPhaseScheduleData phaseData = GameStateManager.Instance.CurrentPhase;
 
 		title = TextDataManagerBase<TextResources>.Change("CHAMPIONSHIP_ANNOUNCEMENT_SUBJECT");
+		announceType = AnnounceType.Championship;
 		mainName = TextDataManagerBase<ChampionshipNames>.Change(_data.open_number);
 		subName = CategoryUtility.GetPhaseCategoryName(_data.phase_number, _data.user_result.entry_category);
 
