@@ -42,17 +42,17 @@ public class CategoryInfo : MonoBehaviour
     /// <param name="_phase">フェーズのID</param>
     public void InitCategoryList(int _num,int _phase)
     {
-        // An empty category list returns early, leaving the current grid items in place.
+        // The grid is cleared first, so an empty category list leaves it empty.
         List<ChampionshipCategoryData> data = ChampionshipCategories.GetOpenCategorys(_num);
-
-        if (data.Count <= 0)
-        {
-            return;
-        }
 
         if (m_Grid.transform.childCount > 0)
         {
             m_Grid.ClearChild();
+        }
+
+        if (data.Count <= 0)
+        {
+            return;
         }
 
         foreach (ChampionshipCategoryData categoryData in data)
