@@ -33,5 +33,15 @@ namespace GameLogicTest
             m_Lv.text           = "Lv." + _userPlayer.level.ToString();
             m_Rarity.text       = DataBase.Rarities.Get(playerData.rarity_id).rarity.ToString();
         }
+
+        /// <summary>
+        /// Shows the slot as empty.
+        /// </summary>
+        public void ClearPlayerInfo()
+        {
+            m_PlayerName.text   = string.Empty;
+            m_Lv.text           = string.Empty;
+            m_Rarity.text       = string.Empty;
+        }
     }
 }

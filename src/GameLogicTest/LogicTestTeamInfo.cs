@@ -126,10 +126,10 @@ namespace GameLogicTest
 
         private void SetUserPlayerInfo(int _num, int _id)
         {
-            // An id of 0 means an empty slot; the slot keeps whatever it showed before and is not
-            // cleared.
+            // An id of 0 means an empty slot, which is cleared.
             if (_id == 0)
             {
+                m_StartingMember[_num].ClearPlayerInfo();
                 return;
             }
 
@@ -146,6 +146,7 @@ namespace GameLogicTest
         {
             if (_id == 0)
             {
+                m_StartingMember[_num].ClearPlayerInfo();
                 return;
             }
 
